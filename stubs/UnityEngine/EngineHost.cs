@@ -34,15 +34,14 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			deltaTime = FrameSeconds;
 			if (RealTime) {
 				double wait = lastFrameWall + FrameSeconds - clock.Elapsed.TotalSeconds;
 				if (wait > 0)
 					Thread.Sleep(TimeSpan.FromSeconds(wait));
-				double now = clock.Elapsed.TotalSeconds;
-				deltaTime = Math.Min(now - lastFrameWall, 1.0 / 3.0);
-				lastFrameWall = now;
-			} else
-				deltaTime = FrameSeconds;
+				deltaTime = Math.Min(clock.Elapsed.TotalSeconds - lastFrameWall, 1.0 / 3.0);
+			}
+			lastFrameWall = clock.Elapsed.TotalSeconds;
 			time += deltaTime;
 			frameCount++;
 			keysDown = keysPressed;
@@ -58,6 +57,11 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray())
 				if (!co.done && co.waitingOn == null && frameCount >= co.readyFrame && time >= co.resumeAt)
 					Step(co);
+			foreach (MonoBehaviour mb in behaviours.ToArray()) {
+				Animator animator = mb.live && mb.started ? mb.gameObject.GetComponent<Animator>() : null;
+				if (animator != null && animator.enabled)
+					Call(mb, "OnAnimatorMove", null, false);
+			}
 			Each("LateUpdate");
 			Triggers.Check();
 			for (int i = 0; i < destroyQueue.Count; i++)
@@ -117,7 +121,8 @@ namespace UnityEngine
 		public static void Pause(bool paused)
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
-				Call(mb, "OnApplicationPause", paused, true);
+				if (mb.gameObject.activeInHierarchy)
+					Call(mb, "OnApplicationPause", paused, true);
 		}
 
 		public static void PressKey(KeyCode key) { keysPressed.Add(key); }
@@ -125,7 +130,8 @@ namespace UnityEngine
 		internal static void SendToAll(string method)
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
-				Call(mb, method, null, false);
+				if (mb.gameObject.activeInHierarchy)
+					Call(mb, method, null, false);
 		}
 
 		// Calls a method of that name (any access level, inherited too) with zero or one parameter;
@@ -140,7 +146,7 @@ namespace UnityEngine
 			MethodInfo m = null;
 			foreach (MethodInfo candidate in methods) {
 				ParameterInfo[] ps = candidate.GetParameters();
-				if (hasArg && ps.Length == 1 && ps[0].ParameterType.IsInstanceOfType(arg)) {
+				if (hasArg && ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) {
 					m = candidate;
 					break;
 				}

@@ -148,7 +148,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (Component c in components.ToArray()) {
 				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null && !mb.destroyed && EngineHost.Call(mb, methodName, value, hasValue && value != null))
+				if (mb != null && !mb.destroyed && EngineHost.Call(mb, methodName, value, hasValue))
 					received = true;
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class Object
+	public partial class Object
 	{
 		internal string objectName = "";
 		internal bool destroyed;

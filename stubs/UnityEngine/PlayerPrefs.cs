@@ -9,13 +9,13 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		// value is int, float or string
+		// value is int or string
 		static Dictionary<string, object> prefs;
 		static string file;
 
 		static Dictionary<string, object> Prefs { get { if (prefs == null) Load(); return prefs; } }
 
-		// One line per key: type letter (i, f, s), tab, escaped key, tab, escaped value.
+		// One line per key: type letter (i, s), tab, escaped key, tab, escaped value.
 		internal static void Load()
 		{
 			prefs = new Dictionary<string, object>();
@@ -29,8 +29,6 @@ namespace UnityEngine
 				string key = Unescape(f[1]), value = Unescape(f[2]);
 				if (f[0] == "i")
 					prefs[key] = int.Parse(value, CultureInfo.InvariantCulture);
-				else if (f[0] == "f")
-					prefs[key] = float.Parse(value, CultureInfo.InvariantCulture);
 				else
 					prefs[key] = value;
 			}
@@ -40,9 +38,8 @@ namespace UnityEngine
 		{
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in Prefs) {
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string value = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-				sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(value)).Append('\n');
+				string value = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+				sb.Append(kv.Value is int ? "i" : "s").Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(value)).Append('\n');
 			}
 			File.WriteAllText(file, sb.ToString(), new UTF8Encoding(false));
 		}
@@ -70,14 +67,9 @@ namespace UnityEngine
 		public static void DeleteKey(string key) { Prefs.Remove(key); }
 
 		public static void SetInt(string key, int value) { Prefs[key] = value; }
-		public static void SetFloat(string key, float value) { Prefs[key] = value; }
 		public static void SetString(string key, string value) { Prefs[key] = value; }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { object v; return Prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { object v; return Prefs.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { object v; return Prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+		public static int GetInt(string key) { object v; return Prefs.TryGetValue(key, out v) && v is int ? (int)v : 0; }
+		public static string GetString(string key) { object v; return Prefs.TryGetValue(key, out v) && v is string ? (string)v : ""; }
 	}
 }

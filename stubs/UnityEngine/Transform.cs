@@ -1,10 +1,9 @@
 // Stand-in for Unity's engine: Transform (parent/children tree, local and world position, rotation, scale).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentTr;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -47,8 +46,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
-
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// Path of child names; inactive children are found too.
 		public Transform Find(string path)
@@ -93,9 +90,6 @@ namespace UnityEngine
 			get { return parentTr == null ? lrot : parentTr.rotation * lrot; }
 			set { lrot = parentTr == null ? value : Quaternion.Inverse(parentTr.rotation) * value; }
 		}
-
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return lrot.eulerAngles; } set { lrot = Quaternion.Euler(value); } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
