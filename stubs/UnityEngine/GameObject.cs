@@ -1,8 +1,6 @@
 // Stand-in for Unity's engine: GameObject (tree of named objects, components, activation, Find, SendMessage).
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -29,7 +27,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return tr; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return selfActive; } }
 
 		public bool activeInHierarchy {
