@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: the base Object (names, destroy, null compare, instantiate) and script attributes.
+// Stand-in for Unity's engine: the base Object (names, destroy, null compare) and script attributes.
 using System;
 
 namespace UnityEngine
