@@ -1,9 +1,9 @@
-// Stand-in for Unity's engine: the base Object (names, destroy, null compare, instantiate) and script attributes.
+// Stand-in for Unity's engine: the base Object (names, destroy, null compare) and script attributes.
 using System;
 
 namespace UnityEngine
 {
-	public class Object
+	public partial class Object
 	{
 		internal string objectName = "";
 		internal bool destroyed;
