@@ -32,7 +32,7 @@ public class NetworkDispatcher : Singleton<INetworkDispatcher>, INetworkDispatch
 	Service[] services;
 	ServerTime serverTime;
 
-	public bool LoggedIn;
+	public bool LoggedIn { get; internal set; }
 
 	public IServiceLogin ServiceLogin { get; private set; }
 	public IServicePlayer ServicePlayer { get; private set; }

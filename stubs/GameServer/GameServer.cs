@@ -78,8 +78,8 @@ public class GameServer
 					clients.Add(c);
 				new Thread(() => Serve(c)) { IsBackground = true }.Start();
 			}
-		} catch (SocketException) {
-		} catch (ObjectDisposedException) {
+		} catch (Exception) {
+			// Stop ends the listener, and with it this loop.
 		}
 	}
 
