@@ -73,7 +73,6 @@ namespace Igor
 		public static readonly Action<BinaryWriter, byte> Byte = (w, v) => w.Write(v);
 		public static readonly Action<BinaryWriter, bool> Bool = (w, v) => w.Write(v);
 		public static readonly Action<BinaryWriter, uint> UInt = (w, v) => w.Write(v);
-		public static readonly Action<BinaryWriter, long> Long = (w, v) => w.Write(v);
 		public static readonly Action<BinaryWriter, string> String = (w, v) => w.Write(v);
 
 		public static void Writable(BinaryWriter w, IWritable value) { value.Write(w); }
