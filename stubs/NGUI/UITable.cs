@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-	public float rowHeight = 100f;
+	const float RowHeight = 100f;
 
 	public void Reposition()
 	{
@@ -14,6 +14,6 @@ public class UITable : MonoBehaviour
 				rows.Add(transform.GetChild(i));
 		rows.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		for (int i = 0; i < rows.Count; i++)
-			rows[i].localPosition = new Vector3(0f, -i * rowHeight, 0f);
+			rows[i].localPosition = new Vector3(0f, -i * RowHeight, 0f);
 	}
 }

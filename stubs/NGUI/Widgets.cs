@@ -29,18 +29,16 @@ public class UIToggle : MonoBehaviour
 	public bool value;
 }
 
-// The input shows its value on its label, by default the UILabel on the same object.
+// The input shows its value on its label, the UILabel on the same object.
 public class UIInput : MonoBehaviour
 {
-	public UILabel label;
 	string text = "";
 
 	public string value {
 		get { return text; }
 		set {
 			text = value;
-			if (label == null)
-				label = GetComponent<UILabel>();
+			UILabel label = GetComponent<UILabel>();
 			if (label != null)
 				label.text = value;
 		}
