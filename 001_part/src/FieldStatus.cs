@@ -35,7 +35,7 @@ public fieldColorEnum gameBoardColor;
 			
 			
 			//deactivate field flash (if flashing currently)
-			transform.GetChild(0).GetComponent<decalFlash>().stop();
+			transform.GetChild(0).gameObject.SendMessage("stopFlash");
 			
 		}
 	}

@@ -57,7 +57,7 @@ public class ServerExample : MonoBehaviour {
 
 
         // This is a test server time request, for synchronizing clock etc
-        Debug.Log("EXAMPLE: ServerTime: " + ServerSync.Time());
+        Debug.Log("EXAMPLE: ServerTime: " + Singleton<IServerTime>.Instance.Time);
 
 
 
