@@ -327,8 +327,8 @@ public static class Scene
 				Field("Field-" + (c * 13 + i).ToString("00"), Cell(quarter[i, 0], quarter[i, 1], c),
 					i == 0 ? fieldTypeEnum.Start : fieldTypeEnum.Normal, i == 0 ? colour[c] : fieldColorEnum.Neutral);
 			for (int i = 1; i <= 5; i++)
-				Field("Safe-" + colours[c] + "-" + i, Cell(i, 7, c), fieldTypeEnum.Safe, colour[c]);
-			Field("Goal-" + colours[c], Cell(6, 7, c), fieldTypeEnum.Goal, colour[c]);
+				Field("Lane-" + colours[c] + "-" + i, Cell(i, 7, c), fieldTypeEnum.Safe, colour[c]);
+			Field("Lane-" + colours[c] + "-Goal", Cell(6, 7, c), fieldTypeEnum.Goal, colour[c]);
 			for (int i = 0; i < 4; i++)
 				Field("Home-" + colours[c] + "-" + i, Cell(homes[i, 0], homes[i, 1], c), fieldTypeEnum.Home, colour[c]);
 			for (int i = 0; i < 4; i++) {
