@@ -111,7 +111,7 @@ static class Program
 	}
 
 	// Prints the texts of the labels on screen under an object (or everywhere): active, not in a panel
-	// faded out, not moved a screen away.
+	// faded out, not moved a screen away (rows of a list or scroll view count as on screen: they scroll).
 	static void Show(GameObject under)
 	{
 		foreach (GameObject go in Scene.All()) {
@@ -136,7 +136,7 @@ static class Program
 			UIPanel panel = t.GetComponent<UIPanel>();
 			if (panel != null && panel.alpha <= 0f)
 				return false;
-			if (t.parent != null)
+			if (t.parent != null && t.parent.GetComponent<UITable>() == null && !t.parent.name.StartsWith("ScrollView"))
 				sum += t.localPosition;
 		}
 		return Mathf.Abs(sum.x) < 1000f && Mathf.Abs(sum.y) < 1000f;

@@ -69,7 +69,7 @@ public static class Scene
 		Add("Prefabs/DeadEffect");
 		Add("Prefabs/CharacterRow/SelectCharacter");
 		Label("Prefabs/CharacterRow/Label-Name", "");
-		Add("Prefabs/CharacterRow/Locked");
+		Label("Prefabs/CharacterRow/Locked", "LOCKED");
 
 		// Main menu and intro
 		Add(ui);
@@ -124,6 +124,11 @@ public static class Scene
 		Label(lb + "AddFriends/Search/Error/Label-Error", "");
 		Label(lb + "AddSearchFriend/username", "");
 		Label(lb + "Reward-Button/Label", "REWARDS");
+		Label(lb + "RandomPlay-Button/Label", "RANDOMPLAY");
+		Label(lb + "AddFriends-Button/Label", "ADDFRIENDS");
+		Label(lb + "AddFriends/Search/Search-Button/Label", "SEARCH");
+		Label(lb + "AddSearchFriend/Add-Button/Label", "ADD");
+		Label(lb + "Back-Button/Label", "BACK");
 		Add(lb + "Arrow-AddFriend");
 		Label(ui + "/Panel-FindingOnlineGame/Exit-Button/Label", "EXIT");
 		Add(ui + "/Spinner");
