@@ -1,13 +1,15 @@
 // The host's part: builds the scene, runs the player loop in real time and takes one command a line from standard input.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
-	static double resumeAt;
+	/// <summary>Game time before which Main runs no further command (set by "wait").</summary>
+	public static double ResumeAt;
 
 	static void Main()
 	{
@@ -26,7 +28,7 @@ static class Program
 		reader.Start();
 		while (!EngineHost.QuitRequested) {
 			EngineHost.Frame();
-			if (Time.time < resumeAt)
+			if (Time.time < ResumeAt)
 				continue;
 			string command;
 			if (lines.TryTake(out command)) {
@@ -40,7 +42,8 @@ static class Program
 		}
 	}
 
-	static void Run(string line)
+	/// <summary>Runs one command line as Main does on the player loop.</summary>
+	public static void Run(string line)
 	{
 		if (line == "" || line.StartsWith("#"))
 			return;
@@ -55,13 +58,14 @@ static class Program
 			EngineHost.Pause(words[0] == "pause");
 			return;
 		case "wait":
-			resumeAt = Time.time + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture);
+			ResumeAt = Time.time + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture);
 			return;
 		case "key":
 			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest));
 			return;
 		case "show":
-			Show(rest == "" ? null : Need(rest));
+			foreach (string shown in Show(rest == "" ? null : Need(rest)))
+				Console.WriteLine("  " + shown);
 			return;
 		case "type":
 			int at;
@@ -110,10 +114,11 @@ static class Program
 		return go;
 	}
 
-	// Prints the texts of the labels on screen under an object (or everywhere): active, not in a panel
+	// The labels on screen under an object (or everywhere), as "path: text": active, not in a panel
 	// faded out, not moved a screen away (rows of a list or scroll view count as on screen: they scroll).
-	static void Show(GameObject under)
+	public static List<string> Show(GameObject under)
 	{
+		List<string> shown = new List<string>();
 		foreach (GameObject go in Scene.All()) {
 			UILabel label = go.GetComponent<UILabel>();
 			if (label == null || !go.activeInHierarchy || string.IsNullOrEmpty(label.text) || !OnScreen(go.transform))
@@ -125,8 +130,9 @@ static class Program
 				path = t.name + "/" + path;
 			}
 			if (under == null || inside)
-				Console.WriteLine("  " + path + ": " + Regex.Replace(label.text, @"\[([0-9A-Fa-f]{6}|-)\]", ""));
+				shown.Add(path + ": " + Regex.Replace(label.text, @"\[([0-9A-Fa-f]{6}|-)\]", ""));
 		}
+		return shown;
 	}
 
 	static bool OnScreen(Transform t)

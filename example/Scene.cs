@@ -61,7 +61,7 @@ public static class Scene
 		// Prefabs: kept under an inactive root, instantiated by the game
 		Add("Prefabs");
 		foreach (string id in characterIds)
-			Add("Prefabs/" + ShownName(id), typeof(Animator));
+			Add("Prefabs/" + ShownName(id) + "/SantaHat").transform.parent.gameObject.AddComponent<Animator>();
 		Add("Prefabs/FriendRow", typeof(onlineFriendData));
 		Add("Prefabs/FriendRow/username", typeof(UILabel));
 		Add("Prefabs/FriendRow/OnlineStatus", typeof(UISprite), typeof(UIButtonColor));
@@ -131,6 +131,7 @@ public static class Scene
 		Label(lb + "Back-Button/Label", "BACK");
 		Add(lb + "Arrow-AddFriend");
 		Label(ui + "/Panel-FindingOnlineGame/Exit-Button/Label", "EXIT");
+		Label(ui + "/Panel-FindingOnlineGame/Label", "FINDINGGAME");
 		Add(ui + "/Spinner");
 		Add(ui + "/Panel-Message", typeof(UIPanel));
 		Label(ui + "/Panel-Message/Label", "");
@@ -381,6 +382,7 @@ public static class Scene
 		Add(p + "/Sound");
 		Add(p + "/Effect");
 		GameObject model = Add(p + "/Model", typeof(Animator), typeof(animationController));
+		Add(p + "/Model/SantaHat");
 		characterController cc = pawn.GetComponent<characterController>();
 		cc.playerColor = colour;
 		cc.pawnId = id;
