@@ -56,7 +56,6 @@ public static class Scene
 		Add("Intro", typeof(CameraPathAnimator));
 		Add("IntroShort", typeof(CameraPathAnimator));
 		Add("DiceControl", typeof(DiceControl), typeof(BoxCollider));
-		BuildBoard();
 
 		// Prefabs: kept under an inactive root, instantiated by the game
 		Add("Prefabs");
@@ -70,6 +69,7 @@ public static class Scene
 		Add("Prefabs/CharacterRow/SelectCharacter");
 		Label("Prefabs/CharacterRow/Label-Name", "");
 		Label("Prefabs/CharacterRow/Locked", "LOCKED");
+		BuildBoard();
 
 		// Main menu and intro
 		Add(ui);
@@ -240,6 +240,8 @@ public static class Scene
 		Set("CharacterList", typeof(CharacterList), "characterNames", names,
 			"characterPrefabs", string.Join(",", Array.ConvertAll(names, n => "Prefabs/" + n)));
 		Set("GameServices", typeof(SaveGameDataOnline), "dbManager", "DBManager");
+		Set("CharacterIAPController", typeof(CharacterIAPController), "winCharacterSound", new AudioClip { name = "WinCharacter" });
+		RuntimeAnimatorController animations = new RuntimeAnimatorController { name = "AnimalAnimations" };
 		Set("tsFacebook", typeof(SharingTS), "uiRoot", ui);
 		Set("EffectController", typeof(EffectController), "effectCamera", "EffectController/EffectCamera",
 			"effects", "Effect-0,Effect-1,Effect-2,Effect-3", "sound", new AudioClip[4]);
@@ -269,17 +271,19 @@ public static class Scene
 			"tutorialChooseCharacters", new[] { "Gorilla", "Leo" }, "tutorSkipButton", "Tutorial/Skip-Button");
 		Set("Panel-CharacterChooser/Panel-HaveCoins", typeof(HaveCoins), "chooserPanel", "Panel-CharacterChooser");
 		Set("Panel-UnlockCharacter", typeof(unlockedCharacter), "requesterGO", "Panel-UnlockCharacter/UnlockCharacter",
-			"characterName", "UnlockCharacter/Label-Header", "characterList", "CharacterList");
+			"characterName", "UnlockCharacter/Label-Header", "characterList", "CharacterList", "animalAnimations", animations);
 		Set("Panel-PurchaseCharacter", typeof(purchaseCharacter), "requesterGO", "Panel-PurchaseCharacter/PurchaseCharacter",
 			"headerText", "PurchaseCharacter/Label-Header", "priceText", "PurchaseCharacter/Label-Price",
-			"testCharacter", "PurchaseCharacter/Label-Try", "characterList", "CharacterList");
+			"testCharacter", "PurchaseCharacter/Label-Try", "characterList", "CharacterList", "animalAnimations", animations);
 		Set("Panel-BuyAllCharacters", typeof(BuyAllCharacters), "requesterGO", "Panel-BuyAllCharacters/BuyAllCharacters",
 			"headerText", "BuyAllCharacters/Label-Header", "priceText", "BuyAllCharacters/Label-Price",
-			"priceUnlockAll", "BuyAllCharacters/Label-PriceAll", "characterList", "CharacterList", "chooserPanel", "Panel-CharacterChooser");
+			"priceUnlockAll", "BuyAllCharacters/Label-PriceAll", "characterList", "CharacterList", "chooserPanel", "Panel-CharacterChooser",
+			"animalAnimations", animations);
 		Set("Panel-BuyOrTryAgain", typeof(BuyOrTryAgain), "requesterGO", "Panel-BuyOrTryAgain/BuyOrTryAgain",
 			"headerText", "BuyOrTryAgain/Label-Header", "priceText", "BuyOrTryAgain/Label-Price",
 			"use100coins", "CoinSection/Label", "lookVideo", "VideoSection/Label", "characterList", "CharacterList",
-			"coinSection", "CoinSection", "videoSection", "VideoSection", "chooserPanel", "Panel-CharacterChooser");
+			"coinSection", "CoinSection", "videoSection", "VideoSection", "chooserPanel", "Panel-CharacterChooser",
+			"animalAnimations", animations);
 		Set("Panel-IAP", typeof(IAP), "offset", "Panel-IAP/Offset", "scrollBar", "Offset/ScrollBar", "freeOffersGO", "IAP-Full/FreeOffers");
 		Set("IAP-Full/FreeOffers", typeof(IAPFreeOffers), "tsFacebookGo", "tsFacebook", "panelIAP", "Panel-IAP",
 			"facebookRewardLabel", "FB-Button/Label", "twitterRewardLabel", "TW-Button/Label", "videoRewardLabel", "Video-Button/Label",
