@@ -210,22 +210,15 @@ public static class Scene
 		foreach (string b in new[] { "CheckBox-Snow", "CheckBox-SnowGround", "CheckBox-SantaHat" })
 			Add(cs + b, typeof(UIToggle));
 		Add(ui + "/Panel-GameNews");
-		Requester("Panel-RequesterInfoOK", "RequesterInfoOK", "OK");
-		Requester("Panel-RequesterInfoOK-Scroll", "RequesterInfoOK-Scroll", "OK", "ScrollArea");
-		Requester("Panel-RequesterInstructions-Scroll", "RequesterInstructions-Scroll", "OK", "ScrollArea");
-		Requester("Panel-RequesterShare", "RequesterShare", "OK");
-		Requester("Panel-RequesterYesNo", "RequesterYesNo", "Yes", "No");
-		Requester("Panel-RequesterMenu", "RequesterMenu", "Close", "Item-0", "Item-1", "Item-2", "Item-3", "Item-4");
-		Requester("Panel-QuickMessage", "QuickMessage");
-		Requester("Panel-Social", "Social", "Close", "FB-Button", "TW-Button");
-		Requester("Panel-UpdateAvailable", "UpdateAvailable", "OK");
-		Set("Panel-RequesterInstructions-Scroll", typeof(Requester), "headerLabel", "RequesterInstructions-Scroll/Header",
-			"infoLabel", "RequesterInstructions-Scroll/Info");
-		Find("RequesterInstructions-Scroll/Header").GetComponent<UILabel>().text = "INSTRUCTIONS_HOWTOPLAY";
-		Find("RequesterInstructions-Scroll/Info").GetComponent<UILabel>().text = "INSTRUCTIONS_HOWTOPLAY_BODY";
-		Find("Panel-Social/Social/Header").GetComponent<UILabel>().text = "SOCIAL";
-		Find("Panel-Social/Social/FB-Button/Label").GetComponent<UILabel>().text = "FACEBOOK";
-		Find("Panel-Social/Social/TW-Button/Label").GetComponent<UILabel>().text = "TWITTER";
+		Requester("Panel-RequesterInfoOK", "RequesterInfoOK", "", "OK");
+		Requester("Panel-RequesterInfoOK-Scroll", "RequesterInfoOK-Scroll", "", "OK", "ScrollArea");
+		Requester("Panel-RequesterInstructions-Scroll", "RequesterInstructions-Scroll", "INSTRUCTIONS_HOWTOPLAY", "OK", "ScrollArea");
+		Requester("Panel-RequesterShare", "RequesterShare", "", "OK");
+		Requester("Panel-RequesterYesNo", "RequesterYesNo", "", "Yes", "No");
+		Requester("Panel-RequesterMenu", "RequesterMenu", "", "Close", "Item-0", "Item-1", "Item-2", "Item-3", "Item-4");
+		Requester("Panel-QuickMessage", "QuickMessage", "");
+		Requester("Panel-Social", "Social", "SOCIAL", "Close", "Facebook", "Twitter");
+		Requester("Panel-UpdateAvailable", "UpdateAvailable", "", "OK");
 		Set("Panel-RequesterMenu", typeof(Requester), "menuButtons", "Item-0,Item-1,Item-2,Item-3,Item-4",
 			"menuLabels", "Item-0/Label,Item-1/Label,Item-2/Label,Item-3/Label,Item-4/Label");
 		Set("Panel-QuickMessage", typeof(Requester), "duration", 2f);
@@ -295,7 +288,7 @@ public static class Scene
 			"userLabels", "MultipleUsers/User0/Label,MultipleUsers/User1/Label,MultipleUsers/User2/Label");
 
 		// What is hidden at the start
-		foreach (string path in new[] { "Prefabs", "EffectController/EffectCamera", "Panel-BG", "Panel-GameName", "Panel-Logo",
+		foreach (string path in new[] { "EffectController/EffectCamera", "Panel-BG", "Panel-GameName", "Panel-Logo",
 			"Panel-MainMenu", "Skip-Button", "Flag-Button", "Panel-SetPlayerType", "Panel-CharacterChooser", "Panel-ChangeColor",
 			"Panel-FindingOnlineGame", "Spinner", "Panel-Message", "Panel-Results", "Tutorial/Skip-Button",
 			"Panel-UnlockCharacter/UnlockCharacter", "Panel-PurchaseCharacter/PurchaseCharacter",
@@ -307,9 +300,6 @@ public static class Scene
 		foreach (string path in new[] { "Panel-usernameError", "GameRematchRequester" })
 			Find(path).transform.localPosition = new Vector3(0, -5000, 0);
 		Find("Panel-IAP/Offset").transform.localPosition = new Vector3(0, -3000, 0);
-		foreach (string path in new[] { "RequesterInfoOK", "RequesterInfoOK-Scroll", "RequesterInstructions-Scroll", "RequesterShare",
-			"RequesterYesNo", "RequesterMenu", "QuickMessage", "Panel-Social/Social", "Panel-UpdateAvailable/UpdateAvailable" })
-			Find(path).SetActive(false);
 		Find(ui).transform.position = new Vector3(0, -1000, 0);
 
 		// Wake the scene: every root was built inactive so that Awake sees its references set.
@@ -430,15 +420,16 @@ public static class Scene
 		return go;
 	}
 
-	// A requester panel (Requester behaviour) and its requester object, hidden until opened: header, info,
-	// background sprite, the backdrop shown for BG 1, a scroll area and buttons named as given, each with a label.
-	static void Requester(string panel, string requester, params string[] buttons)
+	// A requester panel (Requester behaviour) and its requester object, hidden until opened: header (and its
+	// info, the header's term with "_BODY") as shown before a first open, background sprite, the backdrop shown
+	// for BG 1, a scroll area and buttons named as given, each with a label.
+	static void Requester(string panel, string requester, string header, params string[] buttons)
 	{
 		Type type = panel == "Panel-UpdateAvailable" ? typeof(RequesterUpdateAvailable) : typeof(Requester);
 		string r = "UI Root/" + panel + "/" + requester + "/";
 		Add("UI Root/" + panel, type);
-		Label(r + "Header", "");
-		Label(r + "Info", "");
+		Label(r + "Header", header);
+		Label(r + "Info", header == "" ? "" : header + "_BODY");
 		Add(r + "BG", typeof(UISprite));
 		Add(r + "Backdrop");
 		foreach (string b in buttons) {
@@ -447,6 +438,7 @@ public static class Scene
 			else
 				Label(r + b + "/Label", b.StartsWith("Item-") ? "" : b.ToUpper());
 		}
+		Find(panel + "/" + requester).SetActive(false);
 		Set(panel, type, "requesterGO", panel + "/" + requester, "headerLabel", requester + "/Header", "infoLabel", requester + "/Info",
 			"spriteBG", requester + "/BG", "background", requester + "/Backdrop",
 			"scrollArea", Array.IndexOf(buttons, "ScrollArea") >= 0 ? requester + "/ScrollArea" : "");
