@@ -301,6 +301,9 @@ public static class Scene
 			Find(path).transform.localPosition = new Vector3(0, -5000, 0);
 		Find("Panel-IAP/Offset").transform.localPosition = new Vector3(0, -3000, 0);
 		Find(ui).transform.position = new Vector3(0, -1000, 0);
+		// The intros' end hands over to the main menu, as the camera paths' end event does in the scene.
+		foreach (string path in new[] { "Intro", "IntroShort" })
+			Find(path).GetComponent<CameraPathAnimator>().AnimationFinished += () => Find("LudoGame").SendMessage("afterIntroDone");
 
 		// Wake the scene: every root was built inactive so that Awake sees its references set.
 		foreach (GameObject root in Roots.ToArray())
