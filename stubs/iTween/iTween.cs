@@ -1,4 +1,4 @@
-// Stand-in for iTween: MoveTo, ScaleTo, RotateBy and ValueTo reach their target after "time", then send "oncomplete".
+// Stand-in for iTween: MoveTo, ScaleTo, RotateBy and ValueTo reach their target after "time", then send "oncomplete" (which needs no receiver).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -95,9 +95,9 @@ public class iTween : MonoBehaviour
 			if (t.args["oncomplete"] == null)
 				continue;
 			if (t.args["oncompleteparams"] != null)
-				Target(t, "oncompletetarget").SendMessage((string)t.args["oncomplete"], t.args["oncompleteparams"]);
+				Target(t, "oncompletetarget").SendMessage((string)t.args["oncomplete"], t.args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
 			else
-				Target(t, "oncompletetarget").SendMessage((string)t.args["oncomplete"]);
+				Target(t, "oncompletetarget").SendMessage((string)t.args["oncomplete"], SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
