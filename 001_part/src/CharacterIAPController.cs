@@ -56,12 +56,14 @@ bool restoreTimerTrigger;
 
     public virtual void OnEnable() {
        SIS.IAPManager.purchaseFailedEvent += purchaseFailed;
+       SIS.IAPManager.purchaseSucceededEvent += iapCharacterPurchased;
 
     }
 
 	// Remove listeners when disabling
 	public virtual void OnDisable() {
 		SIS.IAPManager.purchaseFailedEvent -= purchaseFailed;
+		SIS.IAPManager.purchaseSucceededEvent -= iapCharacterPurchased;
 	}
 
 
