@@ -39,7 +39,7 @@ public static class Scene
 		Add("VideoRewards", typeof(VideoRewardsController), typeof(VideoRewardsUnity), typeof(VideoRewardsChartboost));
 		Add("tsFacebook", typeof(Social), typeof(SharingTS), typeof(SocialPlugin));
 		Add("StansController", typeof(StansController));
-		Add("GameNews-Persistent");
+		Add("GameNews-Persistent", typeof(GameNews));
 		Add("LudoGame", typeof(LudoGame), typeof(guiController), typeof(OnlinePlay), typeof(tsLanguage));
 		Add("LudoOnlineMessages", typeof(LudoOnlineMessages));
 		Add("ChristmasSettings", typeof(ChristmasSettings));
@@ -101,6 +101,9 @@ public static class Scene
 		}
 		Add(ui + "/Panel-CharacterChooser/ScrollView-CMS", typeof(CharacterChooser));
 		Add(ui + "/Panel-CharacterChooser/Panel-HaveCoins", typeof(HaveCoins));
+		Label(ui + "/Panel-CharacterChooser/Panel-HaveCoins/Label", "COINS");
+		Add(ps + "HaveCoins-Button", typeof(HaveCoins));
+		Label(ps + "HaveCoins-Button/Label", "COINS");
 
 		// Online settings and lobby
 		string os = ui + "/Panel-OnlineSettings/Offset/";
@@ -192,6 +195,7 @@ public static class Scene
 		string iap = ui + "/Panel-IAP/";
 		Add(ui + "/Panel-IAP", typeof(IAP));
 		Add(iap + "Offset/ScrollBar", typeof(UIScrollBar));
+		Label(iap + "Offset/Close-Button/Label", "CLOSE");
 		for (int i = 0; i < 3; i++)
 			Label(iap + "Offset/IAP-Full/IAPItem 00" + i + "/Title", "");
 		Add(iap + "Offset/IAP-Full/FreeOffers", typeof(IAPFreeOffers));
@@ -209,7 +213,7 @@ public static class Scene
 		string cs = ui + "/Panel-ChristmasSettings/";
 		foreach (string b in new[] { "CheckBox-Snow", "CheckBox-SnowGround", "CheckBox-SantaHat" })
 			Add(cs + b, typeof(UIToggle));
-		Add(ui + "/Panel-GameNews");
+		Add(ui + "/Panel-GameNews", typeof(GameNews));
 		Requester("Panel-RequesterInfoOK", "RequesterInfoOK", "OK");
 		Requester("Panel-RequesterInfoOK-Scroll", "RequesterInfoOK-Scroll", "OK", "ScrollArea");
 		Requester("Panel-RequesterInstructions-Scroll", "RequesterInstructions-Scroll", "OK", "ScrollArea");
@@ -270,6 +274,7 @@ public static class Scene
 		Set("Tutorial", typeof(Tutorial), "arrows", string.Join(",", arrows),
 			"tutorialChooseCharacters", new[] { "Gorilla", "Leo" }, "tutorSkipButton", "Tutorial/Skip-Button");
 		Set("Panel-CharacterChooser/Panel-HaveCoins", typeof(HaveCoins), "chooserPanel", "Panel-CharacterChooser");
+		Set("Panel-PlayerSettings/HaveCoins-Button", typeof(HaveCoins), "chooserPanel", "Panel-CharacterChooser");
 		Set("Panel-UnlockCharacter", typeof(unlockedCharacter), "requesterGO", "Panel-UnlockCharacter/UnlockCharacter",
 			"characterName", "UnlockCharacter/Label-Header", "characterList", "CharacterList", "animalAnimations", animations);
 		Set("Panel-PurchaseCharacter", typeof(purchaseCharacter), "requesterGO", "Panel-PurchaseCharacter/PurchaseCharacter",
