@@ -11,10 +11,11 @@ public class ShopTests : IDisposable
 {
 	readonly StringWriter log = new StringWriter();
 	readonly TextWriter console = Console.Out;
+	readonly string home = Environment.CurrentDirectory, folder = Directory.CreateTempSubdirectory("shop").FullName;
 
 	public ShopTests()
 	{
-		Environment.CurrentDirectory = Directory.CreateTempSubdirectory("shop").FullName;
+		Environment.CurrentDirectory = folder;
 		EngineHost.RealTime = false;
 		Console.SetOut(log);
 		Start();
@@ -26,8 +27,10 @@ public class ShopTests : IDisposable
 		foreach (string placement in new[] { "rewardedVideo", "rewardedVideoZone" })
 			if (Advertisement.IsReady(placement))
 				Advertisement.Show(placement, new ShowOptions());
-		EngineHost.Reset();
 		Console.SetOut(console);
+		Environment.CurrentDirectory = home;
+		EngineHost.Reset();
+		Directory.Delete(folder, true);
 	}
 
 	// The app started (again) in the same folder, on the main menu.
