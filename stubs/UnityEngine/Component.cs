@@ -69,5 +69,7 @@ namespace UnityEngine
 		}
 
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+
+		public void StopAllCoroutines() { EngineHost.StopCoroutinesOf(this); }
 	}
 }
