@@ -47,7 +47,7 @@ namespace UnityEngine
 	// last check (contacts at placement stay silent); a contact that ends sends OnTriggerExit.
 	internal static class Triggers
 	{
-		internal static readonly HashSet<KeyValuePair<Collider, Collider>> contacts = new HashSet<KeyValuePair<Collider, Collider>>();
+		internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 		static readonly Dictionary<Collider, Vector3> lastCenter = new Dictionary<Collider, Vector3>();
 
 		internal static void Check()
@@ -65,14 +65,30 @@ namespace UnityEngine
 			lastCenter.Clear();
 			foreach (KeyValuePair<Collider, Vector3> kv in centers)
 				lastCenter[kv.Key] = kv.Value;
-			contacts.RemoveWhere(p => !centers.ContainsKey(p.Key) || !centers.ContainsKey(p.Value));
+			contacts.RemoveWhere(p => !centers.ContainsKey(p.Item1) || !centers.ContainsKey(p.Item2));
+			// Centres and reaches once per check, and only colliders in a contact can leave one.
+			HashSet<Collider> touching = new HashSet<Collider>();
+			foreach ((Collider, Collider) p in contacts) {
+				touching.Add(p.Item1);
+				touching.Add(p.Item2);
+			}
+			Vector3[] at = new Vector3[all.Count];
+			float[] reach = new float[all.Count];
+			bool[] inContact = new bool[all.Count];
+			for (int i = 0; i < all.Count; i++) {
+				at[i] = centers[all[i]];
+				reach[i] = all[i].Reach;
+				inContact[i] = touching.Contains(all[i]);
+			}
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++) {
 					Collider a = all[i], b = all[j];
+					bool within = Vector3.Distance(at[i], at[j]) <= reach[i] + reach[j];
+					if (!within && !(inContact[i] && inContact[j]))
+						continue;
 					if (a.gameObject == b.gameObject)
 						continue;
-					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
-					bool within = Vector3.Distance(centers[a], centers[b]) <= a.Reach + b.Reach;
+					(Collider, Collider) pair = (a, b);
 					if (within && contacts.Add(pair)) {
 						if (moved[a] || moved[b])
 							Send(a, b, "OnTriggerEnter");
