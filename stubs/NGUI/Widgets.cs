@@ -24,9 +24,19 @@ public class UIButtonColor : MonoBehaviour
 	public Color pressed = new Color(1f, 1f, 1f);
 }
 
+// A tap (OnClick) flips the value and tells eventReceiver by functionName, as set in the inspector.
 public class UIToggle : MonoBehaviour
 {
 	public bool value;
+	public GameObject eventReceiver;
+	public string functionName;
+
+	void OnClick()
+	{
+		value = !value;
+		if (eventReceiver != null)
+			eventReceiver.SendMessage(functionName);
+	}
 }
 
 // The input shows its value on its label, the UILabel on the same object.
