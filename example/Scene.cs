@@ -250,6 +250,8 @@ public static class Scene
 		Set("ChristmasSettings", typeof(ChristmasSettings), "settingsPanel", "Panel-ChristmasSettings", "snow", "Snow",
 			"snowGround", "SnowGround", "inGameSantaHatButton", "InGameMenu/SantaHat-Button", "ludoGO", "LudoGame",
 			"checkBoxSnow", "CheckBox-Snow", "checkBoxSnowGround", "CheckBox-SnowGround", "checkBoxSantaHat", "CheckBox-SantaHat");
+		Set("CheckBox-Snow", typeof(UIToggle), "eventReceiver", "ChristmasSettings", "functionName", "snowOnOff");
+		Set("CheckBox-SnowGround", typeof(UIToggle), "eventReceiver", "ChristmasSettings", "functionName", "snowGroundOnOff");
 		Set("LudoGame", typeof(guiController),
 			"BG", "Panel-BG", "characterChooserPanel", "Panel-CharacterChooser", "messagePanel", "Panel-Message",
 			"playerSettings", "Panel-PlayerSettings", "setPlayerTypePanel", "Panel-SetPlayerType",
@@ -373,12 +375,12 @@ public static class Scene
 		status.fieldColor = colour;
 	}
 
-	// A pawn: its collider and characterController, and the children characterController reaches by
-	// index (1: the marker it lifts out of view, 5: the animated model).
+	// A pawn: its collider, characterController (with its home field), PawnControl (taps), and the children
+	// characterController reaches by index (1: the marker it lifts out of view, 5: the animated model).
 	static void Pawn(string p, fieldColorEnum colour, int id)
 	{
 		string name = p.Substring(p.IndexOf('/') + 1);
-		GameObject pawn = Add(p, typeof(characterController), typeof(SphereCollider));
+		GameObject pawn = Add(p, typeof(characterController), typeof(PawnControl), typeof(SphereCollider));
 		pawn.GetComponent<SphereCollider>().radius = 0.1f;
 		Add(p + "/Shadow");
 		Add(p + "/Marker");
@@ -390,6 +392,7 @@ public static class Scene
 		characterController cc = pawn.GetComponent<characterController>();
 		cc.playerColor = colour;
 		cc.pawnId = id;
+		cc.myHomeID = id;
 		cc.animationGO = model;
 		cc.deadPrefab = Find("Prefabs/DeadEffect");
 		model.GetComponent<animationController>().charCon = cc;
