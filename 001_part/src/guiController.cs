@@ -405,6 +405,7 @@ public partial class guiController : MonoBehaviour
 		i = 0;
 		for (; i < 4; i++)
 		{
+			this.playerNames[i] = PlayerPrefs.GetString("Player" + i + "Name");
 			if (SIS.DBManager.GetPlayerData("Player" + i + "CharacterName") != null)
 			{
 				((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i] = (string)SIS.DBManager.GetPlayerData("Player" + i + "CharacterName");
