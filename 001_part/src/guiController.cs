@@ -2997,6 +2997,7 @@ public partial class guiController : MonoBehaviour
 				}
 			}
 		}
+		GameObject.Find("CoinHandler").SendMessage("addCoins", giveCoins);
 		if (youwin)
 		{
 			GameObject.Find("EffectController").SendMessage("playEffect", 2);
