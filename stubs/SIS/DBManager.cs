@@ -14,6 +14,16 @@ namespace SIS
 
 		void Awake() { Load(); }
 
+		// The data set without a Save (the tutorial's steps, the seats' characters) is kept when the
+		// app goes to the background or quits.
+		void OnApplicationPause(bool paused)
+		{
+			if (paused)
+				Save();
+		}
+
+		void OnApplicationQuit() { Save(); }
+
 		// Reloads what PlayerPrefs "data" holds now (SaveGameDataOnline stores the server's copy there first).
 		void Init()
 		{
