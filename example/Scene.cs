@@ -43,8 +43,8 @@ public static class Scene
 		Add("LudoGame", typeof(LudoGame), typeof(guiController), typeof(OnlinePlay), typeof(tsLanguage));
 		Add("LudoOnlineMessages", typeof(LudoOnlineMessages));
 		Add("ChristmasSettings", typeof(ChristmasSettings));
-		Add("Snow");
-		Add("SnowGround");
+		Label("Snow", "SNOW");
+		Label("SnowGround", "SNOWGROUND");
 		Add("EffectController", typeof(EffectController));
 		Add("EffectController/EffectCamera");
 		for (int i = 0; i < 4; i++)
