@@ -88,6 +88,7 @@ public class LudoGame : MonoBehaviour {
 			pawn(n).initCharacter();
 			if (playerCharacterName[n / 4] != string.Empty) pawn(n).setCharacterPosition(saved ? PlayerPrefs.GetInt("SG_Pos" + n) : -1);
 			}
+		if (saved) Debug.Log("SAVED GAME LOADED:" + pawnPositions());
 		PlayerPrefs.DeleteKey("SG_Present");
 		PlayerPrefs.Save();
 		Transform dice = GameObject.Find("DiceControl").transform;
@@ -305,6 +306,17 @@ public class LudoGame : MonoBehaviour {
 	{
 		orbitCam.Rotation = curPlayer * 90 - 90 + (orbitCamMode == "Corner" ? 45 : 0);
 		orbitCam.enabled = true;
+	}
+
+	/// <summary>
+	/// The path index of each pawn in play (-1 at home), for the log.
+	/// </summary>
+	string pawnPositions ()
+	{
+		string text = string.Empty;
+		for (int n = 0; n < 16; n++)
+			if (playerCharacterName[n / 4] != string.Empty) text += " " + allCharacters[n].name + "=" + pawn(n).currentIndex;
+		return text;
 	}
 
 	characterController pawn (int n)
