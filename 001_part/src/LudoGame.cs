@@ -3,11 +3,11 @@ using UnityEngine;
 /// <summary>
 /// The game's state on the object named "LudoGame", beside guiController and OnlinePlay: the
 /// seats (character, computer or not, a tried character paid), the turn, pause, the places and
-/// the camera. startLudoGame, rollDice, playerTurnOver, playerTurnOverOnline, gameOverOnline and
-/// saveLocalGame hold no play yet: the turn, the moves and the saved game are still to come.
+/// the camera. startLudoGame, rollDice, playerTurnOver and saveLocalGame
+/// hold no play yet: the turn, the moves and the saved game are still to come.
 /// </summary>
 [System.Serializable]
-public class LudoGame : MonoBehaviour {
+public partial class LudoGame : MonoBehaviour {
 
 	[System.NonSerialized]
 	public static bool	gameActive;
@@ -64,18 +64,6 @@ public class LudoGame : MonoBehaviour {
 	}
 
 	public void playerTurnOver ()
-	{
-	}
-
-	public void playerTurnOverOnline ()
-	{
-	}
-
-	/// <summary>
-	/// Sent by OnlinePlay when the other player left the room; username is his name, empty when
-	/// he is not a friend.
-	/// </summary>
-	public void gameOverOnline (string username)
 	{
 	}
 
