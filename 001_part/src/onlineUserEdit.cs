@@ -11,8 +11,10 @@ public class onlineUserEdit : MonoBehaviour {
 
 	// User request deletion
 	//
-	void deleteFriend (string username, string stripedUsername) 
+	// A row's delete button sends its username only, so the shown name is made here.
+	void deleteFriend (string username) 
 		{
+		string stripedUsername = username.Substring(3);
 		Debug.Log("username="+username);
 		requestedDeleteFriendUsername = username;
 		// Needs a row named exactly username under the table. Otherwise Find gives null and this
