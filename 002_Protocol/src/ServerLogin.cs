@@ -42,14 +42,18 @@ public static class ServerLogin
 	}
 
 	/// <summary>
-	/// Connects and logs in. The setting GAME_SERVER_HOST, when set, replaces host. onFail gets
-	/// "ConnectionRefused", "NoInternet" or the server's reason.
+	/// Connects and logs in. The setting GAME_SERVER_HOST ("host" or "host:port"), when set,
+	/// replaces host (and port). onFail gets "ConnectionRefused", "NoInternet" or the server's reason.
 	/// </summary>
 	public static void Login(string host, int port, string name, AccountSource source, string auth, Action<uint, bool> onSuccess, Action<string> onFail)
 	{
 		string setting = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
-		if (!string.IsNullOrEmpty(setting))
-			host = setting;
+		if (!string.IsNullOrEmpty(setting)) {
+			string[] hostPort = setting.Split(':');
+			host = hostPort[0];
+			if (hostPort.Length > 1)
+				port = int.Parse(hostPort[1]);
+		}
 		NetworkDispatcher d = Dispatcher;
 		d.StartCoroutine(d.Connect(host, port, error => {
 			if (error != null) {
