@@ -1,0 +1,242 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Online play through the example's scene and commands, against the server in-process; the other
+// player is a Peer (the Service classes over a second connection).
+public class OnlinePlayTests : OnlineTest, IDisposable
+{
+	readonly string folder = Directory.CreateTempSubdirectory("ludo-online").FullName;
+	readonly string before = Environment.CurrentDirectory;
+	GameObject ludo;
+	LudoGame Game { get { return ludo.GetComponent<LudoGame>(); } }
+	OnlinePlay Play { get { return ludo.GetComponent<OnlinePlay>(); } }
+	LudoOnlineMessages Seats { get { return Scene.Find("LudoOnlineMessages").GetComponent<LudoOnlineMessages>(); } }
+
+	public OnlinePlayTests()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + Server.Port);
+		Launch();
+	}
+
+	public new void Dispose()
+	{
+		base.Dispose();
+		Environment.CurrentDirectory = before;
+		Directory.Delete(folder, true);
+	}
+
+	// A start of the app in the test's folder, the intro skipped.
+	void Launch()
+	{
+		Environment.CurrentDirectory = folder;
+		EngineHost.Reset();
+		OnlinePlay.username = string.Empty;
+		ludo = Scene.Build();
+		EngineHost.Run(0.5f);
+		Do("LudoGame skipIntroButtonPressed");
+	}
+
+	static void Do(params string[] lines)
+	{
+		foreach (string line in lines) {
+			Program.Run(line);
+			EngineHost.Run(0.5f);
+		}
+	}
+
+	static void Until(Func<bool> done, float seconds = 30)
+	{
+		Assert.True(Online.Wait(done, seconds));
+	}
+
+	static string Shown(string path = null)
+	{
+		return string.Join("\n", Program.Show(path == null ? null : Scene.Find(path)));
+	}
+
+	// The online settings (the tutorial skipped first), a name typed.
+	void Settings(string name)
+	{
+		if (Tutorial.tutor != 99)
+			Do("LudoGame mmStartGame", "Tutorial skipTutorial", "LudoGame gotoMainMenu");
+		Do("LudoGame mmOnlineGame", "type Panel-OnlineSettings/Offset/PlayerName " + name);
+	}
+
+	// Logged in from the settings, then OK to the lobby.
+	uint Enter(string name)
+	{
+		Settings(name);
+		Until(() => ServerLogin.IsLoggedIn());
+		Do("LudoGame onlineSettingsOKButtonPressed");
+		Assert.Contains("RANDOMPLAY", Shown("Panel-OnlineLobby"));
+		return OnlinePlay.myPlayerId;
+	}
+
+	// Found by the lobby's username search and added.
+	void AddFriend(string name)
+	{
+		int friends = Play.numFriends;
+		Do("type AddFriends/Search/Search-Username " + name, "LudoGame searchUsername");
+		Until(() => Shown("AddSearchFriend").Contains(name.ToLower()));
+		Do("LudoGame addSearchedFriend");
+		Until(() => Play.numFriends == friends + 1);
+	}
+
+	// The peer joins the room and gives its values as the game does.
+	static void Join(Peer peer, uint room, int color, string character)
+	{
+		var join = peer.Room.JoinRoom(room);
+		Until(() => join.Ready);
+		Assert.True(join.IsSuccess);
+		peer.Room.SetPlayerValue(room, "username", "L@_bobby");
+		peer.Room.SetPlayerValue(room, "character", character);
+		peer.Room.SetPlayerValue(room, "color", color + "");
+	}
+
+	static uint CreateRoom(Peer peer)
+	{
+		var create = peer.Room.CreateRoom("bobby Game");
+		Until(() => create.Ready);
+		return create.RoomId;
+	}
+
+	[Fact]
+	public void Job1_Login()
+	{
+		Settings("abc");
+		Assert.Contains("USERNAME_MIN_4CHARS", Shown("Panel-usernameError"));
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:1");
+		Do("type Panel-OnlineSettings/Offset/PlayerName alice");
+		Until(() => Shown("Panel-usernameError").Contains("SERVER_CONNECTION_ERROR"));
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + Server.Port);
+		Do("LudoGame usenameErrorMessageOKButton", "type Panel-OnlineSettings/Offset/PlayerName alice");
+		Until(() => ServerLogin.IsLoggedIn());
+		Assert.Equal("L@_alice", OnlinePlay.username);
+		Do("LudoGame onlineSettingsOKButtonPressed");
+		Assert.Contains("RANDOMPLAY", Shown("Panel-OnlineLobby"));
+
+		// A restart keeps the name: the settings show it and OK logs in to the same account.
+		uint id = OnlinePlay.myPlayerId;
+		Launch();
+		Do("LudoGame mmOnlineGame");
+		Assert.Contains("Label-UserInfo: alice", Shown("Panel-OnlineSettings"));
+		Do("LudoGame onlineSettingsOKButtonPressed");
+		Until(() => ServerLogin.IsLoggedIn() && Shown().Contains("RANDOMPLAY"));
+		Assert.Equal(id, OnlinePlay.myPlayerId);
+
+		// The server goes down and comes back: the game logs in again after 2 seconds.
+		Server.Stop();
+		GameServer again = new GameServer(Server.Port);
+		again.Start();
+		try {
+			Until(() => !ServerLogin.IsLoggedIn());
+			float dropped = Time.time;
+			Until(() => ServerLogin.IsLoggedIn());
+			Assert.InRange(Time.time - dropped, 2f, 3f);
+			Assert.Contains("SERVER_RECONNECT", Shown("Panel-QuickMessage"));
+		} finally {
+			again.Stop();
+		}
+	}
+
+	[Fact]
+	public void Job3_Friends()
+	{
+		uint alice = Enter("alice");
+		Peer bob = new Peer(Server, "L@_bobby");
+		AddFriend("BOBBY");
+		Assert.Contains("L@_bobby/OnlineStatus/Label-OnlineStatus: INVITE", Shown("friendsScrollView"));
+		bob.Player.AddFriend(alice);
+		Until(() => bob.Heard.Contains("status " + alice + " True"));
+
+		// Each hears the other drop.
+		bob.Close();
+		Until(() => Shown("friendsScrollView").Contains("Label-OnlineStatus: OFFLINE"));
+
+		Do("friendsScrollView deleteFriend L@_bobby", "Panel-RequesterYesNo yesPressed");
+		Assert.DoesNotContain("bobby", Shown("friendsScrollView"));
+		Assert.Equal(0, Play.numFriends);
+		int count = -1;
+		ServerPlayer.GetFriends(friends => count = friends.Count);
+		Until(() => count == 0);
+	}
+
+	[Fact]
+	public void Job6_RandomPlay()
+	{
+		uint alice = Enter("alice");
+		Peer bob = new Peer(Server, "L@_bobby");
+		AddFriend("bobby");
+		Do("LudoGame onlinePlayRandom");
+		Until(() => OnlinePlay.myRoomId != 0);
+		Assert.True(OnlinePlay.IAmRoomCreator);
+		Assert.Contains("FINDINGGAME", Shown());
+		Assert.DoesNotContain("EXIT", Shown("Panel-FindingOnlineGame"));
+		Until(() => Shown("Panel-FindingOnlineGame").Contains("EXIT"), 13);
+		Assert.True(Time.time > 12);
+
+		Join(bob, OnlinePlay.myRoomId, 2, "Leo");
+		Until(() => bob.Heard.Any(h => h.StartsWith("room " + alice + " startgamewithplayerid")));
+		Assert.Equal(new[] { (int)alice, -1, (int)bob.Id, -1 }, Seats.onlineIds);
+		Assert.Equal("Online", Game.playMode);
+		Assert.Equal(0, Game.myID);
+		Assert.DoesNotContain("FINDINGGAME", Shown());
+	}
+
+	[Fact]
+	public void Job7_Invite()
+	{
+		uint alice = Enter("alice");
+		Peer bob = new Peer(Server, "L@_bobby");
+		bob.Player.AddFriend(alice);
+		uint room = CreateRoom(bob);
+		Join(bob, room, 0, "Leo");
+		bob.Player.PlayerMessage(new List<uint> { alice }, "GameInvite", room + "");
+		Until(() => Shown("Panel-RequesterYesNo").Contains("bobby GAMEINVITEREQUESTER"));
+		Do("Panel-RequesterYesNo yesPressed");
+		Until(() => OnlinePlay.myRoomId == room && !Seats.checkCharNames);
+		Until(() => Play.numFriends == 1);
+
+		// bob, the room's creator, says who starts; he chose red too and sits next to alice.
+		bob.Room.RoomMessage(room, "startgamewithplayerid", alice + "");
+		Until(() => Shown("Panel-QuickMessage").Contains("ONLINE_BEGINS"));
+		Assert.Equal(0, Game.curPlayer);
+		Assert.Equal(0, Game.myID);
+		Assert.Equal(new[] { (int)alice, (int)bob.Id, -1, -1 }, Seats.onlineIds);
+		Assert.Equal("Leo", Game.playerCharacterName[1]);
+		Assert.Contains("alice ONLINE_BEGINS", Shown("Panel-QuickMessage"));
+	}
+
+	[Fact]
+	public void Job8_SaveOnline()
+	{
+		Enter("alice");
+		Assert.Equal(1, PlayerPrefs.GetInt("nso"));
+
+		// An account from a phone's sign-in saves the SIS data on each change...
+		ServerLogin.Logout();
+		OnlinePlay.username = "A@_anna";
+		Do("LudoGame login");
+		Until(() => ServerLogin.IsLoggedIn());
+		uint anna = OnlinePlay.myPlayerId;
+		Do("CoinHandler addCoins 70");
+		Assert.Equal(0, PlayerPrefs.GetInt("nso"));
+		Peer bob = new Peer(Server, "L@_bobby");
+		var sis = bob.Player.GetPlayerValue(anna, "sis");
+		Until(() => sis.Ready);
+		Assert.Equal(PlayerPrefs.GetString("data"), sis.Value);
+
+		// ...and loads it at its next login: here what anna's other phone saved meanwhile.
+		Peer phone = new Peer(Server, "A@_anna");
+		phone.Player.SetValue("sis", sis.Value.Replace("\"Coins\":\"70\"", "\"Coins\":\"90\""));
+		Launch();
+		Assert.Equal(70, SIS.DBManager.GetFunds("Coins"));
+		Do("LudoGame login");
+		Until(() => SIS.DBManager.GetFunds("Coins") == 90);
+	}
+}
