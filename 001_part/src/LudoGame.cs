@@ -69,7 +69,7 @@ public partial class LudoGame : MonoBehaviour {
 		Transform fields = GameObject.Find("Fields").transform;
 		for (int i = 0; i < fields.childCount; i++)
 			fields.GetChild(i).GetComponent<FieldStatus>().restart();
-		bool saved = PlayerPrefs.HasKey("SG_Present");
+		bool saved = (playMode == "Local" && PlayerPrefs.HasKey("SG_Present"));
 		for (int seat = 0; seat < 4; seat++)
 			{
 			if (saved)
@@ -87,7 +87,7 @@ public partial class LudoGame : MonoBehaviour {
 			pawn(n).initCharacter();
 			if (playerCharacterName[n / 4] != string.Empty) pawn(n).setCharacterPosition(saved ? PlayerPrefs.GetInt("SG_Pos" + n) : -1);
 			}
-		PlayerPrefs.DeleteKey("SG_Present");
+		if (saved) PlayerPrefs.DeleteKey("SG_Present");
 		PlayerPrefs.Save();
 		Transform dice = GameObject.Find("DiceControl").transform;
 		dice.position = new Vector3(dice.position.x, 0, dice.position.z);
@@ -111,7 +111,7 @@ public partial class LudoGame : MonoBehaviour {
 	/// </summary>
 	public void rollDice ()
 	{
-		if (!gameActive || gamePaused || diceRoll != 0 || computerPlayer[curPlayer]) return;
+		if (!gameActive || gamePaused || diceRoll != 0 || computerPlayer[curPlayer] || (playMode == "Online" && curPlayer != myID)) return;
 		roll();
 		// Tutorial step 11 explains the roll; its message leads on to step 12 by itself.
 		if (Tutorial.tutor == 11) GetComponent<guiController>().tutorial.SendMessage("doTutorial");
@@ -124,6 +124,8 @@ public partial class LudoGame : MonoBehaviour {
 		for (int n = curPlayer * 4; n < curPlayer * 4 + 4; n++)
 			if (canMove(n, diceRoll)) movable += " " + allCharacters[n].name;
 		Debug.Log("DICE: player " + curPlayer + " rolled " + diceRoll + (movable == string.Empty ? ", no pawn can move" : ", can move:" + movable));
+		// Online the others see the roll, 0 when no pawn can move (LudoOnlineMessages).
+		if (playMode == "Online") ServerRoom.RoomMessage(OnlinePlay.myRoomId, "diceroll", (movable == string.Empty ? 0 : diceRoll) + string.Empty);
 		if (movable == string.Empty) StartCoroutine(passTurn());
 	}
 
