@@ -152,7 +152,7 @@ public class LudoOnlineMessages : MonoBehaviour {
 		string text = messageData;
 		if (messageData == "playerPausedGame" || messageData == "playerPauseFinish")
 			text = gui.stripUsernameCode(onlineUsernames[seatOf(senderId)]) + ": " + LocalizationManager.GetTermTranslation(messageData.ToUpper());
-		gui.StartCoroutine(gui.showMessage(text));
+		GameObject.Find("Panel-QuickMessage").SendMessage("open", new Hashtable { { "Info", text }, { "Placement", "Top" } });
 	}
 
 	void rematchRequest (uint roomId, uint senderId, string messageData)
