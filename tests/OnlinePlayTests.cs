@@ -199,7 +199,7 @@ public class OnlinePlayTests : OnlineTest, IDisposable
 		bob.Player.PlayerMessage(new List<uint> { alice }, "GameInvite", room + "");
 		Until(() => Shown("Panel-RequesterYesNo").Contains("bobby GAMEINVITEREQUESTER"));
 		Do("Panel-RequesterYesNo yesPressed");
-		Until(() => OnlinePlay.myRoomId == room && !Seats.checkCharNames);
+		Until(() => OnlinePlay.myRoomId == room && Seats.onlineIds[0] != -1);
 		Until(() => Play.numFriends == 1);
 
 		// bob, the room's creator, says who starts; he chose red too and sits next to alice.
@@ -238,5 +238,168 @@ public class OnlinePlayTests : OnlineTest, IDisposable
 		Assert.Equal(70, SIS.DBManager.GetFunds("Coins"));
 		Do("LudoGame login");
 		Until(() => SIS.DBManager.GetFunds("Coins") == 90);
+	}
+
+	// alice (this scene) and bob (a peer, the room's creator) at a game: alice red, bob blue.
+	Peer SitDown(out uint room)
+	{
+		Enter("alice");
+		Peer bob = new Peer(Server, "L@_bobby");
+		AddFriend("bobby");
+		uint created = room = CreateRoom(bob);
+		Join(bob, room, 1, "Owl");
+		Do("LudoGame onlinePlayRandom");
+		Until(() => OnlinePlay.myRoomId == created && Seats.onlineIds[0] != -1);
+		bob.Room.RoomMessage(room, "startgamewithplayerid", OnlinePlay.myPlayerId + "");
+		Until(() => LudoGame.gameActive);
+		return bob;
+	}
+
+	characterController Pawn(int n) { return Game.allCharacters[n].GetComponent<characterController>(); }
+
+	// alice's turns: the dice, then her first pawn that can move; bob passes his.
+	void PlayUntil(Peer bob, uint room, Func<bool> done)
+	{
+		bool passed = false;
+		Until(() => {
+			if (Game.curPlayer == 0)
+				passed = false;
+			else if (LudoGame.gameActive && !passed) {
+				bob.Room.RoomMessage(room, "diceroll", "0");
+				passed = true;
+			}
+			if (LudoGame.gameActive && Game.curPlayer == 0 && Game.diceRoll == 0)
+				Program.Run("DiceControl OnMouseDown");
+			else if (LudoGame.gameActive && Game.curPlayer == 0)
+				for (int n = 0; n < 4; n++)
+					if (Game.canMove(n, Game.diceRoll))
+						Program.Run(Game.allCharacters[n].name + " OnMouseDown");
+			return done();
+		}, 600);
+	}
+
+	[Fact]
+	public void Job9_OnlineGame()
+	{
+		uint room;
+		Peer bob = SitDown(out room);
+		uint alice = OnlinePlay.myPlayerId;
+		Assert.Equal(new[] { "Leo", "Owl", "", "" }, Game.playerCharacterName);
+		Assert.Equal(0, Game.curPlayer);
+
+		// bob sees alice's roll and her move; his roll and move are replayed on his pawn.
+		PlayUntil(bob, room, () => bob.Heard.Any(h => h.StartsWith("room " + alice + " moveplayerpawn")));
+		Until(() => Game.curPlayer == 1);
+		bob.Room.RoomMessage(room, "diceroll", "6");
+		bob.Room.RoomMessage(room, "moveplayerpawn", "2|0");
+		Until(() => Pawn(6).currentIndex == 0 && Game.curPlayer == 0);
+		Assert.Contains("OnlineDiceInfo/Dice/Label-DiceNum: 6", Shown("OnlineGameInfo"));
+
+		bob.Room.RoomMessage(room, "chat", "hi");
+		Until(() => Shown("Panel-Chat").Contains("bobby: hi"));
+		Do("LudoGame showInputChatMessage", "type Panel-ChatInput/Anchor-Top/Offset/Label-Input hello", "LudoGame respondInputChatMessage Button-Send");
+		EngineHost.Pause(true);
+		EngineHost.Pause(false);
+		Until(() => bob.Heard.Contains("room " + alice + " chat hello") && bob.Heard.Contains("room " + alice + " infomessage playerPausedGame")
+			&& bob.Heard.Contains("room " + alice + " infomessage playerPauseFinish"));
+
+		// alice's last pawn to the goal ends the game; bob asks for a rematch and alice says yes.
+		for (int n = 0; n < 4; n++)
+			Pawn(n).setCharacterPosition(Pawn(n).playerPath.Length - (n == 0 ? 2 : 1));
+		PlayUntil(bob, room, () => !LudoGame.gameActive);
+		Until(() => Shown("Panel-Results").Contains("alice"));
+		Assert.Equal(new[] { 1, 2, 0, 0 }, Game.winPosition);
+		bob.Room.RoomMessage(room, "rematchrequest", "");
+		Until(() => Scene.Find("GameRematchRequester").transform.localPosition.y == 0);
+		Do("LudoGame rematchRequesterButtonPressed Yes");
+		Until(() => bob.Heard.Contains("room " + alice + " startRematch "));
+		bob.Room.RoomMessage(room, "startgamewithplayerid", bob.Id + "");
+		Until(() => LudoGame.gameActive && Game.curPlayer == 1 && Pawn(0).currentIndex == -1);
+
+		// bob leaves: alice has the game.
+		bob.Room.LeaveRoom(room);
+		Until(() => !LudoGame.gameActive && Shown("Panel-QuickMessage").Contains("bobby ONLINE_PLAYERLEFT"));
+		Assert.True(Game.playerDisconnected);
+		Assert.Equal(1, Game.winPosition[0]);
+	}
+
+	static Hashtable Values(string name, int color)
+	{
+		return new Hashtable { { "username", name }, { "character", "Leo" }, { "color", color + "" } };
+	}
+
+	[Fact]
+	public void Seats_by_id_each_on_his_colour_or_the_next_free_one()
+	{
+		OnlinePlay.IAmRoomCreator = false;
+		OnlinePlay.myPlayerId = 5;
+		Seats.checkCharNames = true;
+		Seats.seatPlayers(new Hashtable { { 5, Values("L@_e", 2) }, { 9, new Hashtable() } });
+		Assert.True(Seats.checkCharNames);
+		Seats.seatPlayers(new Hashtable { { 5, Values("L@_e", 2) }, { 3, Values("L@_c", 2) }, { 9, Values("L@_i", 3) } });
+		Assert.False(Seats.checkCharNames);
+		Assert.Equal(new[] { 9, -1, 3, 5 }, Seats.onlineIds);
+		Assert.Equal(new[] { "L@_i", "", "L@_c", "L@_e" }, Seats.onlineUsernames);
+		Assert.Equal(3, Game.myID);
+	}
+
+	[Fact]
+	public void Random_play_joins_the_first_unlocked_room_with_one_player()
+	{
+		Enter("alice");
+		Peer bob = new Peer(Server, "L@_bobby"), carl = new Peer(Server, "L@_carl"), dora = new Peer(Server, "L@_dora");
+		AddFriend("bobby");
+		uint locked = CreateRoom(bob), full = CreateRoom(carl), open = CreateRoom(dora);
+		Join(bob, locked, 1, "Owl");
+		bob.Room.LockRoom(locked, true);
+		Join(carl, full, 1, "Owl");
+		Join(bob, full, 2, "Owl");
+		Join(dora, open, 1, "Owl");
+		Do("LudoGame onlinePlayRandom");
+		Until(() => OnlinePlay.myRoomId != 0);
+		Assert.Equal(open, OnlinePlay.myRoomId);
+		Assert.False(OnlinePlay.IAmRoomCreator);
+	}
+
+	[Fact]
+	public void Game_invite_names_the_new_room_and_needs_the_friend_online()
+	{
+		uint alice = Enter("alice");
+		Peer bob = new Peer(Server, "L@_bobby");
+		AddFriend("bobby");
+		Do("friendsScrollView sendInvite " + bob.Id);
+		Until(() => bob.Heard.Any(h => h.StartsWith("message " + alice + " GameInvite")));
+		Assert.True(OnlinePlay.IAmRoomCreator);
+		Assert.Contains("message " + alice + " GameInvite " + OnlinePlay.myRoomId, bob.Heard);
+
+		bob.Close();
+		Until(() => !Play.friendsOnlineStatus[0]);
+		Do("friendsScrollView sendInvite " + bob.Id);
+		Assert.Contains("bobby ISNOTONLINE", Shown("Panel-RequesterInfoOK"));
+	}
+
+	[Fact]
+	public void The_third_disconnect_asks_instead_of_logging_in_again()
+	{
+		Do("LudoGame serverDisconnect", "LudoGame serverDisconnect");
+		Assert.DoesNotContain("DISCONNECTED_SERVER", Shown());
+		Do("LudoGame serverDisconnect");
+		Assert.Contains("DISCONNECTED_SERVER", Shown("Panel-RequesterInfoOK"));
+	}
+
+	[Fact]
+	public void Only_A_and_I_accounts_save_online()
+	{
+		Enter("alice");
+		foreach (string name in new[] { "L@_alice", "A@_alice", "I@_alice" }) {
+			OnlinePlay.username = name;
+			ServerPlayer.SetValue("sis", "");
+			Do("GameServices saveData");
+			string sis = null;
+			ServerPlayer.GetValue("sis", value => sis = value);
+			Until(() => sis != null);
+			Assert.Equal(name[0] == 'L' ? 1 : 0, PlayerPrefs.GetInt("nso"));
+			Assert.Equal(name[0] == 'L' ? "" : PlayerPrefs.GetString("data"), sis);
+		}
 	}
 }
