@@ -87,6 +87,8 @@ public static class Program
 		bool flag;
 		if (argument == "")
 			target.SendMessage(message);
+		else if (argument.Length > 1 && argument[0] == '"' && argument[argument.Length - 1] == '"')
+			target.SendMessage(message, argument.Substring(1, argument.Length - 2)); // text that reads as a number
 		else if (int.TryParse(argument, out number))
 			target.SendMessage(message, number);
 		else if (bool.TryParse(argument, out flag))
