@@ -110,6 +110,9 @@ public class OnlinePlayTests : OnlineTest, IDisposable
 	{
 		Settings("abc");
 		Assert.Contains("USERNAME_MIN_4CHARS", Shown("Panel-usernameError"));
+		new Peer(Server, "L@_bobby").Close();
+		Do("LudoGame usenameErrorMessageOKButton", "type Panel-OnlineSettings/Offset/PlayerName bobby");
+		Until(() => Shown("Panel-usernameError").Contains("USEREXISTS"));
 		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:1");
 		Do("type Panel-OnlineSettings/Offset/PlayerName alice");
 		Until(() => Shown("Panel-usernameError").Contains("SERVER_CONNECTION_ERROR"));
@@ -148,11 +151,22 @@ public class OnlinePlayTests : OnlineTest, IDisposable
 	public void Job3_Friends()
 	{
 		uint alice = Enter("alice");
-		Peer bob = new Peer(Server, "L@_bobby");
+		Peer bob = new Peer(Server, "L@_bobby"), andy = new Peer(Server, "A@_andy"), lars = new Peer(Server, "L@_andy");
 		AddFriend("BOBBY");
 		Assert.Contains("L@_bobby/OnlineStatus/Label-OnlineStatus: INVITE", Shown("friendsScrollView"));
 		bob.Player.AddFriend(alice);
 		Until(() => bob.Heard.Contains("status " + alice + " True"));
+
+		// Two hits: the player picks one; the second friend unlocks more characters.
+		Do("type AddFriends/Search/Search-Username andy", "LudoGame searchUsername");
+		Until(() => Shown("Panel-MultipleUsers").Contains("andy (id=" + andy.Id + ") Android"));
+		Do("Panel-MultipleUsers selectedUsername User0");
+		Until(() => Play.numFriends == 2 && Shown("Panel-RequesterInfoOK").Contains("UNLOCKED_MORE_OPTIONS"));
+		Assert.Equal(1, SIS.DBManager.GetPlayerData("CharLevel").AsInt);
+		Do("Panel-RequesterInfoOK okPressed", "LudoGame showRewardRequester");
+		Assert.True(Scene.Find("RequesterRewards/CheckMark-0").activeSelf);
+		andy.Close();
+		lars.Close();
 
 		// Each hears the other drop.
 		bob.Close();
@@ -160,10 +174,10 @@ public class OnlinePlayTests : OnlineTest, IDisposable
 
 		Do("friendsScrollView deleteFriend L@_bobby", "Panel-RequesterYesNo yesPressed");
 		Assert.DoesNotContain("bobby", Shown("friendsScrollView"));
-		Assert.Equal(0, Play.numFriends);
+		Assert.Equal(1, Play.numFriends);
 		int count = -1;
 		ServerPlayer.GetFriends(friends => count = friends.Count);
-		Until(() => count == 0);
+		Until(() => count == 1);
 	}
 
 	[Fact]
