@@ -101,7 +101,7 @@ public class LudoOnlineMessages : MonoBehaviour {
 		else if (startPlayerId != -1) startGameWithPlayerId(OnlinePlay.myRoomId, 0, startPlayerId + string.Empty);
 	}
 
-	public int seatOf (uint playerId)
+	int seatOf (uint playerId)
 	{
 		return System.Array.IndexOf(onlineIds, (int)playerId);
 	}
