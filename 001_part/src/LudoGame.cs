@@ -7,11 +7,10 @@ using System.Collections;
 /// the camera. Seat i plays the pawns allCharacters[4 * i] to [4 * i + 3] (red, blue, yellow,
 /// green). A turn: a human taps DiceControl (rollDice), then one of his pawns that can move
 /// (pawnTapped); a computer seat does both by itself. The pawn's characterController walks the
-/// move, captures, and sends playerTurnOver when it arrives. playerTurnOverOnline and
-/// gameOverOnline hold no play yet: the online game is still to come.
+/// move, captures, and sends playerTurnOver when it arrives; online play is in LudoGameOnline.cs.
 /// </summary>
 [System.Serializable]
-public class LudoGame : MonoBehaviour {
+public partial class LudoGame : MonoBehaviour {
 
 	[System.NonSerialized]
 	public static bool	gameActive;
@@ -70,7 +69,7 @@ public class LudoGame : MonoBehaviour {
 		Transform fields = GameObject.Find("Fields").transform;
 		for (int i = 0; i < fields.childCount; i++)
 			fields.GetChild(i).GetComponent<FieldStatus>().restart();
-		bool saved = PlayerPrefs.HasKey("SG_Present");
+		bool saved = (playMode == "Local" && PlayerPrefs.HasKey("SG_Present"));
 		for (int seat = 0; seat < 4; seat++)
 			{
 			if (saved)
@@ -89,7 +88,7 @@ public class LudoGame : MonoBehaviour {
 			if (playerCharacterName[n / 4] != string.Empty) pawn(n).setCharacterPosition(saved ? PlayerPrefs.GetInt("SG_Pos" + n) : -1);
 			}
 		if (saved) Debug.Log("SAVED GAME LOADED:" + pawnPositions());
-		PlayerPrefs.DeleteKey("SG_Present");
+		if (saved) PlayerPrefs.DeleteKey("SG_Present");
 		PlayerPrefs.Save();
 		Transform dice = GameObject.Find("DiceControl").transform;
 		dice.position = new Vector3(dice.position.x, 0, dice.position.z);
@@ -113,7 +112,7 @@ public class LudoGame : MonoBehaviour {
 	/// </summary>
 	public void rollDice ()
 	{
-		if (!gameActive || gamePaused || diceRoll != 0 || computerPlayer[curPlayer]) return;
+		if (!gameActive || gamePaused || diceRoll != 0 || computerPlayer[curPlayer] || (playMode == "Online" && curPlayer != myID)) return;
 		roll();
 		// Tutorial step 11 explains the roll; its message leads on to step 12 by itself.
 		if (Tutorial.tutor == 11) GetComponent<guiController>().tutorial.SendMessage("doTutorial");
@@ -126,6 +125,8 @@ public class LudoGame : MonoBehaviour {
 		for (int n = curPlayer * 4; n < curPlayer * 4 + 4; n++)
 			if (canMove(n, diceRoll)) movable += " " + allCharacters[n].name;
 		Debug.Log("DICE: player " + curPlayer + " rolled " + diceRoll + (movable == string.Empty ? ", no pawn can move" : ", can move:" + movable));
+		// Online the others see the roll, 0 when no pawn can move (LudoOnlineMessages).
+		if (playMode == "Online") ServerRoom.RoomMessage(OnlinePlay.myRoomId, "diceroll", (movable == string.Empty ? 0 : diceRoll) + string.Empty);
 		if (movable == string.Empty) StartCoroutine(passTurn());
 	}
 
@@ -239,18 +240,6 @@ public class LudoGame : MonoBehaviour {
 			if (playerCharacterName[seat] != string.Empty && winPosition[seat] == 0) return seat;
 			}
 		return curPlayer;
-	}
-
-	public void playerTurnOverOnline ()
-	{
-	}
-
-	/// <summary>
-	/// Sent by OnlinePlay when the other player left the room; username is his name, empty when
-	/// he is not a friend.
-	/// </summary>
-	public void gameOverOnline (string username)
-	{
 	}
 
 	public void continueGameFromPause ()
