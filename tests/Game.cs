@@ -1,40 +1,50 @@
 using System;
-using System.Collections;
+using System.Globalization;
 using System.IO;
-using System.Linq;
 using UnityEngine;
-using Xunit;
 
-// The example's scene in a fresh working folder (its own PlayerPrefs.txt), frames of exactly 1/60 s,
-// driven by the example's own command lines.
-public static class Game
+// The example's scene in the test's own temp working folder (its own PlayerPrefs.txt), frames of
+// exactly 1/60 s, driven by the example's own command lines; the folder goes at the end.
+public abstract class SceneTest : IDisposable
 {
-	public static string Folder;
+	readonly string folder = Directory.CreateTempSubdirectory("ludo").FullName;
+	readonly string before = Environment.CurrentDirectory;
+	readonly float step;
+	protected GameObject ludo;
 
-	public static GameObject Start(bool newFolder = true)
+	// step: the game seconds each command line but "wait x" is followed by.
+	protected SceneTest(float step) { this.step = step; }
+
+	public virtual void Dispose()
 	{
-		if (newFolder) {
-			Folder = Path.Combine(Path.GetTempPath(), "ludo-test-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Folder);
-		}
-		Environment.CurrentDirectory = Folder;
+		EngineHost.Reset();
+		Environment.CurrentDirectory = before;
+		Directory.Delete(folder, true);
+	}
+
+	// A start (or the next start) of the app in the test's folder, then the lines given.
+	protected void Launch(params string[] lines)
+	{
+		Environment.CurrentDirectory = folder;
 		EngineHost.RealTime = false;
 		EngineHost.Reset();
-		GameObject ludo = Scene.Build();
-		EngineHost.Run(0.5f);
-		return ludo;
+		ludo = Scene.Build();
+		Do(lines);
 	}
 
-	// Runs command lines as the example reads them, each followed by a second of play.
-	public static void Do(params string[] lines)
+	// Commands as the example takes them; "wait x" runs x game seconds.
+	protected void Do(params string[] lines)
 	{
-		foreach (string line in lines) {
-			Program.Run(line);
-			EngineHost.Run(1f);
-		}
+		foreach (string line in lines)
+			if (line.StartsWith("wait "))
+				EngineHost.Run(float.Parse(line.Substring(5), CultureInfo.InvariantCulture));
+			else {
+				Program.Run(line);
+				EngineHost.Run(step);
+			}
 	}
 
-	public static string Shown(string path = null)
+	protected static string Shown(string path = null)
 	{
 		return string.Join("\n", Program.Show(path == null ? null : Scene.Find(path)));
 	}

@@ -1,44 +1,22 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 // The local game (jobs 11 to 13) through the example's scene and commands, frames of exactly 1/60 s,
 // PlayerPrefs in a temp folder. The dice is random: where a rule needs a given roll, the test sends
 // it to the pawn's doMovePlayer, the call LudoGame makes after a roll.
-public class LocalGameTests : IDisposable
+public class LocalGameTests : SceneTest
 {
-	readonly string folder = Directory.CreateTempSubdirectory("ludo").FullName;
-	readonly string before = Environment.CurrentDirectory;
 	LudoGame game;
 
-	public LocalGameTests() { Launch(); }
+	public LocalGameTests() : base(0.5f) { Launch(); }
 
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Environment.CurrentDirectory = before;
-		Directory.Delete(folder, true);
-	}
-
-	// A start of the app in the test's folder, the intro skipped.
+	// A start of the app in the test's folder, the intro skipped; commands are each followed by half a second.
 	void Launch()
 	{
-		Environment.CurrentDirectory = folder;
-		EngineHost.RealTime = false;
-		EngineHost.Reset();
-		game = Scene.Build().GetComponent<LudoGame>();
-		Do("LudoGame skipIntroButtonPressed");
-	}
-
-	// Commands as the example takes them, each followed by half a second.
-	void Do(params string[] lines)
-	{
-		foreach (string line in lines) {
-			Program.Run(line);
-			EngineHost.Run(0.5f);
-		}
+		Launch("LudoGame skipIntroButtonPressed");
+		game = ludo.GetComponent<LudoGame>();
 	}
 
 	// A first start: the tutorial skipped, the seats set to the types given, the game started and

@@ -1,62 +1,41 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Online play through the example's scene and commands, against the server in-process; the other
 // player is a Peer (the Service classes over a second connection).
-public class OnlinePlayTests : OnlineTest, IDisposable
+public class OnlinePlayTests : SceneTest
 {
-	readonly string folder = Directory.CreateTempSubdirectory("ludo-online").FullName;
-	readonly string before = Environment.CurrentDirectory;
-	GameObject ludo;
+	readonly GameServer Server = Online.StartServer();
 	LudoGame Game { get { return ludo.GetComponent<LudoGame>(); } }
 	OnlinePlay Play { get { return ludo.GetComponent<OnlinePlay>(); } }
 	LudoOnlineMessages Seats { get { return Scene.Find("LudoOnlineMessages").GetComponent<LudoOnlineMessages>(); } }
 
-	public OnlinePlayTests()
+	public OnlinePlayTests() : base(0.5f)
 	{
 		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + Server.Port);
 		Launch();
 	}
 
-	public new void Dispose()
+	public override void Dispose()
 	{
 		base.Dispose();
-		Environment.CurrentDirectory = before;
-		Directory.Delete(folder, true);
+		Server.Stop();
 	}
 
-	// A start of the app in the test's folder, the intro skipped.
+	// A start of the app in the test's folder, the intro skipped; commands are each followed by half a second.
 	void Launch()
 	{
-		Environment.CurrentDirectory = folder;
-		EngineHost.Reset();
 		OnlinePlay.username = string.Empty;
-		ludo = Scene.Build();
-		EngineHost.Run(0.5f);
-		Do("LudoGame skipIntroButtonPressed");
-	}
-
-	static void Do(params string[] lines)
-	{
-		foreach (string line in lines) {
-			Program.Run(line);
-			EngineHost.Run(0.5f);
-		}
+		Launch("wait 0.5", "LudoGame skipIntroButtonPressed");
 	}
 
 	static void Until(Func<bool> done, float seconds = 30)
 	{
 		Assert.True(Online.Wait(done, seconds));
-	}
-
-	static string Shown(string path = null)
-	{
-		return string.Join("\n", Program.Show(path == null ? null : Scene.Find(path)));
 	}
 
 	// The online settings (the tutorial skipped first), a name typed.

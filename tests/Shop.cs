@@ -7,55 +7,35 @@ using Xunit;
 
 // Jobs 14-16 (shop, coins and rewards, sharing and ads) through the example's scene, driven by its
 // commands, in a fresh working folder; Debug.Log lines are kept in Log.
-public class ShopTests : IDisposable
+public class ShopTests : SceneTest
 {
 	readonly StringWriter log = new StringWriter();
 	readonly TextWriter console = Console.Out;
-	readonly string home = Environment.CurrentDirectory, folder = Directory.CreateTempSubdirectory("shop").FullName;
 
-	public ShopTests()
+	// Commands run no time of their own: the tests say what to "wait".
+	public ShopTests() : base(0)
 	{
-		Environment.CurrentDirectory = folder;
-		EngineHost.RealTime = false;
 		Console.SetOut(log);
 		Start();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		// A readied video nobody played would stay ready for the next test.
 		foreach (string placement in new[] { "rewardedVideo", "rewardedVideoZone" })
 			if (Advertisement.IsReady(placement))
 				Advertisement.Show(placement, new ShowOptions());
 		Console.SetOut(console);
-		Environment.CurrentDirectory = home;
-		EngineHost.Reset();
-		Directory.Delete(folder, true);
+		base.Dispose();
 	}
 
 	// The app started (again) in the same folder, on the main menu.
-	void Start()
-	{
-		EngineHost.Reset();
-		Scene.Build();
-		Do("wait 1", "LudoGame skipIntroButtonPressed", "wait 1");
-	}
-
-	static void Do(params string[] lines)
-	{
-		foreach (string line in lines)
-			if (line.StartsWith("wait "))
-				EngineHost.Run(float.Parse(line.Substring(5), System.Globalization.CultureInfo.InvariantCulture));
-			else
-				Program.Run(line);
-	}
-
-	static string Shown(string path) { return string.Join("\n", Program.Show(Scene.Find(path))); }
+	void Start() { Launch("wait 1", "LudoGame skipIntroButtonPressed", "wait 1"); }
 
 	static int Coins { get { return DBManager.GetFunds("Coins"); } }
 
 	// The local player settings with seat 0 human, then its character chooser.
-	static void OpenChooser()
+	void OpenChooser()
 	{
 		Do("LudoGame mmStartGame", "wait 1", "Tutorial skipTutorial", "LudoGame playerTypeSelectButton Player0", "wait 1",
 			"LudoGame selectPlayerTypeButton Human", "wait 1", "LudoGame playerCharacterSelectButton Player0", "wait 1");

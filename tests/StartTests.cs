@@ -3,55 +3,57 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class StartTests
+public class StartTests : SceneTest
 {
+	public StartTests() : base(1f) { }
+
 	[Fact]
 	public void IntroSkipMenusAndQuit()
 	{
-		Game.Start();
-		Assert.Contains("Skip-Button/Label: SKIP", Game.Shown());
-		Game.Do("LudoGame skipIntroButtonPressed");
-		string menu = Game.Shown("Panel-MainMenu");
+		Launch("wait 0.5");
+		Assert.Contains("Skip-Button/Label: SKIP", Shown());
+		Do("LudoGame skipIntroButtonPressed");
+		string menu = Shown("Panel-MainMenu");
 		foreach (string button in new[] { "StartGame", "OnlineGame", "Instructions", "More" })
 			Assert.Contains(button + "-Button/Label", menu);
-		Assert.Contains("Label-GameName", Game.Shown("Panel-GameName"));
+		Assert.Contains("Label-GameName", Shown("Panel-GameName"));
 
-		Game.Do("LudoGame mmInstructions");
-		Assert.Contains("INSTRUCTIONS_HOWTOPLAY", Game.Shown("Panel-RequesterMenu"));
-		Game.Do("Panel-RequesterMenu menuItemPressed 0");
-		Assert.Contains("INSTRUCTIONS_GAMERULES", Game.Shown("Panel-RequesterInfoOK-Scroll"));
-		Game.Do("Panel-RequesterInfoOK-Scroll okPressed", "Panel-RequesterMenu closePressed", "LudoGame mmMore");
-		Assert.Contains("MOREGAMES", Game.Shown("Panel-RequesterMenu"));
+		Do("LudoGame mmInstructions");
+		Assert.Contains("INSTRUCTIONS_HOWTOPLAY", Shown("Panel-RequesterMenu"));
+		Do("Panel-RequesterMenu menuItemPressed 0");
+		Assert.Contains("INSTRUCTIONS_GAMERULES", Shown("Panel-RequesterInfoOK-Scroll"));
+		Do("Panel-RequesterInfoOK-Scroll okPressed", "Panel-RequesterMenu closePressed", "LudoGame mmMore");
+		Assert.Contains("MOREGAMES", Shown("Panel-RequesterMenu"));
 
-		Game.Do("key Escape");
-		Assert.Contains("QUIT_APPLICATION", Game.Shown("Panel-RequesterYesNo"));
-		Game.Do("Panel-RequesterYesNo noPressed");
+		Do("key Escape");
+		Assert.Contains("QUIT_APPLICATION", Shown("Panel-RequesterYesNo"));
+		Do("Panel-RequesterYesNo noPressed");
 		Assert.False(EngineHost.QuitRequested);
-		Game.Do("key Escape", "Panel-RequesterYesNo yesPressed");
+		Do("key Escape", "Panel-RequesterYesNo yesPressed");
 		Assert.True(EngineHost.QuitRequested);
 	}
 
 	[Fact]
 	public void MusicAndSoundKeptAtNextStartWhereTheShortIntroLeadsToTheMenu()
 	{
-		Game.Start();
-		Game.Do("LudoGame skipIntroButtonPressed");
+		Launch("wait 0.5");
+		Do("LudoGame skipIntroButtonPressed");
 		StartLocalGameAndPause();
-		Game.Do("LudoGame setMusicButtonPressed", "LudoGame setSfxButton");
-		Assert.Contains("MUSIC: OFF", Game.Shown("Panel-Pause"));
-		Game.Start(false);
-		Assert.DoesNotContain("SKIP", Game.Shown());
+		Do("LudoGame setMusicButtonPressed", "LudoGame setSfxButton");
+		Assert.Contains("MUSIC: OFF", Shown("Panel-Pause"));
+		Launch("wait 0.5");
+		Assert.DoesNotContain("SKIP", Shown());
 		EngineHost.Run(10f);
-		Assert.Contains("StartGame-Button", Game.Shown("Panel-MainMenu"));
+		Assert.Contains("StartGame-Button", Shown("Panel-MainMenu"));
 		StartLocalGameAndPause();
-		string pause = Game.Shown("Panel-Pause");
+		string pause = Shown("Panel-Pause");
 		Assert.Contains("MUSIC: OFF", pause);
 		Assert.Contains("SOUNDS: OFF", pause);
 	}
 
-	static void StartLocalGameAndPause()
+	void StartLocalGameAndPause()
 	{
-		Game.Do("LudoGame mmStartGame", "Tutorial skipTutorial", "LudoGame playerTypeSelectButton Player0", "LudoGame selectPlayerTypeButton Human",
+		Do("LudoGame mmStartGame", "Tutorial skipTutorial", "LudoGame playerTypeSelectButton Player0", "LudoGame selectPlayerTypeButton Human",
 			"LudoGame playerSettingsStartButton", "LudoGame showPauseMenu");
 	}
 
@@ -66,18 +68,18 @@ public class StartTests
 	[Fact]
 	public void PanelsAnswerTheCallersFunc()
 	{
-		Game.Start();
+		Launch("wait 0.5");
 		Caller caller = new GameObject("Caller").AddComponent<Caller>();
-		Game.Do("LudoGame skipIntroButtonPressed");
+		Do("LudoGame skipIntroButtonPressed");
 		foreach (string button in new[] { "yesPressed", "noPressed" }) {
 			Scene.Find("Panel-RequesterYesNo").SendMessage("open", new Hashtable { { "Info", "?" }, { "Go", caller.gameObject }, { "Func", "answerYesNo" } });
-			Game.Do("Panel-RequesterYesNo " + button);
+			Do("Panel-RequesterYesNo " + button);
 		}
 		Scene.Find("Panel-RequesterInfoOK").SendMessage("open", new Hashtable { { "Info", "!" }, { "Go", caller.gameObject }, { "Func", "answerOK" } });
-		Game.Do("Panel-RequesterInfoOK okPressed");
+		Do("Panel-RequesterInfoOK okPressed");
 		Scene.Find("Panel-RequesterMenu").SendMessage("open", new Hashtable { { "Menu", "A,B,C" }, { "Go", caller.gameObject }, { "Func", "answerMenu" } });
-		Assert.Contains("C", Game.Shown("Panel-RequesterMenu"));
-		Game.Do("Panel-RequesterMenu menuItemPressed 2");
+		Assert.Contains("C", Shown("Panel-RequesterMenu"));
+		Do("Panel-RequesterMenu menuItemPressed 2");
 		Assert.Equal(new List<object> { true, false, "ok", 2 }, caller.answers);
 	}
 }
