@@ -22,12 +22,15 @@ public abstract class SceneTest : IDisposable
 		Directory.Delete(folder, true);
 	}
 
-	// A start (or the next start) of the app in the test's folder, then the lines given.
+	// A start (or the next start) of the app in the test's folder, then the lines given; the game's
+	// statics as a new process has them (they outlive the scene).
 	protected void Launch(params string[] lines)
 	{
 		Environment.CurrentDirectory = folder;
 		EngineHost.RealTime = false;
 		EngineHost.Reset();
+		LudoGame.gameActive = false;
+		OnlinePlay.username = string.Empty;
 		ludo = Scene.Build();
 		Do(lines);
 	}

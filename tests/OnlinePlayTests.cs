@@ -27,11 +27,7 @@ public class OnlinePlayTests : SceneTest
 	}
 
 	// A start of the app in the test's folder, the intro skipped; commands are each followed by half a second.
-	void Launch()
-	{
-		OnlinePlay.username = string.Empty;
-		Launch("wait 0.5", "LudoGame skipIntroButtonPressed");
-	}
+	void Launch() { Launch("wait 0.5", "LudoGame skipIntroButtonPressed"); }
 
 	static void Until(Func<bool> done, float seconds = 30)
 	{
