@@ -132,6 +132,8 @@ public class LocalGameTests : SceneTest
 		for (int seat = 0; seat < 3; seat++)
 			Assert.Equal(game.winPosition[seat] + ".", Text("Panel-Results/" + seat + "/Label-Place"));
 		Assert.Equal("CHARNAME_GORILLA", Text("Panel-Results/2/Label-Name"));
+		// A human's win pays 10 and 5 a computer seat, a computer's win 4 and 1 a computer seat.
+		Assert.Equal(game.winPosition[2] == 1 ? 5 : 15, SIS.DBManager.GetFunds("Coins"));
 
 		Do("LudoGame resultButtonPressed Restart");
 		Assert.True(LudoGame.gameActive);
