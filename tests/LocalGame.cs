@@ -98,10 +98,12 @@ public class LocalGameTests : SceneTest
 		Assert.True(EngineHost.RunUntil(() => Tutorial.tutor == 99, 20));
 		Assert.Equal("TUTORIAL (7/7)", Text("RequesterInfoOK/Header"));
 
-		// Back to the main menu and into the settings again: no tutorial, the seats and the name kept; a second human joins.
+		// Back to the main menu, the next start and into the settings again: no tutorial, the seats and the name kept; a second human joins.
 		Do("LudoGame showPauseMenu", "LudoGame pauseMenuAction MainMenu");
 		if (Scene.Find("RequesterYesNo").activeInHierarchy)
 			Do("Panel-RequesterYesNo noPressed");
+		Do("quit");
+		Launch();
 		Do("LudoGame mmStartGame");
 		Assert.Equal("Anna", Text("Player0/Offset/PlayerName"));
 		Do("LudoGame playerTypeSelectButton Player1", "LudoGame selectPlayerTypeButton Human",
