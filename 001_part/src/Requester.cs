@@ -117,22 +117,22 @@ public class Requester : MonoBehaviour {
 
 	public void okPressed()
 	{
-		answer(null, false);
+		answer(null);
 	}
 
 	public void yesPressed()
 	{
-		answer(true, true);
+		answer(true);
 	}
 
 	public void noPressed()
 	{
-		answer(false, true);
+		answer(false);
 	}
 
 	public void menuItemPressed(int index)
 	{
-		answer(index, true);
+		answer(index);
 	}
 
 	public void closePressed()
@@ -146,18 +146,18 @@ public class Requester : MonoBehaviour {
 	/// again from its answer keeps it open. Func is cleared on close, so a second press while the
 	/// panel shrinks answers nothing.
 	/// </summary>
-	void answer(object value, bool hasValue)
+	void answer(object value)
 	{
 		AudioController.Play("Button");
 		GameObject go = returnGO;
 		string func = returnFunc;
-		if (closeOnSelect || !hasValue)
+		if (closeOnSelect || value == null)
 			{
 			returnFunc = string.Empty;
 			closeRequester();
 			}
 		if (go == null || func == string.Empty) return;
-		if (hasValue) go.SendMessage(func, value);
+		if (value != null) go.SendMessage(func, value);
 		else go.SendMessage(func);
 	}
 
