@@ -90,7 +90,7 @@ public class CharacterChooser : MonoBehaviour {
 		if (!yes) return;
 		bool tried = !isOwned(lockedCharName);
 		LudoGame ludoGame = GameObject.Find("LudoGame").GetComponent<LudoGame>();
-		if (tried && ludoGame.playMode == "Local") ludoGame.tryCharPaid[GameObject.Find("LudoGame").GetComponent<guiController>().pSettingsSelectedPlayer] = true;
+		if (tried && ludoGame.playMode == "Local") ludoGame.tryCharPaid[ludoGame.GetComponent<guiController>().pSettingsSelectedPlayer] = true;
 		pick(lockedCharName, tried);
 	}
 
