@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class Scene
 {
-	/// <summary>The root objects Build made; Find and Labels search their whole trees.</summary>
+	/// <summary>The root objects Build made; Find and All search their whole trees.</summary>
 	public static readonly List<GameObject> Roots = new List<GameObject>();
 
 	/// <summary>What an input field sends when typing is done: target object, message, argument.</summary>
