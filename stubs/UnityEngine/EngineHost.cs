@@ -28,7 +28,7 @@ namespace UnityEngine
 		internal static int frameCount;
 		static readonly Stopwatch clock = Stopwatch.StartNew();
 		static double lastFrameWall;
-		static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
+		static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
 
 		internal static double RealSeconds { get { return RealTime ? clock.Elapsed.TotalSeconds : time; } }
 
@@ -170,7 +170,7 @@ namespace UnityEngine
 
 		static MethodInfo[] Methods(Type type, string name)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name;
+			(Type, string) key = (type, name);
 			MethodInfo[] found;
 			if (methodCache.TryGetValue(key, out found))
 				return found;
