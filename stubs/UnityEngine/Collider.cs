@@ -48,7 +48,7 @@ namespace UnityEngine
 	internal static class Triggers
 	{
 		internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
-		static readonly Dictionary<Collider, Vector3> lastCenter = new Dictionary<Collider, Vector3>();
+		static Dictionary<Collider, Vector3> lastCenter = new Dictionary<Collider, Vector3>();
 
 		internal static void Check()
 		{
@@ -62,9 +62,7 @@ namespace UnityEngine
 				centers[c] = p;
 				moved[c] = lastCenter.TryGetValue(c, out last) && last != p;
 			}
-			lastCenter.Clear();
-			foreach (KeyValuePair<Collider, Vector3> kv in centers)
-				lastCenter[kv.Key] = kv.Value;
+			lastCenter = centers;
 			contacts.RemoveWhere(p => !centers.ContainsKey(p.Item1) || !centers.ContainsKey(p.Item2));
 			// Centres and reaches once per check, and only colliders in a contact can leave one.
 			HashSet<Collider> touching = new HashSet<Collider>();
