@@ -12,9 +12,7 @@ namespace UnityEngine
 
 		internal Vector3 WorldCenter { get { return transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, Center); } }
 
-		internal float MaxScale {
-			get { Vector3 s = transform.lossyScale; return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
-		}
+		internal static float MaxAbs(Vector3 s) { return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
 	}
 
 	public class BoxCollider : Collider
@@ -26,10 +24,7 @@ namespace UnityEngine
 
 		// Half of the largest scaled side.
 		internal override float Reach {
-			get {
-				Vector3 s = Vector3.Scale(size, transform.lossyScale);
-				return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))) / 2f;
-			}
+			get { return MaxAbs(Vector3.Scale(size, transform.lossyScale)) / 2f; }
 		}
 	}
 
@@ -39,7 +34,7 @@ namespace UnityEngine
 		public float radius = 0.5f;
 
 		internal override Vector3 Center { get { return center; } }
-		internal override float Reach { get { return radius * MaxScale; } }
+		internal override float Reach { get { return radius * MaxAbs(transform.lossyScale); } }
 	}
 
 	// Two enabled colliders on active objects are in contact when their centres are within the sum of
