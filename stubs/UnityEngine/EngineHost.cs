@@ -118,20 +118,15 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 		}
 
-		public static void Pause(bool paused)
-		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (mb.gameObject.activeInHierarchy)
-					Call(mb, "OnApplicationPause", paused, true);
-		}
+		public static void Pause(bool paused) { SendToAll("OnApplicationPause", paused, true); }
 
 		public static void PressKey(KeyCode key) { keysPressed.Add(key); }
 
-		internal static void SendToAll(string method)
+		internal static void SendToAll(string method, object arg = null, bool hasArg = false)
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.gameObject.activeInHierarchy)
-					Call(mb, method, null, false);
+					Call(mb, method, arg, hasArg);
 		}
 
 		// Calls a method of that name (any access level, inherited too) with zero or one parameter;
