@@ -11,10 +11,7 @@ namespace UnityEngine
 		Quaternion lrot = Quaternion.identity;
 		Vector3 lscale = Vector3.one;
 
-		public Transform parent {
-			get { return parentTr; }
-			set { SetParent(value, true); }
-		}
+		public Transform parent { get { return parentTr; } }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 
