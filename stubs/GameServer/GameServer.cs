@@ -132,6 +132,9 @@ public class GameServer
 			Send(c, service, w => { w.Write(function); body(w); });
 	}
 
+	// The player service's FriendOnlineStatus event.
+	void FriendStatus(IEnumerable<Client> to, uint id, bool online) { Event(to, PlayerService, 10, w => { w.Write(id); w.Write(online); }); }
+
 	IEnumerable<Client> Online(uint playerId) { return clients.Where(c => c.Player != null && c.Player.Id == playerId); }
 
 	Player Find(uint id) { return id >= 1 && id <= players.Count ? players[(int)id - 1] : null; }
@@ -177,8 +180,8 @@ public class GameServer
 		Reply(c, Login, 0, rpcId, w => { w.Write(p.Id); w.Write(isNew); });
 		Event(new[] { c }, TimeService, 0, w => w.Write(NowMillis));
 		foreach (uint friend in p.Friends)
-			Event(new[] { c }, PlayerService, 10, w => { w.Write(friend); w.Write(Online(friend).Any()); });
-		Event(clients.Where(x => x != c && x.Player != null && x.Player.Friends.Contains(p.Id)), PlayerService, 10, w => { w.Write(p.Id); w.Write(true); });
+			FriendStatus(new[] { c }, friend, Online(friend).Any());
+		FriendStatus(clients.Where(x => x != c && x.Player != null && x.Player.Friends.Contains(p.Id)), p.Id, true);
 	}
 
 	void Drop(Client c)
@@ -192,7 +195,7 @@ public class GameServer
 		foreach (Room room in rooms.Values.Where(x => x.Players.ContainsKey(p.Id)).ToArray())
 			Leave(room, p);
 		if (!Online(p.Id).Any())
-			Event(clients.Where(x => x.Player != null && x.Player.Friends.Contains(p.Id)), PlayerService, 10, w => { w.Write(p.Id); w.Write(false); });
+			FriendStatus(clients.Where(x => x.Player != null && x.Player.Friends.Contains(p.Id)), p.Id, false);
 	}
 
 	void HandlePlayer(Client c, Player me, byte function, BinaryReader r)
@@ -235,7 +238,7 @@ public class GameServer
 				uint friend = r.ReadUInt32();
 				if (Find(friend) != null && friend != me.Id && !me.Friends.Contains(friend)) {
 					me.Friends.Add(friend);
-					Event(new[] { c }, PlayerService, 10, w => { w.Write(friend); w.Write(Online(friend).Any()); });
+					FriendStatus(new[] { c }, friend, Online(friend).Any());
 				}
 				break;
 			}
