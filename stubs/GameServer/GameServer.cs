@@ -139,6 +139,8 @@ public class GameServer
 
 	Player Find(uint id) { return id >= 1 && id <= players.Count ? players[(int)id - 1] : null; }
 
+	Player Find(string name, byte source) { return players.FirstOrDefault(x => x.Name == name && x.Source == source); }
+
 	static void WriteOptional(BinaryWriter w, string value) { Write.Optional(Write.String)(w, value); }
 
 	void Handle(Client c, BinaryReader r)
@@ -169,7 +171,7 @@ public class GameServer
 			Send(c, Login, w => { w.Write((byte)0); w.Write(rpcId); w.Write((byte)1); w.Write("The name is empty"); });
 			return;
 		}
-		Player p = players.FirstOrDefault(x => x.Name == name && x.Source == source);
+		Player p = Find(name, source);
 		bool isNew = p == null;
 		if (isNew) {
 			p = new Player { Id = (uint)players.Count + 1, Name = name, Source = source };
@@ -214,7 +216,7 @@ public class GameServer
 				ushort rpcId = r.ReadUInt16();
 				string name = r.ReadString();
 				byte source = r.ReadByte();
-				Player p = players.FirstOrDefault(x => x.Name == name && x.Source == source);
+				Player p = Find(name, source);
 				Reply(c, PlayerService, 3, rpcId, w => { w.Write(p != null); if (p != null) w.Write(p.Id); });
 				break;
 			}
