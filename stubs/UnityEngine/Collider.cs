@@ -12,9 +12,7 @@ namespace UnityEngine
 
 		internal Vector3 WorldCenter { get { return transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, Center); } }
 
-		internal float MaxScale {
-			get { Vector3 s = transform.lossyScale; return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
-		}
+		internal static float MaxAbs(Vector3 s) { return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
 	}
 
 	public class BoxCollider : Collider
@@ -26,10 +24,7 @@ namespace UnityEngine
 
 		// Half of the largest scaled side.
 		internal override float Reach {
-			get {
-				Vector3 s = Vector3.Scale(size, transform.lossyScale);
-				return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))) / 2f;
-			}
+			get { return MaxAbs(Vector3.Scale(size, transform.lossyScale)) / 2f; }
 		}
 	}
 
@@ -39,7 +34,7 @@ namespace UnityEngine
 		public float radius = 0.5f;
 
 		internal override Vector3 Center { get { return center; } }
-		internal override float Reach { get { return radius * MaxScale; } }
+		internal override float Reach { get { return radius * MaxAbs(transform.lossyScale); } }
 	}
 
 	// Two enabled colliders on active objects are in contact when their centres are within the sum of
@@ -48,7 +43,7 @@ namespace UnityEngine
 	internal static class Triggers
 	{
 		internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
-		static readonly Dictionary<Collider, Vector3> lastCenter = new Dictionary<Collider, Vector3>();
+		static Dictionary<Collider, Vector3> lastCenter = new Dictionary<Collider, Vector3>();
 
 		internal static void Check()
 		{
@@ -62,9 +57,7 @@ namespace UnityEngine
 				centers[c] = p;
 				moved[c] = lastCenter.TryGetValue(c, out last) && last != p;
 			}
-			lastCenter.Clear();
-			foreach (KeyValuePair<Collider, Vector3> kv in centers)
-				lastCenter[kv.Key] = kv.Value;
+			lastCenter = centers;
 			contacts.RemoveWhere(p => !centers.ContainsKey(p.Item1) || !centers.ContainsKey(p.Item2));
 			// Centres and reaches once per check, and only colliders in a contact can leave one.
 			HashSet<Collider> touching = new HashSet<Collider>();

@@ -28,7 +28,7 @@ namespace UnityEngine
 		internal static int frameCount;
 		static readonly Stopwatch clock = Stopwatch.StartNew();
 		static double lastFrameWall;
-		static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
+		static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
 
 		internal static double RealSeconds { get { return RealTime ? clock.Elapsed.TotalSeconds : time; } }
 
@@ -118,20 +118,15 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 		}
 
-		public static void Pause(bool paused)
-		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (mb.gameObject.activeInHierarchy)
-					Call(mb, "OnApplicationPause", paused, true);
-		}
+		public static void Pause(bool paused) { SendToAll("OnApplicationPause", paused, true); }
 
 		public static void PressKey(KeyCode key) { keysPressed.Add(key); }
 
-		internal static void SendToAll(string method)
+		internal static void SendToAll(string method, object arg = null, bool hasArg = false)
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.gameObject.activeInHierarchy)
-					Call(mb, method, null, false);
+					Call(mb, method, arg, hasArg);
 		}
 
 		// Calls a method of that name (any access level, inherited too) with zero or one parameter;
@@ -170,7 +165,7 @@ namespace UnityEngine
 
 		static MethodInfo[] Methods(Type type, string name)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name;
+			(Type, string) key = (type, name);
 			MethodInfo[] found;
 			if (methodCache.TryGetValue(key, out found))
 				return found;
