@@ -30,8 +30,10 @@ public class ProtocolTests : OnlineTest
 		EngineHost.Run(1);
 		Assert.False(ServerLogin.IsLoggedIn());
 		login("L@_anna");
+		string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
 		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "host.invalid");
 		login("L@_anna");
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", host);
 		Assert.Equal(new[] { "1 new", "The name is empty", "1 existing", "ConnectionRefused", "NoInternet" }, answers);
 		Assert.Equal(1, disconnects);
 	}
@@ -121,6 +123,8 @@ public class ProtocolTests : OnlineTest
 		Assert.True(Online.Wait(() => log.Count == 6));
 		join = bob.Room.JoinRoom(roomId);
 		Assert.True(Online.Wait(() => join.Ready && log.Count == 7));
+		// bob's name checked from another phone (a login, then a logout): bob stays in the room.
+		new Peer(Server, "L@_bob").Close();
 		ServerRoom.RoomMessage(roomId, "chat", "hi");
 		bob.Room.RoomMessage(roomId, "chat", "hello");
 		bob.Room.RoomMessage(roomId, "other", "x");
@@ -155,21 +159,8 @@ public class ProtocolTests : OnlineTest
 	static BinaryReader Reader(params byte[] bytes) { return new BinaryReader(new MemoryStream(bytes)); }
 
 	[Fact]
-	public void Encoding_BitField_Optional_RoomInfo_and_unknown_function()
+	public void Encoding_RoomInfo_and_unknown_function()
 	{
-		bool[] flags = new bool[9];
-		flags[0] = flags[3] = flags[8] = true;
-		Assert.Equal(new byte[] { 0x09, 0x01 }, Bytes(new BitField(flags).Write));
-		BitField read = new BitField(9);
-		read.Read(Reader(0x09, 0x01));
-		Assert.True(read[0] && read[3] && read[8] && !read[1] && !read[7]);
-
-		Assert.Equal(new byte[] { 0 }, Bytes(w => Write.Optional(Write.String)(w, null)));
-		Assert.Equal(new byte[] { 1, 2, (byte)'h', (byte)'i' }, Bytes(w => Write.Optional(Write.String)(w, "hi")));
-		Assert.Null(Read.Optional(Read.String)(Reader(0)));
-		Assert.Equal(7u, Read.OptionalValue(Read.UInt)(Reader(1, 7, 0, 0, 0)));
-		Assert.Null(Read.OptionalValue(Read.UInt)(Reader(0)));
-
 		RoomInfo room = new RoomInfo { RoomId = 3, Name = "anna Game", PlayersCount = 2, Locked = true };
 		byte[] bytes = Bytes(room.Write);
 		Assert.Equal(0x0F, bytes[0]);

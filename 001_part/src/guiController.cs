@@ -459,7 +459,7 @@ public partial class guiController : MonoBehaviour
 		else
 		{
 			string text2 = ((UILabel)GameObject.Find("Panel-OnlineSettings/Offset/PlayerName").GetComponent(typeof(UILabel))).text;
-			text2.ToLower();
+			text2 = text2.ToLower();
 			this.stopUsernameTween();
 			{
 				// Online usernames need at least 4 characters before a login is attempted.
@@ -1283,6 +1283,7 @@ public partial class guiController : MonoBehaviour
     public void gotoLobbyAfterLogin()
 	{
 		this.spinner.SetActive(false);
+		this.onlineSettingsOKButton.SetActive(true);
 		if (ServerLogin.IsLoggedIn())
 		{
 			this.onlineSettings.SetActive(false);

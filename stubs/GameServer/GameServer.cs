@@ -194,10 +194,12 @@ public class GameServer
 		if (p == null)
 			return;
 		Console.WriteLine("Drop " + p.Name + ": id " + p.Id);
+		// The player leaves his rooms and goes offline with his last connection.
+		if (Online(p.Id).Any())
+			return;
 		foreach (Room room in rooms.Values.Where(x => x.Players.ContainsKey(p.Id)).ToArray())
 			Leave(room, p);
-		if (!Online(p.Id).Any())
-			FriendStatus(clients.Where(x => x.Player != null && x.Player.Friends.Contains(p.Id)), p.Id, false);
+		FriendStatus(clients.Where(x => x.Player != null && x.Player.Friends.Contains(p.Id)), p.Id, false);
 	}
 
 	void HandlePlayer(Client c, Player me, byte function, BinaryReader r)
