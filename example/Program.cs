@@ -11,12 +11,14 @@ public static class Program
 	/// <summary>Game time before which Main runs no further command (set by "wait").</summary>
 	public static double ResumeAt;
 
-	static void Main()
+	// args: behaviours of the game (ServerExample) that join the scene, each on an object of its name.
+	static void Main(string[] args)
 	{
-		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_HOST")))
-			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+		PointServerHostHere();
 		EngineHost.RealTime = true;
 		Scene.Build();
+		foreach (string behaviour in args)
+			new GameObject(behaviour).AddComponent(typeof(LudoGame).Assembly.GetType(behaviour, true));
 		BlockingCollection<string> lines = new BlockingCollection<string>();
 		Thread reader = new Thread(() => {
 			string line;
@@ -40,6 +42,13 @@ public static class Program
 			} else if (lines.IsCompleted)
 				Application.Quit();
 		}
+	}
+
+	/// <summary>The game server's host is this machine unless GAME_SERVER_HOST names one.</summary>
+	public static void PointServerHostHere()
+	{
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_HOST")))
+			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
 	}
 
 	/// <summary>Runs one command line as Main does on the player loop.</summary>

@@ -249,6 +249,7 @@ public static class Scene
 			"checkBoxSnow", "CheckBox-Snow", "checkBoxSnowGround", "CheckBox-SnowGround", "checkBoxSantaHat", "CheckBox-SantaHat");
 		Set("CheckBox-Snow", typeof(UIToggle), "eventReceiver", "ChristmasSettings", "functionName", "snowOnOff");
 		Set("CheckBox-SnowGround", typeof(UIToggle), "eventReceiver", "ChristmasSettings", "functionName", "snowGroundOnOff");
+		Set("CheckBox-SantaHat", typeof(UIToggle), "eventReceiver", "ChristmasSettings", "functionName", "santaHatOnOff");
 		Set("LudoGame", typeof(guiController),
 			"BG", "Panel-BG", "characterChooserPanel", "Panel-CharacterChooser", "messagePanel", "Panel-Message",
 			"playerSettings", "Panel-PlayerSettings", "setPlayerTypePanel", "Panel-SetPlayerType",

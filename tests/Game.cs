@@ -27,6 +27,7 @@ public abstract class SceneTest : IDisposable
 	protected void Launch(params string[] lines)
 	{
 		Environment.CurrentDirectory = folder;
+		Program.PointServerHostHere();
 		EngineHost.RealTime = false;
 		EngineHost.Reset();
 		LudoGame.gameActive = false;
@@ -45,6 +46,13 @@ public abstract class SceneTest : IDisposable
 				Program.Run(line);
 				EngineHost.Run(step);
 			}
+	}
+
+	// On to the main menu as a user gets there: SKIP on the first start; a later start has none, and
+	// the short intro leads there by itself.
+	protected void ToMenu()
+	{
+		Do(Scene.Find("Skip-Button").activeInHierarchy ? "LudoGame skipIntroButtonPressed" : "wait 8.5");
 	}
 
 	protected static string Shown(string path = null)

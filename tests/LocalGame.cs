@@ -12,10 +12,11 @@ public class LocalGameTests : SceneTest
 
 	public LocalGameTests() : base(0.5f) { Launch(); }
 
-	// A start of the app in the test's folder, the intro skipped; commands are each followed by half a second.
+	// A start of the app in the test's folder, on to the main menu; commands are each followed by half a second.
 	void Launch()
 	{
-		Launch("LudoGame skipIntroButtonPressed");
+		Launch("wait 0.5");
+		ToMenu();
 		game = ludo.GetComponent<LudoGame>();
 	}
 
@@ -190,9 +191,16 @@ public class LocalGameTests : SceneTest
 		Do("CheckBox-Snow OnClick", "ChristmasSettings hideSettings");
 		Assert.False(game.gamePaused);
 		Assert.False(Scene.Find("Snow").activeSelf);
+		// The Santa hats off, on the pawns and at the next start, then on again.
+		Do("CheckBox-SantaHat OnClick");
+		Assert.False(Scene.Find("Pawn-Red-0/Model/SantaHat").activeSelf);
 		Launch();
 		Assert.False(Scene.Find("Snow").activeSelf);
 		Assert.True(Scene.Find("SnowGround").activeSelf);
+		Assert.False(Scene.Find("CheckBox-SantaHat").GetComponent<UIToggle>().value);
+		Assert.False(Scene.Find("Pawn-Red-0/Model/SantaHat").activeSelf);
+		Do("CheckBox-SantaHat OnClick");
+		Assert.True(Scene.Find("Pawn-Red-0/Model/SantaHat").activeSelf);
 	}
 
 	// Rules the game rests on.
@@ -212,7 +220,7 @@ public class LocalGameTests : SceneTest
 			Assert.Equal("Lane-" + colours[seat] + "-Goal", path[56].name);
 		}
 		// From home only a 6, on the path what fits into what is left of it, from the goal nothing.
-		Place(1, 50);
+		Place(1, 40);
 		Place(2, 51);
 		Place(3, 56);
 		for (int roll = 1; roll <= 6; roll++)
@@ -224,7 +232,11 @@ public class LocalGameTests : SceneTest
 		Assert.Equal(new[] { 0, 56, -1 }, new[] { game.curPlayer, Pawn(3).currentIndex, Pawn(5).currentIndex });
 		Program.Run("Pawn-Red-1 OnMouseDown");
 		Assert.True(EngineHost.RunUntil(() => game.curPlayer == 1, 20));
-		Assert.Equal(50 + rolled, Pawn(1).currentIndex);
+		Assert.Equal(40 + rolled, Pawn(1).currentIndex);
+		// Not onto a field its own colour holds (the goal takes several, above): Blue's start field, two fields on.
+		Place(4, 0);
+		Place(5, 2);
+		Assert.Equal(new[] { false, false, true }, new[] { game.canMove(6, 6), game.canMove(4, 2), game.canMove(4, 1) });
 	}
 
 	[Fact]

@@ -26,8 +26,12 @@ public class OnlinePlayTests : SceneTest
 		Server.Stop();
 	}
 
-	// A start of the app in the test's folder, the intro skipped; commands are each followed by half a second.
-	void Launch() { Launch("wait 0.5", "LudoGame skipIntroButtonPressed"); }
+	// A start of the app in the test's folder, on to the main menu; commands are each followed by half a second.
+	void Launch()
+	{
+		Launch("wait 0.5");
+		ToMenu();
+	}
 
 	static void Until(Func<bool> done, float seconds = 30)
 	{
@@ -92,20 +96,28 @@ public class OnlinePlayTests : SceneTest
 		Do("type Panel-OnlineSettings/Offset/PlayerName alice");
 		Until(() => Shown("Panel-usernameError").Contains("SERVER_CONNECTION_ERROR"));
 		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + Server.Port);
-		Do("LudoGame usenameErrorMessageOKButton", "type Panel-OnlineSettings/Offset/PlayerName alice");
+		Do("LudoGame usenameErrorMessageOKButton", "type Panel-OnlineSettings/Offset/PlayerName Alice");
 		Until(() => ServerLogin.IsLoggedIn());
 		Assert.Equal("L@_alice", OnlinePlay.username);
 		Do("LudoGame onlineSettingsOKButtonPressed");
 		Assert.Contains("RANDOMPLAY", Shown("Panel-OnlineLobby"));
 
-		// A restart keeps the name: the settings show it and OK logs in to the same account.
+		// A restart keeps the name: the settings show it and OK logs in to the same account. OK is
+		// hidden while that login runs and back when it ends, failed or not.
 		uint id = OnlinePlay.myPlayerId;
 		Launch();
 		Do("LudoGame mmOnlineGame");
 		Assert.Contains("Label-UserInfo: alice", Shown("Panel-OnlineSettings"));
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:1");
+		Do("LudoGame onlineSettingsOKButtonPressed");
+		Until(() => Shown("Panel-OnlineSettings").Contains("OK-Button"));
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + Server.Port);
 		Do("LudoGame onlineSettingsOKButtonPressed");
 		Until(() => ServerLogin.IsLoggedIn() && Shown().Contains("RANDOMPLAY"));
 		Assert.Equal(id, OnlinePlay.myPlayerId);
+		Do("LudoGame backFromLobby", "LudoGame mmOnlineGame");
+		Assert.Contains("OK-Button", Shown("Panel-OnlineSettings"));
+		Do("LudoGame onlineSettingsOKButtonPressed");
 
 		// The server goes down and comes back: the game logs in again after 2 seconds.
 		Server.Stop();

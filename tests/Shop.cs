@@ -30,7 +30,12 @@ public class ShopTests : SceneTest
 	}
 
 	// The app started (again) in the same folder, on the main menu.
-	void Start() { Launch("wait 1", "LudoGame skipIntroButtonPressed", "wait 1"); }
+	void Start()
+	{
+		Launch("wait 1");
+		ToMenu();
+		Do("wait 1");
+	}
 
 	static int Coins { get { return DBManager.GetFunds("Coins"); } }
 
@@ -185,7 +190,7 @@ public class ShopTests : SceneTest
 	public void CooldownsComeFromStoredEndTimes()
 	{
 		int now = Scene.Find("FreeOffers").GetComponent<IAPFreeOffers>().getSeconds();
-		PlayerPrefs.SetInt("cdFB", now + 600);
+		PlayerPrefs.SetInt("cdFB", now + 610);
 		PlayerPrefs.SetInt("cdTW", now - 5);
 		PlayerPrefs.Save();
 		Start();

@@ -16,7 +16,7 @@ public class ChristmasSettings : MonoBehaviour {
 
 	bool enableSnow 				= true;
 	bool enableSnowGround 			= true;
-	bool enableSantaHat;
+	bool enableSantaHat				= true;
 
 
 	public UIToggle checkBoxSnow;
@@ -56,8 +56,6 @@ public class ChristmasSettings : MonoBehaviour {
 			if(PlayerPrefs.HasKey("christmasSantaHat")){
 				
 				if((PlayerPrefs.GetInt("christmasSantaHat") == 0)){
-					// Nothing here ever sets the hat flag true, so its checkbox starts off even
-					// when the saved value is 1.
 					enableSantaHat = false;
 				}
 			}
@@ -92,6 +90,7 @@ public class ChristmasSettings : MonoBehaviour {
 		
 		snowGround.SetActive(enableSnowGround);
 		
+		ludoGO.SendMessage("updateSantaHats");
 
 		// The in-game hat button follows the master switch, not the hat setting.
 		inGameSantaHatButton.SetActive(enable);
@@ -120,6 +119,15 @@ public class ChristmasSettings : MonoBehaviour {
 	}
 
 	
+
+	public virtual void santaHatOnOff(){
+
+		enableSantaHat = checkBoxSantaHat.value;
+
+		saveState(enableSantaHat, "christmasSantaHat");
+
+		setStates();
+	}
 
 	/// <summary>
 	/// Stores a bool as 1 or 0 and saves at once, so the setting survives a crash.

@@ -131,13 +131,20 @@ public partial class LudoGame : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// doMovePlayer's rule: the roll must fit what is left of the path; from home only a 6.
+	/// doMovePlayer's rule: the roll must fit what is left of the path; from home only a 6. No pawn
+	/// moves onto a field its own colour holds but the goal, which holds several.
 	/// </summary>
 	public bool canMove (int pawnIndex, int roll)
 	{
 		characterController c = pawn(pawnIndex);
-		if (c.currentIndex == -1) return (roll == 6);
-		return (roll <= c.playerPath.Length - c.currentIndex - 1);
+		if (c.currentIndex == -1 ? roll != 6 : roll > c.playerPath.Length - c.currentIndex - 1) return false;
+		FieldStatus target = targetField(c, roll);
+		return (target.fieldType == fieldTypeEnum.Goal || target.fieldColor != c.playerColor);
+	}
+
+	FieldStatus targetField (characterController c, int roll)
+	{
+		return c.playerPath[c.currentIndex == -1 ? 0 : c.currentIndex + roll].GetComponent<FieldStatus>();
 	}
 
 	/// <summary>
@@ -169,7 +176,7 @@ public partial class LudoGame : MonoBehaviour {
 			{
 			if (!canMove(n, diceRoll)) continue;
 			characterController c = pawn(n);
-			FieldStatus target = c.playerPath[c.currentIndex == -1 ? 0 : c.currentIndex + diceRoll].GetComponent<FieldStatus>();
+			FieldStatus target = targetField(c, diceRoll);
 			int score = (target.objectOnField != null && target.fieldColor != c.playerColor) ? 100 : (c.currentIndex == -1 ? 60 : c.currentIndex);
 			if (score > bestScore) { best = n; bestScore = score; }
 			}
