@@ -48,10 +48,11 @@ public abstract class SceneTest : IDisposable
 			}
 	}
 
-	// On to the main menu as a user gets there: SKIP on the first start; a later start has none, and
-	// the short intro leads there by itself.
-	protected void ToMenu()
+	// A start (Launch) on to the main menu as a user gets there: SKIP on the first start; a later
+	// start has none, and the short intro leads there by itself.
+	protected void LaunchToMenu()
 	{
+		Launch("wait 0.5");
 		Do(Scene.Find("Skip-Button").activeInHierarchy ? "LudoGame skipIntroButtonPressed" : "wait 8.5");
 	}
 

@@ -15,8 +15,7 @@ public class LocalGameTests : SceneTest
 	// A start of the app in the test's folder, on to the main menu; commands are each followed by half a second.
 	void Launch()
 	{
-		Launch("wait 0.5");
-		ToMenu();
+		LaunchToMenu();
 		game = ludo.GetComponent<LudoGame>();
 	}
 

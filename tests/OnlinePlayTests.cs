@@ -17,20 +17,13 @@ public class OnlinePlayTests : SceneTest
 	public OnlinePlayTests() : base(0.5f)
 	{
 		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + Server.Port);
-		Launch();
+		LaunchToMenu();
 	}
 
 	public override void Dispose()
 	{
 		base.Dispose();
 		Server.Stop();
-	}
-
-	// A start of the app in the test's folder, on to the main menu; commands are each followed by half a second.
-	void Launch()
-	{
-		Launch("wait 0.5");
-		ToMenu();
 	}
 
 	static void Until(Func<bool> done, float seconds = 30)
@@ -105,7 +98,7 @@ public class OnlinePlayTests : SceneTest
 		// A restart keeps the name: the settings show it and OK logs in to the same account. OK is
 		// hidden while that login runs and back when it ends, failed or not.
 		uint id = OnlinePlay.myPlayerId;
-		Launch();
+		LaunchToMenu();
 		Do("LudoGame mmOnlineGame");
 		Assert.Contains("Label-UserInfo: alice", Shown("Panel-OnlineSettings"));
 		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:1");
@@ -235,7 +228,7 @@ public class OnlinePlayTests : SceneTest
 		// ...and loads it at its next login: here what anna's other phone saved meanwhile.
 		Peer phone = new Peer(Server, "A@_anna");
 		phone.Player.SetValue("sis", sis.Value.Replace("\"Coins\":\"70\"", "\"Coins\":\"90\""));
-		Launch();
+		LaunchToMenu();
 		Assert.Equal(70, SIS.DBManager.GetFunds("Coins"));
 		Do("LudoGame login");
 		Until(() => SIS.DBManager.GetFunds("Coins") == 90);

@@ -32,8 +32,7 @@ public class ShopTests : SceneTest
 	// The app started (again) in the same folder, on the main menu.
 	void Start()
 	{
-		Launch("wait 1");
-		ToMenu();
+		LaunchToMenu();
 		Do("wait 1");
 	}
 
@@ -190,7 +189,7 @@ public class ShopTests : SceneTest
 	public void CooldownsComeFromStoredEndTimes()
 	{
 		int now = Scene.Find("FreeOffers").GetComponent<IAPFreeOffers>().getSeconds();
-		PlayerPrefs.SetInt("cdFB", now + 610);
+		PlayerPrefs.SetInt("cdFB", now + 605);
 		PlayerPrefs.SetInt("cdTW", now - 5);
 		PlayerPrefs.Save();
 		Start();
