@@ -92,8 +92,9 @@ public class OnlinePlayTests : SceneTest
 		Do("LudoGame usenameErrorMessageOKButton", "type Panel-OnlineSettings/Offset/PlayerName Alice");
 		Until(() => ServerLogin.IsLoggedIn());
 		Assert.Equal("L@_alice", OnlinePlay.username);
-		Do("LudoGame onlineSettingsOKButtonPressed");
+		Do("LudoGame onlineSettingsCharacterButtonPressed", "ScrollView-CMS characterPressed Owl", "LudoGame onlineSettingsOKButtonPressed");
 		Assert.Contains("RANDOMPLAY", Shown("Panel-OnlineLobby"));
+		Assert.Equal("Owl", (string)SIS.DBManager.GetPlayerData("onlineCharacterName"));
 
 		// A restart keeps the name: the settings show it and OK logs in to the same account. OK is
 		// hidden while that login runs and back when it ends, failed or not.
@@ -232,6 +233,17 @@ public class OnlinePlayTests : SceneTest
 		Assert.Equal(70, SIS.DBManager.GetFunds("Coins"));
 		Do("LudoGame login");
 		Until(() => SIS.DBManager.GetFunds("Coins") == 90);
+
+		// Coins won offline are newer than the server's data: the next login keeps and saves them.
+		ServerLogin.Logout();
+		Do("CoinHandler addCoins 5");
+		Assert.Equal(1, PlayerPrefs.GetInt("nso"));
+		Do("LudoGame login");
+		Until(() => PlayerPrefs.GetInt("nso") == 0);
+		sis = bob.Player.GetPlayerValue(anna, "sis");
+		Until(() => sis.Ready);
+		Assert.Equal(95, SIS.DBManager.GetFunds("Coins"));
+		Assert.Equal(PlayerPrefs.GetString("data"), sis.Value);
 	}
 
 	// alice (this scene) and bob (a peer, the room's creator) at a game: alice red, bob blue.

@@ -143,11 +143,27 @@ public class ProtocolTests : OnlineTest
 	[Fact]
 	public void Job5_Clock_syncs_after_login()
 	{
+		// A round trip answered here: the server's stamp is its time halfway through it, so the
+		// time read then is the stamp plus what has passed since that midpoint.
+		NetworkDispatcher dispatcher = new GameObject("NetworkDispatcher").AddComponent<NetworkDispatcher>();
+		ServerTime clock = dispatcher.gameObject.AddComponent<ServerTime>();
+		clock.SyncStepCount = 1;
+		long sent = ClientMillis;
+		clock.SetOrigin(0);
+		EngineHost.Run(0.1f);
+		((ServiceTime)dispatcher.ServiceTime)._Recv(Reader(Bytes(w => { w.Write((byte)1); w.Write((ushort)1); w.Write((byte)0); w.Write(5000L); })));
+		Assert.True(Online.Wait(() => clock.Latency > 0));
+		Assert.Equal(5000 + ClientMillis - (sent + (long)clock.Latency / 2), clock.TimeMillis);
+		UnityEngine.Object.Destroy(dispatcher.gameObject);
+		EngineHost.Run(0.1f);
+
 		Online.Login(Server, "L@_anna");
 		IServerTime time = Singleton<IServerTime>.Instance;
 		Assert.True(Online.Wait(() => time.Latency > 0));
 		Assert.InRange(time.TimeMillis - GameServer.NowMillis, -1000 - 3 * time.Latency, 1000 + 3 * time.Latency);
 	}
+
+	static long ClientMillis { get { return (long)(Time.realtimeSinceStartup * ServerTime.Sec2Millis); } }
 
 	static byte[] Bytes(Action<BinaryWriter> write)
 	{

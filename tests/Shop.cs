@@ -108,6 +108,8 @@ public class ShopTests : SceneTest
 	[Fact]
 	public void Job16_SharingRatingFanPagesAndAds()
 	{
+		// The first start's screenshot is read once it is written.
+		Assert.DoesNotContain("Exception", log.ToString());
 		DBManager.SetPlayerData("uname", new SimpleJSON.JSONData("L@_Tester"));
 		DBManager.Save();
 		Start();

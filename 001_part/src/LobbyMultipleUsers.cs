@@ -10,6 +10,7 @@ public class LobbyMultipleUsers : MonoBehaviour
 {
 	public virtual void Start()
 	{
+		fullHeight = spriteBG.height;
 	}
 	
 	public virtual void showMultipleUser(Hashtable @params)
@@ -25,7 +26,7 @@ public class LobbyMultipleUsers : MonoBehaviour
 		Os = getOS(username);
 		userLabels[1].text = (((((username.Substring(3) + " (id=") + @params["id1"]) + ")") + Os)) as string;
 		// An id2 of 0 means there is no third player, so the background shrinks and the third row
-		// is hidden.
+		// is hidden; with a third player it has its full height again.
 		if (RuntimeServices.EqualityOperator(@params["id2"], 0))
 		{
 			spriteBG.height = 320;
@@ -33,6 +34,7 @@ public class LobbyMultipleUsers : MonoBehaviour
 		}
 		else
 		{
+			spriteBG.height = fullHeight;
 			user2GO.SetActive(true);
 			username = ((string)RuntimeServices.Coerce(@params["name2"], typeof(string)));
 			Os = getOS(username);
@@ -90,6 +92,8 @@ public class LobbyMultipleUsers : MonoBehaviour
 	public UILabel[] userLabels;
 	
 	public UISprite spriteBG;
+	
+	int fullHeight;
 	
 	public GameObject requesterGO;
 }

@@ -427,9 +427,8 @@ public class OnlinePlay : MonoBehaviour
 			}
 			StartCoroutine(waitAndRetry(failReason));
 		}
-		// This runs whether or not the join succeeded. The invite carries myRoomId, which is 0
-		// after a failed join.
-		if (sendGameInviteTo != 0)
+		// The invite carries myRoomId, so it waits for a join that succeeded.
+		if (isSuccess && sendGameInviteTo != 0)
 		{
 			sendGameInvite();
 		}
@@ -448,7 +447,7 @@ public class OnlinePlay : MonoBehaviour
 			joinRoomRetry--;
 			if (joinRoomRetry > 0)
 			{
-				ServerRoom.JoinRoom((uint)receivedInviteToRoomId, joinRoomResult);
+				ServerRoom.JoinRoom((uint)tryJoinRoom, joinRoomResult);
 			}
 			else
 			{
@@ -515,10 +514,12 @@ public class OnlinePlay : MonoBehaviour
 			{
 				friendsIds[i] = friendsIds[i + 1];
 				friendsNames[i] = friendsNames[i + 1];
+				friendsOnlineStatus[i] = friendsOnlineStatus[i + 1];
 				continue;
 			}
 			friendsIds[i] = -1;
 			friendsNames[i] = string.Empty;
+			friendsOnlineStatus[i] = false;
 		}
 	}
 

@@ -72,11 +72,11 @@ public class SaveGameDataOnline : MonoBehaviour {
 					}
 				}
 				loadingFromServer = false;
+
+				if(saveSIS) {  //only when signin, if sis are not empty	
+					saveData();
+				}
 			});
-			
-			if(saveSIS) {  //only when signin, if sis are not empty	
-				saveData();
-			}
 		}		
 
 	}

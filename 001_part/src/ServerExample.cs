@@ -32,7 +32,7 @@ public class ServerExample : MonoBehaviour {
                     "Test Room",
 
                     //This callback is called upon SUCCESSFUL room creation. Room is not joined unless we call ServerRoom.JoinRoom(id)
-                    newRoomId => DoSomethingWithRooms(newRoomId)
+                    newRoomId => DoSomethingWithRooms(newRoomId, playerId)
                 );
             },
 
@@ -96,7 +96,7 @@ public class ServerExample : MonoBehaviour {
         ServerPlayer.PlayerMessage(targets, "wrong_message");
     }
 
-    void DoSomethingWithRooms(uint newRoomId) {
+    void DoSomethingWithRooms(uint newRoomId, uint myPlayerId) {
         // Callback handle Room update from server:
         ServerRoom.SetHandler_UpdateRoomData(
             (roomId, update) => Debug.Log("EXAMPLE: UpdateRoomData [" + roomId + "]: " + update)
@@ -161,9 +161,9 @@ public class ServerExample : MonoBehaviour {
         ServerRoom.GetPlayers(
             newRoomId,
             players => {
-                // Expects an entry at key 2 holding a Hashtable of that player's values.
-                Hashtable playerId = players[2] as Hashtable;
-                Debug.Log("EXAMPLE: Room GetPlayers player [2]: " + playerId["test_prd"]);
+                // The entry at this player's own id holds a Hashtable of the values it set.
+                Hashtable playerId = players[(int)myPlayerId] as Hashtable;
+                Debug.Log("EXAMPLE: Room GetPlayers player [" + myPlayerId + "]: " + playerId["test_prd"]);
             }
         );
 

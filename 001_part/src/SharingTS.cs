@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Analytics;
 using System.IO;
+using System.Collections;
 
 /// <summary>
 /// Keeps a screenshot texture ready so share() can attach it to the native share sheet along with
@@ -14,15 +15,15 @@ public class SharingTS : MonoBehaviour
     string pathToImage;
     Texture2D myTexture;
 
-    public virtual void Awake()
+    public virtual IEnumerator Start()
     {
         var filename = "myScreenshot.png";
-        // The file is read back right after this call. If the capture has not been written yet,
-        // the FileStream open throws.
+        // The capture is written at the end of this frame, so the file is read back in the next one.
         Application.CaptureScreenshot(filename);
         pathToImage = Path.Combine(Application.persistentDataPath, filename);
+        yield return null;
 
-        // The UI is switched back on only after the capture is requested, so the image is taken
+        // The UI is switched back on only after the capture is written, so the image is taken
         // before the panel shows.
         uiRoot.SetActive(true);
 

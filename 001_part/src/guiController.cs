@@ -1234,9 +1234,7 @@ public partial class guiController : MonoBehaviour
     public void saveOnlinePrefs()
 	{
 		PlayerPrefs.SetInt("onlineColorID", this.onlineColorID);
-		string text = this.onlineCharacterName;
-		// The name is not lower-cased here, unlike the other purchase checks, so names with
-		// capitals are looked up as written.
+		string text = this.onlineCharacterName.ToLower();
 		text = text.Replace(" ", string.Empty);
 		if (SIS.DBManager.isPurchased(text))
 		{

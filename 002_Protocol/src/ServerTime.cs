@@ -56,10 +56,10 @@ public class ServerTime : Singleton<IServerTime>, Protocol.IServiceTimeListener,
     public long TimeMillis { get { return ClientMillis + ShiftMillis; } }
 
     /// <summary>
-    /// Example: syncDelta 5000, latency 80 and LagCompensation 0 give a shift of 5000 - 40 + 0 =
-    /// 4960 ms.
+    /// Example: syncDelta 5000 and LagCompensation 0 give a shift of 5000 ms; syncDelta is already
+    /// measured against the round trip's midpoint.
     /// </summary>
-    public long ShiftMillis { get { return syncDelta - latency / 2 + LagCompensation; } }
+    public long ShiftMillis { get { return syncDelta + LagCompensation; } }
 
     public float Shift { get { return ShiftMillis * Millis2Sec; } }
 

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public static class Application
 	{
-		internal static string dataFolder;
+		internal static string dataFolder, screenshot;
 
 		// The working folder at the first use after start or EngineHost.Reset.
 		public static string persistentDataPath {
@@ -27,10 +27,17 @@ namespace UnityEngine
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
-		// No screen here: writes a blank 1x1 white PNG.
+		// No screen here: a blank 1x1 white PNG, written at the end of the frame as Unity does.
 		public static void CaptureScreenshot(string filename)
 		{
-			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC"));
+			screenshot = Path.Combine(persistentDataPath, filename);
+		}
+
+		internal static void WriteScreenshot()
+		{
+			if (screenshot != null)
+				File.WriteAllBytes(screenshot, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC"));
+			screenshot = null;
 		}
 	}
 

@@ -63,6 +63,7 @@ namespace UnityEngine
 					Call(mb, "OnAnimatorMove", null, false);
 			}
 			Each("LateUpdate");
+			Application.WriteScreenshot();
 			Triggers.Check();
 			for (int i = 0; i < destroyQueue.Count; i++)
 				if (destroyQueue[i].at <= time) {
@@ -114,7 +115,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			MousePosition = Vector3.zero;
 			Triggers.contacts.Clear();
-			Application.dataFolder = null;
+			Application.dataFolder = Application.screenshot = null;
 			PlayerPrefs.Load();
 		}
 
