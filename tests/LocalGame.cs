@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The local game (jobs 11 to 13) through the example's scene and commands, frames of exactly 1/60 s,
+// The local game through the example's scene and commands, frames of exactly 1/60 s,
 // PlayerPrefs in a temp folder. The dice is random: where a rule needs a given roll, the test sends
 // it to the pawn's doMovePlayer, the call LudoGame makes after a roll.
 public class LocalGameTests : SceneTest
@@ -73,7 +73,7 @@ public class LocalGameTests : SceneTest
 	}
 
 	[Fact]
-	public void Job11_Tutorial_on_the_first_start_then_two_humans_and_a_computer()
+	public void Tutorial_on_the_first_start_then_two_humans_and_a_computer()
 	{
 		Do("LudoGame mmStartGame");
 		Assert.Equal("TUTORIAL (1/7)", Text("RequesterInfoOK/Header"));
@@ -119,7 +119,7 @@ public class LocalGameTests : SceneTest
 	}
 
 	[Fact]
-	public void Job12_A_game_to_the_results_and_a_restart()
+	public void A_game_to_the_results_and_a_restart()
 	{
 		StartGame("Human", "Human", "Computer", "None");
 		// Near the end, as a saved game comes back: three pawns of each seat in the goal.
@@ -146,7 +146,7 @@ public class LocalGameTests : SceneTest
 	}
 
 	[Fact]
-	public void Job13_Save_and_load_restart_camera_and_Christmas_settings()
+	public void Save_and_load_restart_camera_and_Christmas_settings()
 	{
 		StartGame("Human", "Human", "None", "None");
 		Place(0, 5);

@@ -78,7 +78,7 @@ public class OnlinePlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job1_Login()
+	public void Login()
 	{
 		Settings("abc");
 		Assert.Contains("USERNAME_MIN_4CHARS", Shown("Panel-usernameError"));
@@ -129,10 +129,10 @@ public class OnlinePlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job3_Friends()
+	public void Friends()
 	{
 		uint alice = Enter("alice");
-		Peer bob = new Peer(Server, "L@_bobby"), andy = new Peer(Server, "A@_andy"), lars = new Peer(Server, "L@_andy");
+		Peer bob = new Peer(Server, "L@_bobby"), andy = new Peer(Server, "A@_andy"), andyOnLogin = new Peer(Server, "L@_andy");
 		AddFriend("BOBBY");
 		Assert.Contains("L@_bobby/OnlineStatus/Label-OnlineStatus: INVITE", Shown("friendsScrollView"));
 		bob.Player.AddFriend(alice);
@@ -147,7 +147,7 @@ public class OnlinePlayTests : SceneTest
 		Do("Panel-RequesterInfoOK okPressed", "LudoGame showRewardRequester");
 		Assert.True(Scene.Find("RequesterRewards/CheckMark-0").activeSelf);
 		andy.Close();
-		lars.Close();
+		andyOnLogin.Close();
 
 		// Each hears the other drop.
 		bob.Close();
@@ -162,7 +162,7 @@ public class OnlinePlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job6_RandomPlay()
+	public void RandomPlay()
 	{
 		uint alice = Enter("alice");
 		Peer bob = new Peer(Server, "L@_bobby");
@@ -184,7 +184,7 @@ public class OnlinePlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job7_Invite()
+	public void Invite()
 	{
 		uint alice = Enter("alice");
 		Peer bob = new Peer(Server, "L@_bobby");
@@ -208,7 +208,7 @@ public class OnlinePlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job8_SaveOnline()
+	public void SaveOnline()
 	{
 		Enter("alice");
 		Assert.Equal(1, PlayerPrefs.GetInt("nso"));
@@ -285,7 +285,7 @@ public class OnlinePlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job9_OnlineGame()
+	public void OnlineGame()
 	{
 		uint room;
 		Peer bob = SitDown(out room);

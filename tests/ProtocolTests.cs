@@ -10,7 +10,7 @@ using Xunit;
 public class ProtocolTests : OnlineTest
 {
 	[Fact]
-	public void Job1_Login_new_existing_failures_and_disconnect()
+	public void Login_new_existing_failures_and_disconnect()
 	{
 		List<string> answers = new List<string>();
 		int disconnects = 0;
@@ -39,7 +39,7 @@ public class ProtocolTests : OnlineTest
 	}
 
 	[Fact]
-	public void Job2_Player_data_other_players_and_accounts()
+	public void Player_data_other_players_and_accounts()
 	{
 		Peer bob = new Peer(Server, "L@_bob");
 		bob.Player.SetValue("level", "7");
@@ -60,7 +60,7 @@ public class ProtocolTests : OnlineTest
 	}
 
 	[Fact]
-	public void Job3_Friends_status_and_player_messages()
+	public void Friends_status_and_player_messages()
 	{
 		List<string> heard = new List<string>();
 		List<uint> friends = null;
@@ -93,7 +93,7 @@ public class ProtocolTests : OnlineTest
 	}
 
 	[Fact]
-	public void Job4_Rooms_as_ServerExample_with_a_second_player()
+	public void Rooms_as_ServerExample_with_a_second_player()
 	{
 		List<string> log = new List<string>();
 		ServerRoom.SetHandler_UpdateRoomData((room, update) => log.Add("data " + update["mode"]));
@@ -141,7 +141,7 @@ public class ProtocolTests : OnlineTest
 	}
 
 	[Fact]
-	public void Job5_Clock_syncs_after_login()
+	public void Clock_syncs_after_login()
 	{
 		// A round trip answered here: the server's stamp is its time halfway through it, so the
 		// time read then is the stamp plus what has passed since that midpoint.

@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-// Jobs 14-16 (shop, coins and rewards, sharing and ads) through the example's scene, driven by its
-// commands, in a fresh working folder; Debug.Log lines are kept in Log.
+// The shop, coins and rewards, sharing and ads through the example's scene, driven by its
+// commands, in a fresh working folder; Debug.Log lines are kept in log.
 public class ShopTests : SceneTest
 {
 	readonly StringWriter log = new StringWriter();
@@ -48,7 +48,7 @@ public class ShopTests : SceneTest
 	static float ChooserY { get { return Scene.Find("Panel-CharacterChooser").transform.localPosition.y; } }
 
 	[Fact]
-	public void Job14_CoinShopBuyingAndTryingCharacters()
+	public void CoinShopBuyingAndTryingCharacters()
 	{
 		OpenChooser();
 		Do("Panel-HaveCoins addCoinsButton", "wait 1");
@@ -76,7 +76,7 @@ public class ShopTests : SceneTest
 	}
 
 	[Fact]
-	public void Job15_FreeCharactersOffersCooldownsAndVideo()
+	public void FreeCharactersOffersCooldownsAndVideo()
 	{
 		Assert.True(DBManager.isPurchased("turtle") && DBManager.isPurchased("com.dormeza.ludo3d.turtle"));
 		Do("LudoGame mmStartGame", "wait 1", "Tutorial skipTutorial", "HaveCoins-Button addCoinsButton", "wait 1");
@@ -106,7 +106,7 @@ public class ShopTests : SceneTest
 	}
 
 	[Fact]
-	public void Job16_SharingRatingFanPagesAndAds()
+	public void SharingRatingFanPagesAndAds()
 	{
 		// The first start's screenshot is read once it is written.
 		Assert.DoesNotContain("Exception", log.ToString());

@@ -35,7 +35,7 @@ public class GameServer
 		public Player Player;
 	}
 
-	const byte Login = 0, PlayerService = 1, RoomService = 2, TimeService = 3;
+	const byte LoginService = 0, PlayerService = 1, RoomService = 2, TimeService = 3;
 	static readonly byte[] PlayerRpcs = { 0, 1, 3, 4, 5, 6 }, RoomRpcs = { 0, 2, 4, 5, 6, 8 };
 	static readonly Action<BinaryWriter, Dictionary<string, string>> WriteData = Write.Dict(Write.String, Write.String);
 
@@ -146,7 +146,7 @@ public class GameServer
 	void Handle(Client c, BinaryReader r)
 	{
 		byte service = r.ReadByte(), function = r.ReadByte();
-		if (service == Login && function == 0)
+		if (service == LoginService && function == 0)
 			HandleLogin(c, r);
 		else if (service == TimeService && function == 1)
 			Reply(c, TimeService, 1, r.ReadUInt16(), w => w.Write(NowMillis));
@@ -168,7 +168,7 @@ public class GameServer
 		byte source = r.ReadByte();
 		r.ReadString(); // auth: nothing to check here
 		if (name == string.Empty) {
-			Send(c, Login, w => { w.Write((byte)0); w.Write(rpcId); w.Write((byte)1); w.Write("The name is empty"); });
+			Send(c, LoginService, w => { w.Write((byte)0); w.Write(rpcId); w.Write((byte)1); w.Write("The name is empty"); });
 			return;
 		}
 		Player p = Find(name, source);
@@ -179,7 +179,7 @@ public class GameServer
 		}
 		c.Player = p;
 		Console.WriteLine("Login " + name + " (" + source + "): id " + p.Id + (isNew ? ", new" : ""));
-		Reply(c, Login, 0, rpcId, w => { w.Write(p.Id); w.Write(isNew); });
+		Reply(c, LoginService, 0, rpcId, w => { w.Write(p.Id); w.Write(isNew); });
 		Event(new[] { c }, TimeService, 0, w => w.Write(NowMillis));
 		foreach (uint friend in p.Friends)
 			FriendStatus(new[] { c }, friend, Online(friend).Any());

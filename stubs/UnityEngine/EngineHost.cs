@@ -214,14 +214,14 @@ namespace UnityEngine
 					}
 					continue;
 				}
-				object y = top.Current;
+				object yielded = top.Current;
 				co.readyFrame = frameCount + 1;
 				co.resumeAt = 0;
-				if (y is IEnumerator) {
-					co.stack.Push((IEnumerator)y);
+				if (yielded is IEnumerator) {
+					co.stack.Push((IEnumerator)yielded);
 					continue;
 				}
-				Coroutine inner = y as Coroutine;
+				Coroutine inner = yielded as Coroutine;
 				if (inner != null) {
 					if (inner.failed) {
 						Finish(co, true);
@@ -233,7 +233,7 @@ namespace UnityEngine
 					}
 					return;
 				}
-				WaitForSeconds wait = y as WaitForSeconds;
+				WaitForSeconds wait = yielded as WaitForSeconds;
 				if (wait != null)
 					co.resumeAt = time + wait.seconds;
 				return;
