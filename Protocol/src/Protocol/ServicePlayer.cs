@@ -108,12 +108,9 @@ namespace Protocol
 				{
 					#region User Code (Recv pre data) BEGIN
 					#endregion User Code (Recv pre data) END
-					Func<BinaryReader, string> data_1 = Read.String;
-					Func<BinaryReader, string> data_2 = Read.String;
 					// Read.Dict is built from a key reader and a value reader. It returns a
 					// reader, which is then applied to r.
-					Dictionary<string, string> data_3 = Read.Dict<string, string>(data_1, data_2)(r);
-					Dictionary<string, string> data = data_3;
+					Dictionary<string, string> data = Read.Dict<string, string>(Read.String, Read.String)(r);
 					#region User Code (Recv post data) BEGIN
 					#endregion User Code (Recv post data) END
 					#region User Code (Recv before) BEGIN
@@ -229,10 +226,8 @@ namespace Protocol
 				{
 					#region User Code (Recv pre value) BEGIN
 					#endregion User Code (Recv pre value) END
-					Func<BinaryReader, string> value_1 = Read.String;
 					// The value is optional on the wire, so Value may be null.
-					Func<BinaryReader, string> value_2 = Read.Optional<string>(value_1);
-					string value = value_2(r);
+					string value = Read.Optional<string>(Read.String)(r);
 					#region User Code (Recv post value) BEGIN
 					#endregion User Code (Recv post value) END
 					#region User Code (Recv before) BEGIN
@@ -368,11 +363,9 @@ namespace Protocol
 				{
 					#region User Code (Recv pre id) BEGIN
 					#endregion User Code (Recv pre id) END
-					Func<BinaryReader, uint> id_1 = Read.UInt;
 					// OptionalValue wraps the uint reader for a value type, giving uint?. Id is
 					// null when the server sends no id.
-					Func<BinaryReader, uint?> id_2 = Read.OptionalValue<uint>(id_1);
-					uint? id = id_2(r);
+					uint? id = Read.OptionalValue<uint>(Read.UInt)(r);
 					#region User Code (Recv post id) BEGIN
 					#endregion User Code (Recv post id) END
 					#region User Code (Recv before) BEGIN
@@ -485,10 +478,8 @@ namespace Protocol
 				{
 					#region User Code (Recv pre account) BEGIN
 					#endregion User Code (Recv pre account) END
-					Func<BinaryReader, Account> account_1 = Read.Readable<Account>;
 					// The account is optional on the wire, so Account may come back null.
-					Func<BinaryReader, Account> account_2 = Read.Optional<Account>(account_1);
-					Account account = account_2(r);
+					Account account = Read.Optional<Account>(Read.Readable<Account>)(r);
 					#region User Code (Recv post account) BEGIN
 					#endregion User Code (Recv post account) END
 					#region User Code (Recv before) BEGIN
@@ -603,9 +594,7 @@ namespace Protocol
 				{
 					#region User Code (Recv pre value) BEGIN
 					#endregion User Code (Recv pre value) END
-					Func<BinaryReader, string> value_1 = Read.String;
-					Func<BinaryReader, string> value_2 = Read.Optional<string>(value_1);
-					string value = value_2(r);
+					string value = Read.Optional<string>(Read.String)(r);
 					#region User Code (Recv post value) BEGIN
 					#endregion User Code (Recv post value) END
 					#region User Code (Recv before) BEGIN
@@ -716,10 +705,8 @@ namespace Protocol
 				{
 					#region User Code (Recv pre friends) BEGIN
 					#endregion User Code (Recv pre friends) END
-					Func<BinaryReader, uint> friends_1 = Read.UInt;
 					// Read.List applies the uint reader to each element.
-					Func<BinaryReader, List<uint>> friends_2 = Read.List<uint>(friends_1);
-					List<uint> friends = friends_2(r);
+					List<uint> friends = Read.List<uint>(Read.UInt)(r);
 					#region User Code (Recv post friends) BEGIN
 					#endregion User Code (Recv post friends) END
 					#region User Code (Recv before) BEGIN

@@ -34,11 +34,11 @@ public class ServiceRoom : Service, IServiceRoom
 	}
 	
 	void Recv_JoinRoom(BinaryReader r) {
-		// Reply layout is the rpc id, then a status flag. Flag 0 carries the success payload and
-		// 255 carries a failure reason. Any other flag is ignored and leaves the rpc unresolved.
+		// Reply layout is the rpc id, then a status byte. Status 0 carries the success payload and
+		// 255 carries a failure reason. Any other status is ignored and leaves the rpc unresolved.
 		var rpcId = r.ReadUInt16();
-		var flag = r.ReadByte();
-		switch(flag) {
+		var status = r.ReadByte();
+		switch(status) {
 			case 0:
 			{
 				var isSuccess = Read.Bool(r);
@@ -82,8 +82,8 @@ public class ServiceRoom : Service, IServiceRoom
 	
 	void Recv_CreateRoom(BinaryReader r) {
 		var rpcId = r.ReadUInt16();
-		var flag = r.ReadByte();
-		switch(flag) {
+		var status = r.ReadByte();
+		switch(status) {
 			case 0:
 			{
 				var roomId = Read.UInt(r);
@@ -118,8 +118,8 @@ public class ServiceRoom : Service, IServiceRoom
 	
 	void Recv_GetRoomList(BinaryReader r) {
 		var rpcId = r.ReadUInt16();
-		var flag = r.ReadByte();
-		switch(flag) {
+		var status = r.ReadByte();
+		switch(status) {
 			case 0:
 			{
 				// Each RoomInfo decodes itself through its Readable implementation.
@@ -148,8 +148,8 @@ public class ServiceRoom : Service, IServiceRoom
 	
 	void Recv_GetData(BinaryReader r) {
 		var rpcId = r.ReadUInt16();
-		var flag = r.ReadByte();
-		switch(flag) {
+		var status = r.ReadByte();
+		switch(status) {
 			case 0:
 			{
 				var data = Read.Dict(Read.String, Read.String)(r);
@@ -182,8 +182,8 @@ public class ServiceRoom : Service, IServiceRoom
 	
 	void Recv_GetValue(BinaryReader r) {
 		var rpcId = r.ReadUInt16();
-		var flag = r.ReadByte();
-		switch(flag) {
+		var status = r.ReadByte();
+		switch(status) {
 			case 0:
 			{
 				// The value is optional on the wire, so a successful reply can still carry null.
@@ -229,8 +229,8 @@ public class ServiceRoom : Service, IServiceRoom
 	
 	void Recv_GetPlayers(BinaryReader r) {
 		var rpcId = r.ReadUInt16();
-		var flag = r.ReadByte();
-		switch(flag) {
+		var status = r.ReadByte();
+		switch(status) {
 			case 0:
 			{
 				// Players are keyed by connection id, and each has its own string key/value map.
@@ -340,8 +340,8 @@ public class ServiceRoom : Service, IServiceRoom
 	/// 10 are send-only. Any other code throws UnknownServiceFunctionException.
 	/// </summary>
 	public override void _Recv(BinaryReader r) {
-		var type = r.ReadByte();
-		switch(type) {
+		var functionId = r.ReadByte();
+		switch(functionId) {
 			case 0: Recv_JoinRoom(r); break;
 			case 2: Recv_CreateRoom(r); break;
 			case 4: Recv_GetRoomList(r); break;
@@ -353,7 +353,7 @@ public class ServiceRoom : Service, IServiceRoom
 			case 13: Recv_PlayerJoin(r); break;
 			case 14: Recv_PlayerLeave(r); break;
 			case 15: Recv_RoomMessage(r); break;
-			default: throw new UnknownServiceFunctionException(type); 
+			default: throw new UnknownServiceFunctionException(functionId); 
 		}
 	}
 

@@ -40,8 +40,8 @@ public class ServiceTime : Service, IServiceTime
 	
 	void Recv_Sync(BinaryReader r) {
 		var rpcId = r.ReadUInt16();
-		var flag = r.ReadByte();
-		switch(flag) {
+		var status = r.ReadByte();
+		switch(status) {
 			case 0:
 			{
 				// ServerTime treats this value as server milliseconds when it compares it with
@@ -61,11 +61,11 @@ public class ServiceTime : Service, IServiceTime
 	
 	
 	public override void _Recv(BinaryReader r) {
-		var type = r.ReadByte();
-		switch(type) {
+		var functionId = r.ReadByte();
+		switch(functionId) {
 			case 0: Recv_SetOrigin(r); break;
 			case 1: Recv_Sync(r); break;
-			default: throw new UnknownServiceFunctionException(type); 
+			default: throw new UnknownServiceFunctionException(functionId); 
 		}
 	}
 
