@@ -105,11 +105,11 @@ public class characterController : MonoBehaviour
 		// checks whether the next one needs a dodge.
 		if ((currentIndex == targetIndex) && (playerState == playerStateEnum.Move || playerState == playerStateEnum.Jump))
 		{
-			bool isSwitchPlayer = false;
+			bool otherPlayerHit = false;
 			// Capture must be checked before this pawn claims the field below, because it reads
 			// the occupant that is still recorded there.
 			if (isOtherPlayerHit())
-				isSwitchPlayer = true;
+				otherPlayerHit = true;
 
 			playerState = playerStateEnum.Idle;
 
@@ -123,7 +123,7 @@ public class characterController : MonoBehaviour
 			
 			// Do different actions here if its an online or local game
 
-			if (isSwitchPlayer)
+			if (otherPlayerHit)
 				yield return new WaitForSeconds(3f);
 
 			if  (GameObject.Find("LudoGame").GetComponent<LudoGame>().playMode == "Local")
@@ -540,8 +540,6 @@ public class characterController : MonoBehaviour
 	{
 		reset (false);
 		
-		Vector3 movePos = homeField[myHomeID].position + characterAdjust;
-		
 		Hashtable iT = new Hashtable();
 		iT.Add("position",  homeField[myHomeID].position + characterAdjust);
 		iT.Add("time",1.2f);
@@ -570,11 +568,11 @@ public class characterController : MonoBehaviour
 		playerStatus = playerStatusEnum.Inactive;
 		playerState = playerStateEnum.Idle;
 		
-		int scale = 100;		// move it out of view
+		int hiddenHeight = 100;		// move it out of view
 		// Child index 1 is moved 100 units up locally to hide it.
 		Vector3 pos = transform.GetChild(1).transform.localPosition;
 		
-		pos.y = scale;
+		pos.y = hiddenHeight;
 		
 		transform.GetChild(1).transform.localPosition = pos;
 	}
@@ -677,7 +675,7 @@ public class characterController : MonoBehaviour
 		playerPath = (list.ToBuiltin(typeof(Transform)) as Transform[]);
 		
 		// now we save a homefield (a single where a player is kept captive)
-		int type=0;	
+		int homeCount=0;	
 		// Holds up to four home fields; a fifth Home field of this colour would overrun the array.
 		homeField = new Transform[4];
 
@@ -688,8 +686,8 @@ public class characterController : MonoBehaviour
 				
 				if (((FieldStatus)childList[i].GetComponent(typeof(FieldStatus))).fieldType == fieldTypeEnum.Home)
 				{
-					homeField[type] = childList[i];
-					type++;
+					homeField[homeCount] = childList[i];
+					homeCount++;
 				}
 
 				if (((FieldStatus)childList[i].GetComponent(typeof(FieldStatus))).fieldType == fieldTypeEnum.Start)		// access and assign the target fields based on the player-field dictionary

@@ -25,19 +25,19 @@ public class homeFlash : MonoBehaviour {
 		// Slot i holds i tenths of the original colour, e.g. r = 0.8 gives 0, 0.08 … 0.72. Full
 		// colour is never reached.
 		flashColors = new Vector3[10];
-		float	colStuff1 = (myCol.r * 0.1f);
-		float	colStuff2 = (myCol.g * 0.1f);
-		float	colStuff3 = (myCol.b * 0.1f);
-		float	col1 = 0;
-		float	col2 = 0;
-		float	col3 = 0;
+		float	redStep = (myCol.r * 0.1f);
+		float	greenStep = (myCol.g * 0.1f);
+		float	blueStep = (myCol.b * 0.1f);
+		float	red = 0;
+		float	green = 0;
+		float	blue = 0;
 		
 		for (int count = 0 ; count < 10; count++)
 			{
-			flashColors[count]	= new Vector3 (col1,col2,col3);
-			col1 += colStuff1;
-			col2 += colStuff2;
-			col3 += colStuff3;
+			flashColors[count]	= new Vector3 (red,green,blue);
+			red += redStep;
+			green += greenStep;
+			blue += blueStep;
 			}
 	}
 	
