@@ -15,16 +15,14 @@ public class LobbyMultipleUsers : MonoBehaviour
 	
 	public virtual void showMultipleUser(Hashtable @params)
 	{
-		string username = null;
-		string Os = null;
-		username = ((string)RuntimeServices.Coerce(@params["name0"], typeof(string)));
-		Os = getOS(username);
+		string username = (string)@params["name0"];
+		string Os = getOS(username);
 		// The first three characters of the name are dropped from the label; the first one picks
 		// the platform suffix via getOS. A name under three characters throws.
-		userLabels[0].text = (((((username.Substring(3) + " (id=") + @params["id0"]) + ")") + Os)) as string;
-		username = ((string)RuntimeServices.Coerce(@params["name1"], typeof(string)));
+		userLabels[0].text = username.Substring(3) + " (id=" + @params["id0"] + ")" + Os;
+		username = (string)@params["name1"];
 		Os = getOS(username);
-		userLabels[1].text = (((((username.Substring(3) + " (id=") + @params["id1"]) + ")") + Os)) as string;
+		userLabels[1].text = username.Substring(3) + " (id=" + @params["id1"] + ")" + Os;
 		// An id2 of 0 means there is no third player, so the background shrinks and the third row
 		// is hidden; with a third player it has its full height again.
 		if (RuntimeServices.EqualityOperator(@params["id2"], 0))
@@ -36,9 +34,9 @@ public class LobbyMultipleUsers : MonoBehaviour
 		{
 			spriteBG.height = fullHeight;
 			user2GO.SetActive(true);
-			username = ((string)RuntimeServices.Coerce(@params["name2"], typeof(string)));
+			username = (string)@params["name2"];
 			Os = getOS(username);
-			userLabels[2].text = (((((username.Substring(3) + " (id=") + @params["id2"]) + ")") + Os)) as string;
+			userLabels[2].text = username.Substring(3) + " (id=" + @params["id2"] + ")" + Os;
 		}
 		requesterGO.SetActive(true);
 		gameObject.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);

@@ -92,8 +92,7 @@ public class OnlinePlay : MonoBehaviour
 		// It is used to size the friend arrays in Start.
 		if (PlayerPrefs.HasKey("of"))
 		{
-			int @int = PlayerPrefs.GetInt("of");
-			initialOnlineFriends = @int;
+			initialOnlineFriends = PlayerPrefs.GetInt("of");
 		}
 	}
 
@@ -367,17 +366,17 @@ public class OnlinePlay : MonoBehaviour
 		{
 			if (yesPressed)
 			{
-				bool flag = false;
+				bool alreadyFriend = false;
 				for (int i = 0; i < friendsIds.Length; i++)
 				{
 					// The player is added as a friend only if absent from the list, which avoids a
 					// duplicate AddFriend request.
 					if (friendsIds[i] == (int)receivedInviteFromPlayerId)
 					{
-						flag = true;
+						alreadyFriend = true;
 					}
 				}
-				if (!flag)
+				if (!alreadyFriend)
 				{
 					ServerPlayer.AddFriend(receivedInviteFromPlayerId);
 				}
@@ -490,16 +489,16 @@ public class OnlinePlay : MonoBehaviour
 
 	public virtual void deleteFriend(int playerId)
 	{
-		int num = -1;
+		int friendIndex = -1;
 		for (int i = 0; i < friendsIds.Length; i++)
 		{
 			if (friendsIds[i] == playerId)
 			{
-				num = i;
+				friendIndex = i;
 			}
 		}
 		// An unknown id leaves the count and the arrays untouched.
-		if (num <= -1)
+		if (friendIndex <= -1)
 		{
 			return;
 		}
@@ -508,7 +507,7 @@ public class OnlinePlay : MonoBehaviour
 		PlayerPrefs.Save();
 		// Later entries shift left one place to close the gap, and the last slot is reset to
 		// empty.
-		for (int i = num; i < friendsIds.Length; i++)
+		for (int i = friendIndex; i < friendsIds.Length; i++)
 		{
 			if (i < friendsIds.Length - 1)
 			{
@@ -602,17 +601,17 @@ public class OnlinePlay : MonoBehaviour
 
 	public virtual void friendOnlineStatus(uint friendId, bool online)
 	{
-		bool flag = false;
+		bool knownFriend = false;
 		for (int i = 0; i < friendsIds.Length; i++)
 		{
 			if (friendsIds[i] == (int)friendId)
 			{
 				friendsOnlineStatus[i] = online;
-				flag = true;
+				knownFriend = true;
 			}
 		}
-		Hashtable fJSON = null;
-		if (!flag)
+		Hashtable friendInfo = null;
+		if (!knownFriend)
 		{
 			ServerPlayer.GetAccount(friendId, delegate(Protocol.Account acc)
 			{
@@ -625,8 +624,8 @@ public class OnlinePlay : MonoBehaviour
 				PlayerPrefs.Save();
 				if (gameObject.GetComponent<guiController>().inLobby)
 				{
-					fJSON = new Hashtable { { "id", friendId }, { "name", acc.Id }, { "online", online } };
-					GameObject.Find("LudoGame").SendMessage("updateOnlineFriend", fJSON);
+					friendInfo = new Hashtable { { "id", friendId }, { "name", acc.Id }, { "online", online } };
+					GameObject.Find("LudoGame").SendMessage("updateOnlineFriend", friendInfo);
 				}
 			});
 		}
@@ -634,8 +633,8 @@ public class OnlinePlay : MonoBehaviour
 		{
 			// For a known friend, the status was already updated in the loop above and is only
 			// forwarded to the lobby.
-			fJSON = new Hashtable { { "id", friendId }, { "name", playerIdToUsername((int)friendId) }, { "online", online } };
-			GameObject.Find("LudoGame").SendMessage("updateOnlineFriend", fJSON);
+			friendInfo = new Hashtable { { "id", friendId }, { "name", playerIdToUsername((int)friendId) }, { "online", online } };
+			GameObject.Find("LudoGame").SendMessage("updateOnlineFriend", friendInfo);
 		}
 	}
 
@@ -745,20 +744,20 @@ public class OnlinePlay : MonoBehaviour
 	internal void OnRoomListReceived(List<Protocol.RoomInfo> rooms)
 	{
 		UnityEngine.Debug.Log("ONLINEPLAY: There are " + rooms.Count + " rooms active");
-		int num = 0;
-		int num2 = 0;
+		int roomToJoin = 0;
+		int playersOnServer = 0;
 		foreach (Protocol.RoomInfo room in rooms)
 		{
-			num2 += room.PlayersCount;
+			playersOnServer += room.PlayersCount;
 			// The first unlocked room with exactly one waiting player is chosen. Rooms that are
 			// empty or full are never joined.
-			if (num == 0 && room.PlayersCount == 1 && !room.Locked)
+			if (roomToJoin == 0 && room.PlayersCount == 1 && !room.Locked)
 			{
-				num = (int)room.RoomId;
+				roomToJoin = (int)room.RoomId;
 			}
 		}
-		UnityEngine.Debug.Log("ONLINEPLAY: It's " + num2 + " players on the server");
-		if (num == 0)
+		UnityEngine.Debug.Log("ONLINEPLAY: It's " + playersOnServer + " players on the server");
+		if (roomToJoin == 0)
 		{
 			joinRoomType = "Random";
 			ServerRoom.CreateRoom(username + " Game", roomCreated);
@@ -769,9 +768,9 @@ public class OnlinePlay : MonoBehaviour
 		}
 		else
 		{
-			tryJoinRoom = num;
+			tryJoinRoom = roomToJoin;
 			joinRoomType = "Random";
-			ServerRoom.JoinRoom((uint)num, joinRoomResult);
+			ServerRoom.JoinRoom((uint)roomToJoin, joinRoomResult);
 		}
 	}
 }

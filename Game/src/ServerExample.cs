@@ -162,8 +162,8 @@ public class ServerExample : MonoBehaviour {
             newRoomId,
             players => {
                 // The entry at this player's own id holds a Hashtable of the values it set.
-                Hashtable playerId = players[(int)myPlayerId] as Hashtable;
-                Debug.Log("EXAMPLE: Room GetPlayers player [" + myPlayerId + "]: " + playerId["test_prd"]);
+                Hashtable playerValues = players[(int)myPlayerId] as Hashtable;
+                Debug.Log("EXAMPLE: Room GetPlayers player [" + myPlayerId + "]: " + playerValues["test_prd"]);
             }
         );
 

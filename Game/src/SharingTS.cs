@@ -30,8 +30,7 @@ public class SharingTS : MonoBehaviour
         // The 1x1 size is a placeholder; LoadImage resizes the texture to the PNG's real
         // dimensions.
         myTexture = new Texture2D(1, 1, TextureFormat.RGB24, false);
-        FileStream imageFile = null;
-        imageFile = new FileStream(pathToImage, FileMode.Open, FileAccess.Read);
+        FileStream imageFile = new FileStream(pathToImage, FileMode.Open, FileAccess.Read);
         byte[] readImageBytes = new byte[(int)imageFile.Length];
         int length = (int)imageFile.Length;
         imageFile.Read(readImageBytes, 0, length);

@@ -101,11 +101,11 @@ public class Social : MonoBehaviour
 
     public virtual void showHideSocial(bool show)
     {
-        GameObject obj = GameObject.Find("Panel-Social");
+        GameObject socialPanel = GameObject.Find("Panel-Social");
         if (show)
-            obj.SendMessage("show");
+            socialPanel.SendMessage("show");
         else
-            obj.SendMessage("hide");
+            socialPanel.SendMessage("hide");
     }
 
     public virtual void Main()

@@ -58,18 +58,18 @@ public class onlineUserEdit : MonoBehaviour {
 	//
 	void sendInvite(int friendId)
 		{
-		int			friendCount;
+		int			friendIndex;
 		OnlinePlay 	onlineP = (OnlinePlay) GameObject.Find("LudoGame").GetComponent(typeof(OnlinePlay));
 		bool		isOnline = false;
 		string		fname = "";
 		
 		// No break, so the last match wins. With no match, isOnline stays false and fname stays
 		// empty.
-		for (friendCount = 0; friendCount < onlineP.friendsIds.Length; friendCount++)
-			if (onlineP.friendsIds[friendCount] == friendId)
+		for (friendIndex = 0; friendIndex < onlineP.friendsIds.Length; friendIndex++)
+			if (onlineP.friendsIds[friendIndex] == friendId)
 				{
-				isOnline = onlineP.friendsOnlineStatus[friendCount];
-				fname = onlineP.friendsNames[friendCount];
+				isOnline = onlineP.friendsOnlineStatus[friendIndex];
+				fname = onlineP.friendsNames[friendIndex];
 				// Names with "@_" at positions 1–2 lose their first three characters, e.g.
 				// "x@_bob" becomes "bob". Needs names of at least three characters.
 				if (fname.Substring (1,2) == "@_") fname = fname.Substring (3);

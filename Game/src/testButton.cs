@@ -38,13 +38,13 @@ public class testButton : MonoBehaviour {
 
 	void	button3Pressed () 
 		{
-		string sss;
+		string priceText;
 		
-		sss = IAPManager.GetIAPObject ("com.dormeza.ludo3d.polarbear").realPrice;
-		sss = "polarbear: " + sss  + "- ";
+		priceText = IAPManager.GetIAPObject ("com.dormeza.ludo3d.polarbear").realPrice;
+		priceText = "polarbear: " + priceText  + "- ";
 		// Shows both prices as "polarbear: X- unlockall: Y" on testLabel.
-		sss += "unlockall: " + (IAPManager.GetIAPObject ("com.dormeza.ludo3d.unlockall").realPrice);
-		testLabel.text = sss;
+		priceText += "unlockall: " + (IAPManager.GetIAPObject ("com.dormeza.ludo3d.unlockall").realPrice);
+		testLabel.text = priceText;
 		}
 
 }
