@@ -80,73 +80,60 @@ public class BuyOrTryAgain : MonoBehaviour
 		this.requesterGO.SetActive(true);
 		// charName is used raw for the prefab lookup, upper case with underscores as a CHARNAME_
 		// term, and lower case without spaces after the bundle identifier as the product id.
-		object obj = @params[(object)"charName"];
-		string text = (!(obj is string)) ? ((string)RuntimeServices.Coerce(obj, typeof(string))) : ((string)obj);
-		object obj2 = @params[(object)"charName"];
-		string text2 = (!(obj2 is string)) ? ((string)RuntimeServices.Coerce(obj2, typeof(string))) : ((string)obj2);
-		text2 = text2.ToUpper();
-		text2 = RuntimeServices.op_Addition("CHARNAME_", text2.Replace(" ", "_"));
-		text2 = I2.Loc.LocalizationManager.GetTermTranslation(text2);
+		string charName = (string)RuntimeServices.Coerce(@params["charName"], typeof(string));
+		string localizedName = (string)RuntimeServices.Coerce(@params["charName"], typeof(string));
+		localizedName = localizedName.ToUpper();
+		localizedName = "CHARNAME_" + localizedName.Replace(" ", "_");
+		localizedName = I2.Loc.LocalizationManager.GetTermTranslation(localizedName);
 		// Only a callFrom of "ResultScreen" picks the continue-using header.
-		bool flag = RuntimeServices.EqualityOperator(@params[(object)"callFrom"], (object)"ResultScreen");
-		if (flag)
+		if (RuntimeServices.EqualityOperator(@params["callFrom"], "ResultScreen"))
 		{
-			this.headerText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(I2.Loc.LocalizationManager.GetTermTranslation("PURCHASE_CONTINUE_USING"), " '"), text2), "'");
+			this.headerText.text = I2.Loc.LocalizationManager.GetTermTranslation("PURCHASE_CONTINUE_USING") + " '" + localizedName + "'";
 		}
 		else
 		{
-			this.headerText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(I2.Loc.LocalizationManager.GetTermTranslation("USE"), " '"), text2), "'");
+			this.headerText.text = I2.Loc.LocalizationManager.GetTermTranslation("USE") + " '" + localizedName + "'";
 		}
-		object obj3 = @params[(object)"charName"];
-		string text3 = ((!(obj3 is string)) ? ((string)RuntimeServices.Coerce(obj3, typeof(string))) : ((string)obj3)).ToLower();
-		string text4 = text3.Replace(" ", string.Empty);
+		string lowerName = ((string)RuntimeServices.Coerce(@params["charName"], typeof(string))).ToLower();
+		string productName = lowerName.Replace(" ", string.Empty);
 		string bundleIdentifier = ((GameFunctions)GameObject.Find("GameFunctions").GetComponent(typeof(GameFunctions))).bundleIdentifier;
-		this.iapIdentifier = RuntimeServices.op_Addition(RuntimeServices.op_Addition(bundleIdentifier, "."), text4);
+		this.iapIdentifier = bundleIdentifier + "." + productName;
 		// "1" is shown when the store has no product with this id.
-		string text5 = "1";
+		string price = "1";
 		UnityEngine.Purchasing.Product product = global::SIS.IAPManager.controller.products.WithID(this.iapIdentifier);
-		bool flag2 = !RuntimeServices.EqualityOperator(product, null);
-		if (flag2)
+		if (product != null)
 		{
-			text5 = product.metadata.localizedPriceString;
+			price = product.metadata.localizedPriceString;
 		}
-		this.priceText.text = text5;
-		BuyOrTryAgain buyOrTryAgain = this;
+		this.priceText.text = price;
 		// Both must be set for any result to reach the caller.
-		object obj4 = @params[(object)"Go"];
-		object obj5 = ((!(obj4 is GameObject)) ? ((GameObject)RuntimeServices.Coerce(obj4, typeof(GameObject))) : ((GameObject)obj4));
-		buyOrTryAgain.returnGO = (GameObject)obj5;
-		BuyOrTryAgain buyOrTryAgain2 = this;
-		object obj6 = @params[(object)"Func"];
-		buyOrTryAgain2.returnFunc = ((!(obj6 is string)) ? ((string)RuntimeServices.Coerce(obj6, typeof(string))) : ((string)obj6));
+		this.returnGO = (GameObject)RuntimeServices.Coerce(@params["Go"], typeof(GameObject));
+		this.returnFunc = (string)RuntimeServices.Coerce(@params["Func"], typeof(string));
 		// An unknown name falls back to index 0.
-		this.setCharacter(this.characterNameToId(text));
-		// 0x64 is 100 coins, the amount buttonUse100Coins spends. Below that, the video offer
+		this.setCharacter(this.characterNameToId(charName));
+		// 100 coins is the amount buttonUse100Coins spends. Below that, the video offer
 		// shows only if the ad zone is ready; otherwise both sections stay hidden and only the
 		// purchase remains.
-		bool flag3 = SIS.DBManager.GetFunds("Coins") >= 0x64;
-		if (flag3)
+		if (SIS.DBManager.GetFunds("Coins") >= 100)
 		{
 			this.coinSection.SetActive(true);
 			this.videoSection.SetActive(false);
-			this.use100coins.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(I2.Loc.LocalizationManager.GetTermTranslation("USE100COINS"), " '"), text2), "' "), I2.Loc.LocalizationManager.GetTermTranslation("FOR_ONE_GAME")), " ?");
+			this.use100coins.text = I2.Loc.LocalizationManager.GetTermTranslation("USE100COINS") + " '" + localizedName + "' " + I2.Loc.LocalizationManager.GetTermTranslation("FOR_ONE_GAME") + " ?";
 		}
 		else
 		{
 			this.coinSection.SetActive(false);
-			bool flag4 = UnityEngine.Advertisements.Advertisement.IsReady("rewardedVideoZone");
-			if (flag4)
+			if (UnityEngine.Advertisements.Advertisement.IsReady("rewardedVideoZone"))
 			{
 				this.videoSection.SetActive(true);
-				this.lookVideo.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(I2.Loc.LocalizationManager.GetTermTranslation("VIDEO_LOOKAT"), " '"), text2), "' "), I2.Loc.LocalizationManager.GetTermTranslation("FOR_ONE_GAME")), " ?");
+				this.lookVideo.text = I2.Loc.LocalizationManager.GetTermTranslation("VIDEO_LOOKAT") + " '" + localizedName + "' " + I2.Loc.LocalizationManager.GetTermTranslation("FOR_ONE_GAME") + " ?";
 			}
 			else
 			{
 				this.videoSection.SetActive(false);
 			}
 		}
-		((!this.gameObject) ? null : this.gameObject.transform).localScale = new Vector3(0.1f, 0.1f, 0.1f);
-		GameObject gameObject = this.gameObject;
+		this.gameObject.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 		Hash hash = new Hash();
 		((Hashtable)hash).Add((object)"scale", (object)Vector3.one);
 		((Hashtable)hash).Add((object)"time", (object)0.6f);
@@ -154,7 +141,7 @@ public class BuyOrTryAgain : MonoBehaviour
 		((Hashtable)hash).Add((object)"easetype", (object)"easeOutBack");
 		((Hashtable)hash).Add((object)"oncompletetarget", (!this.gameObject) ? null : this.gameObject);
 		((Hashtable)hash).Add((object)"oncomplete", (object)"animCharacter");
-		iTween.ScaleTo(gameObject, (Hashtable)hash);
+		iTween.ScaleTo(this.gameObject, hash);
 	}
 	
 	
@@ -164,24 +151,18 @@ public class BuyOrTryAgain : MonoBehaviour
 	/// </summary>
 	public virtual void setCharacter(int id)
 	{
-		GameObject gameObject = null;
-		GameObject gameObject2 = null;
-		gameObject = GameObject.Find("BuyOrTryAgain/CharacterWidget/SelectCharacter");
-		bool flag = gameObject.transform.childCount > 0;
-		if (flag)
+		GameObject selCharParent = GameObject.Find("BuyOrTryAgain/CharacterWidget/SelectCharacter");
+		if (selCharParent.transform.childCount > 0)
 		{
-			UnityEngine.Object.Destroy((!gameObject.transform.GetChild(0)) ? null : ((Component)gameObject.transform.GetChild(0)).gameObject);
+			UnityEngine.Object.Destroy((!selCharParent.transform.GetChild(0)) ? null : selCharParent.transform.GetChild(0).gameObject);
 		}
-		gameObject2 = NGUITools.AddChild(gameObject, this.characterList.characterPrefabs[id]);
-		NGUITools.SetChildLayer(gameObject2.transform, LayerMask.NameToLayer("NGUI"));
-		((Animator)gameObject2.GetComponent(typeof(Animator))).runtimeAnimatorController = this.animalAnimations;
-		gameObject2.AddComponent(typeof(animationControllerCharChooser));
-		int num = 2;
-		Vector3 localPosition = gameObject2.transform.localPosition;
-		float num2;
-		localPosition.z = (float)(num2 = (float)num);
-		Vector3 localPosition2;
-		gameObject2.transform.localPosition = (localPosition2 = localPosition);
+		GameObject selChar = NGUITools.AddChild(selCharParent, this.characterList.characterPrefabs[id]);
+		NGUITools.SetChildLayer(selChar.transform, LayerMask.NameToLayer("NGUI"));
+		((Animator)selChar.GetComponent(typeof(Animator))).runtimeAnimatorController = this.animalAnimations;
+		selChar.AddComponent(typeof(animationControllerCharChooser));
+		Vector3 localPosition = selChar.transform.localPosition;
+		localPosition.z = 2f;
+		selChar.transform.localPosition = localPosition;
 	}
 	
 	
@@ -191,17 +172,15 @@ public class BuyOrTryAgain : MonoBehaviour
 	/// </summary>
 	public virtual int characterNameToId(string findName)
 	{
-		int num = default(int);
-		int num2 = 0;
-		for (num = 0; num < this.characterList.characterPrefabs.Length; num++)
+		int charId = 0;
+		for (int id = 0; id < this.characterList.characterPrefabs.Length; id++)
 		{
-			bool flag = this.characterList.characterNames[num] == findName;
-			if (flag)
+			if (this.characterList.characterNames[id] == findName)
 			{
-				num2 = num;
+				charId = id;
 			}
 		}
-		return num2;
+		return charId;
 	}
 	
 	
@@ -219,8 +198,7 @@ public class BuyOrTryAgain : MonoBehaviour
 		Hash hash = new Hash();
 		((Hashtable)hash).Add((object)"Info", (object)I2.Loc.LocalizationManager.GetTermTranslation("CONTACTING_STORE"));
 		((Hashtable)hash).Add((object)"Placement", (object)"Bottom");
-		Hashtable hashtable = (Hashtable)hash;
-		GameObject.Find("Panel-QuickMessage").SendMessage("open", hashtable);
+		GameObject.Find("Panel-QuickMessage").SendMessage("open", hash);
 	}
 	
 	
@@ -229,9 +207,8 @@ public class BuyOrTryAgain : MonoBehaviour
 	/// </summary>
 	public virtual void buttonUse100Coins()
 	{
-		GameObject.Find("CoinHandler").SendMessage("useCoins", 0x64);
-		bool flag = this.returnGO != null && this.returnFunc != string.Empty;
-		if (flag)
+		GameObject.Find("CoinHandler").SendMessage("useCoins", 100);
+		if (this.returnGO != null && this.returnFunc != string.Empty)
 		{
 			this.returnGO.SendMessage(this.returnFunc, true);
 		}
@@ -245,10 +222,10 @@ public class BuyOrTryAgain : MonoBehaviour
 	/// </summary>
 	public virtual void buttonLookvideo()
 	{
-		GameObject gameObject = GameObject.Find("VideoRewards");
-		((VideoRewardsController)gameObject.GetComponent(typeof(VideoRewardsController))).returnGO = this.gameObject;
-		((VideoRewardsController)gameObject.GetComponent(typeof(VideoRewardsController))).returnFunc = "resultsFromVideoRewards";
-		gameObject.SendMessage("showVideoReward");
+		GameObject videoRewards = GameObject.Find("VideoRewards");
+		((VideoRewardsController)videoRewards.GetComponent(typeof(VideoRewardsController))).returnGO = this.gameObject;
+		((VideoRewardsController)videoRewards.GetComponent(typeof(VideoRewardsController))).returnFunc = "resultsFromVideoRewards";
+		videoRewards.SendMessage("showVideoReward");
 	}
 	
 	
@@ -257,11 +234,9 @@ public class BuyOrTryAgain : MonoBehaviour
 	/// </summary>
 	public virtual void resultsFromVideoRewards(bool success)
 	{
-		bool flag = success;
-		if (flag)
+		if (success)
 		{
-			bool flag2 = this.returnGO != null && this.returnFunc != string.Empty;
-			if (flag2)
+			if (this.returnGO != null && this.returnFunc != string.Empty)
 			{
 				this.returnGO.SendMessage(this.returnFunc, true);
 			}
@@ -279,8 +254,7 @@ public class BuyOrTryAgain : MonoBehaviour
 			((Hashtable)hash).Add((object)"Func", (object)"enableRequester");
 			((Hashtable)hash).Add((object)"Width", (object)0x258);
 			((Hashtable)hash).Add((object)"Height", (object)0x190);
-			Hashtable hashtable = (Hashtable)hash;
-			GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", hashtable);
+			GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", hash);
 		}
 	}
 	
@@ -293,8 +267,7 @@ public class BuyOrTryAgain : MonoBehaviour
 	
 	public virtual void exitButton()
 	{
-		bool flag = this.returnGO != null && this.returnFunc != string.Empty;
-		if (flag)
+		if (this.returnGO != null && this.returnFunc != string.Empty)
 		{
 			this.returnGO.SendMessage(this.returnFunc, false);
 		}
@@ -307,15 +280,14 @@ public class BuyOrTryAgain : MonoBehaviour
 	/// </summary>
 	public virtual void closeRequester()
 	{
-		GameObject gameObject = this.gameObject;
-		Hashtable hashtable = (Hashtable)new Hash();
+		Hashtable hashtable = new Hash();
 		hashtable.Add("scale", new Vector3(0.1f, 0.1f, 0.1f));
 		hashtable.Add("time", 0.3f);
 		hashtable.Add("islocal", true);
 		hashtable.Add("easetype", "easeInQuad");
-		hashtable.Add("oncompletetarget", (!this.gameObject) ? null : this.gameObject);
+		hashtable.Add("oncompletetarget", this.gameObject);
 		hashtable.Add("oncomplete", "endCloseRequester");
-		iTween.ScaleTo(gameObject, hashtable);
+		iTween.ScaleTo(this.gameObject, hashtable);
 	}
 	
 	
@@ -327,40 +299,31 @@ public class BuyOrTryAgain : MonoBehaviour
 	
 	public virtual void showCharChooser()
 	{
-		bool flag = this.chooserPanel.activeInHierarchy;
-		if (flag)
+		if (this.chooserPanel.activeInHierarchy)
 		{
-			int num = 0;
 			Vector3 localPosition = this.chooserPanel.transform.localPosition;
-			float y;
-			localPosition.y = (float)(y = (float)num);
-			Vector3 localPosition2;
-			this.chooserPanel.transform.localPosition = (localPosition2 = localPosition);
+			localPosition.y = 0f;
+			this.chooserPanel.transform.localPosition = localPosition;
 		}
 	}
 	
 	
 	public virtual void purchaseFailed(string action)
 	{
-		Debug.Log(RuntimeServices.op_Addition("PURCHASE FAILED: ", action));
-		bool flag = this.chooserPanel.activeInHierarchy;
-		if (flag)
+		Debug.Log("PURCHASE FAILED: " + action);
+		if (this.chooserPanel.activeInHierarchy)
 		{
 			// Moves an active chooser panel out of view while the error shows; showCharChooser
 			// puts it back at y 0.
-			int num = -3000;
 			Vector3 localPosition = this.chooserPanel.transform.localPosition;
-			float y;
-			localPosition.y = (float)(y = (float)num);
-			Vector3 localPosition2;
-			this.chooserPanel.transform.localPosition = (localPosition2 = localPosition);
+			localPosition.y = -3000f;
+			this.chooserPanel.transform.localPosition = localPosition;
 		}
-		Hashtable hashtable = (Hashtable)new Hash();
-		hashtable.Add("Info", RuntimeServices.op_Addition(RuntimeServices.op_Addition(I2.Loc.LocalizationManager.GetTermTranslation("IAP_ERROR"), ": "), action));
-		hashtable.Add("Go", (!this.gameObject) ? null : this.gameObject);
+		Hashtable hashtable = new Hash();
+		hashtable.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("IAP_ERROR") + ": " + action);
+		hashtable.Add("Go", this.gameObject);
 		hashtable.Add("Func", "showCharChooser");
-		Hashtable hashtable2 = hashtable;
-		GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", hashtable2);
+		GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", hashtable);
 	}
 	
 	
@@ -369,9 +332,8 @@ public class BuyOrTryAgain : MonoBehaviour
 	/// </summary>
 	public virtual void purchaseSuccessfull(string action)
 	{
-		Debug.Log(RuntimeServices.op_Addition("PURCHASE SUCCESSFULL: ", action));
-		bool flag = this.returnGO != null && this.returnFunc != string.Empty;
-		if (flag)
+		Debug.Log("PURCHASE SUCCESSFULL: " + action);
+		if (this.returnGO != null && this.returnFunc != string.Empty)
 		{
 			this.returnGO.SendMessage(this.returnFunc, true);
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 using System.Collections.Generic;
 using System;
 using I2.Loc;
@@ -306,11 +305,10 @@ bool restoreTimerTrigger;
 
 
 		IAPManager.PurchaseProduct(iapId);
-        Boo.Lang.Hash presamttt = new Boo.Lang.Hash();
-        presamttt.Add("Info", LocalizationManager.GetTermTranslation("CONTACTING_STORE"));
-        presamttt.Add("Placement", "Bottom");
-        Hashtable buildHashDD = presamttt;
-        GameObject.Find("Panel-QuickMessage").SendMessage("open", buildHashDD);
+        Boo.Lang.Hash quickMessage = new Boo.Lang.Hash();
+        quickMessage.Add("Info", LocalizationManager.GetTermTranslation("CONTACTING_STORE"));
+        quickMessage.Add("Placement", "Bottom");
+        GameObject.Find("Panel-QuickMessage").SendMessage("open", quickMessage);
 
 
 	}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 using System;
 using SIS;
 
@@ -111,9 +110,8 @@ public class CharacterList : MonoBehaviour {
 			DBManager.SetToPurchased("egg");
 
 
-			Boo.Lang.Hash buildHashUC = new Boo.Lang.Hash();
-			buildHashUC.Add("id" , characterNameToId("Egg"));
-			Hashtable unlockData = buildHashUC;
+			Boo.Lang.Hash unlockData = new Boo.Lang.Hash();
+			unlockData.Add("id" , characterNameToId("Egg"));
 
 
 			GameObject.Find("Panel-UnlockCharacter").SendMessage("open", unlockData);

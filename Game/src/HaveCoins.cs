@@ -17,15 +17,13 @@ public GameObject chooserPanel;
 		
 		if(chooserPanel.activeInHierarchy){
 			Vector3 tempPos = 		chooserPanel.transform.localPosition;
-			float tempValue = 		-3000;
-			tempPos.y = tempValue;
+			tempPos.y = -3000;
 			chooserPanel.transform.localPosition =		tempPos;
 		}
 		
-		Hashtable buildHashIAP = new Hashtable();
-		buildHashIAP.Add("Go", 	(GameObject) gameObject);
-		buildHashIAP.Add("Func", "shopExit");		
-		Hashtable iapData = buildHashIAP;	
+		Hashtable iapData = new Hashtable();
+		iapData.Add("Go", 	gameObject);
+		iapData.Add("Func", "shopExit");		
 		
 		
 		GameObject.Find("Panel-IAP").SendMessage("showIAP", iapData);		
@@ -38,8 +36,7 @@ public GameObject chooserPanel;
 	public virtual void shopExit(){
 		if(chooserPanel.activeInHierarchy){
 			Vector3 tempPos = 		chooserPanel.transform.localPosition;
-			float tempValue = 		0;
-			tempPos.y = tempValue;
+			tempPos.y = 0;
 			chooserPanel.transform.localPosition =		tempPos;
 		}
 	}	

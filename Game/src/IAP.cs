@@ -41,8 +41,7 @@ public class IAP : MonoBehaviour {
 
 		
 		Vector3 tempPos = 				offset.transform.localPosition;
-		float tempValue = 				-500;
-		tempPos.y = tempValue;
+		tempPos.y = -500;
 		offset.transform.localPosition = 		tempPos;
 
 
@@ -94,8 +93,7 @@ public class IAP : MonoBehaviour {
 
 		Vector3 tempPos = 					offset.transform.localPosition;
 		// Parks the panel off-screen rather than disabling it.
-		float tempValue = 					-3000;
-		tempPos.y = tempValue;
+		tempPos.y = -3000;
 		offset.transform.localPosition =		tempPos;
 		
 		
@@ -111,11 +109,10 @@ public class IAP : MonoBehaviour {
 
 	public virtual void buyAndClose( string buttonName  ){
 
-		Boo.Lang.Hash presamttt = new Boo.Lang.Hash();
-		presamttt.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("CONTACTING_STORE"));
-		presamttt.Add("Placement", "Bottom");
-		Hashtable buildHashDD = presamttt;
-		GameObject.Find("Panel-QuickMessage").SendMessage("open", buildHashDD);
+		Boo.Lang.Hash quickMessage = new Boo.Lang.Hash();
+		quickMessage.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("CONTACTING_STORE"));
+		quickMessage.Add("Placement", "Bottom");
+		GameObject.Find("Panel-QuickMessage").SendMessage("open", quickMessage);
 
 		closeIAP();
 		

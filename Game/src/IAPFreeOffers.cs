@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 using System;
 
 [System.Serializable]
@@ -52,7 +51,7 @@ public GameObject videoButtonGO;
 		bool TWdone = true;
 		
 		
-		GameObject temp = null;
+		GameObject videoRewards = null;
 		
 		
 		
@@ -82,13 +81,13 @@ public GameObject videoButtonGO;
 		if((cooldownVideo > 0))
 			videoButtonGO.SetActive(false);
 		else{
-			temp = GameObject.Find("VideoRewards");
+			videoRewards = GameObject.Find("VideoRewards");
 
-			if(temp != null){
+			if(videoRewards != null){
 
 				// The video button stays in whatever state it had when no video is cached or the
 				// rewards object is missing.
-				if(temp.GetComponent<VideoRewardsController>().isAnyVideoCachedNow()){
+				if(videoRewards.GetComponent<VideoRewardsController>().isAnyVideoCachedNow()){
 					videoButtonGO.SetActive(true);
 					videoRewardLabel.text = string.Empty + SIS.IAPManager.GetIAPObject("Video").virtualPrice[0].amount;
 				}
@@ -197,9 +196,9 @@ public GameObject videoButtonGO;
 	/// </summary>
 	public virtual int getSeconds(){
 
-		DateTime dateTime1 = new DateTime(2015, 1, 1, 0, 0, 0, DateTimeKind.Local);
+		DateTime epoch = new DateTime(2015, 1, 1, 0, 0, 0, DateTimeKind.Local);
 
-		return UnityScript.Lang.UnityBuiltins.parseInt((DateTime.Now - dateTime1).TotalSeconds);
+		return UnityScript.Lang.UnityBuiltins.parseInt((DateTime.Now - epoch).TotalSeconds);
 
 
 	}
@@ -248,13 +247,12 @@ public GameObject videoButtonGO;
 
 	public virtual void infoButton(){
 
-		Boo.Lang.Hash pressjjj = new Boo.Lang.Hash();
-		pressjjj.Add("Info", 		I2.Loc.LocalizationManager.GetTermTranslation("FREEIAP_INFO_1") + "\n\n" + I2.Loc.LocalizationManager.GetTermTranslation("FREEIAP_INFO_2"));
-		pressjjj.Add("Width", 	750);
-		pressjjj.Add("Height", 	500);
-		pressjjj.Add("BG", 	1);
-		Hashtable buildHashRI_P = pressjjj;
-		GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", buildHashRI_P);
+		Boo.Lang.Hash infoData = new Boo.Lang.Hash();
+		infoData.Add("Info", 		I2.Loc.LocalizationManager.GetTermTranslation("FREEIAP_INFO_1") + "\n\n" + I2.Loc.LocalizationManager.GetTermTranslation("FREEIAP_INFO_2"));
+		infoData.Add("Width", 	750);
+		infoData.Add("Height", 	500);
+		infoData.Add("BG", 	1);
+		GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", infoData);
 	}
 
 	//give free coins for fb / tw
@@ -284,13 +282,12 @@ public GameObject videoButtonGO;
 		msgTerm = msgTerm.Replace("0", string.Empty + amount);
 		
 		
-		Boo.Lang.Hash presamt = new Boo.Lang.Hash();
-		presamt.Add("Info", 				msgTerm);
-		presamt.Add("Placement", 		"Top");
-		presamt.Add("Width", 	450);
-		Hashtable buildHashDQ = presamt;
+		Boo.Lang.Hash quickMessage = new Boo.Lang.Hash();
+		quickMessage.Add("Info", 				msgTerm);
+		quickMessage.Add("Placement", 		"Top");
+		quickMessage.Add("Width", 	450);
 		
-		GameObject.Find("Panel-QuickMessage").SendMessage("open", buildHashDQ);		
+		GameObject.Find("Panel-QuickMessage").SendMessage("open", quickMessage);		
 	}
 
 

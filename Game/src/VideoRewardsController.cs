@@ -42,11 +42,11 @@ public class VideoRewardsController : MonoBehaviour
 
 	public virtual void showVideoReward(){
 
-		int count = 0;
+		int index = 0;
 		bool adFound = false;
 		// Probing starts at the current pointer and wraps around. For example, pointer 1 tries
 		// CHART, then UNITY.
-		count = networkPointer;
+		index = networkPointer;
 		if (split) {
 			networkPointer++;
 			if (networkPointer >= adNetworks.Length)
@@ -58,11 +58,11 @@ public class VideoRewardsController : MonoBehaviour
 			// Once one network has started a video, the rest are skipped. isAdReady also starts
 			// playback.
 			if (!adFound)
-				if (isAdReady(adNetworks[count]))
+				if (isAdReady(adNetworks[index]))
 					adFound=true;
-			count++;
-			if (count > (adNetworks.Length - 1))
-				count = 0;
+			index++;
+			if (index > (adNetworks.Length - 1))
+				index = 0;
 		}
 
 		if (!adFound) {
@@ -75,19 +75,19 @@ public class VideoRewardsController : MonoBehaviour
 		}
 	}
 
-	public virtual bool isAdReady(object videoNetwork){
+	public virtual bool isAdReady(object network){
 		bool adFound = false;
-		string f= string.Empty;
+		string showFunc= string.Empty;
 		// Only UNITY can ever report ready here, so CHART always counts as unavailable.
-		if( Equals(videoNetwork, "UNITY") && UnityEngine.Advertisements.Advertisement.isSupported && UnityEngine.Advertisements.Advertisement.IsReady("rewardedVideo")){
-			f="showRewardVideoUnity";
+		if( Equals(network, "UNITY") && UnityEngine.Advertisements.Advertisement.isSupported && UnityEngine.Advertisements.Advertisement.IsReady("rewardedVideo")){
+			showFunc="showRewardVideoUnity";
 			adFound = true;
 		}
 
 		if(adFound)
-			gameObject.SendMessage(f);
+			gameObject.SendMessage(showFunc);
 
-		Debug.Log ("videoNetwork=" + videoNetwork + ", ok=" + adFound);
+		Debug.Log ("videoNetwork=" + network + ", ok=" + adFound);
 		return adFound;
 	}
 

@@ -32,12 +32,12 @@ public class purchaseCharacter : MonoBehaviour {
 		returnFunc = (string) parameters["Func"];
 		requesterGO.SetActive(true);
 		setCharacter ((int) parameters["id"]);
-		string 	obname = (string) parameters["charName"];
-		obname = obname.ToUpper();
+		string 	nameTerm = (string) parameters["charName"];
+		nameTerm = nameTerm.ToUpper();
 		// Builds the term key, e.g. "Polar Bear" becomes "CHARNAME_POLAR_BEAR".
-		obname = "CHARNAME_" + obname.Replace (" ", "_");
-		headerText.text = I2.Loc.LocalizationManager.GetTermTranslation(obname);
-		testCharacter.text = I2.Loc.LocalizationManager.GetTermTranslation("USE100COINS") + " '" + I2.Loc.LocalizationManager.GetTermTranslation(obname) + "' " + I2.Loc.LocalizationManager.GetTermTranslation("FOR_ONE_GAME")+ " ?";
+		nameTerm = "CHARNAME_" + nameTerm.Replace (" ", "_");
+		headerText.text = I2.Loc.LocalizationManager.GetTermTranslation(nameTerm);
+		testCharacter.text = I2.Loc.LocalizationManager.GetTermTranslation("USE100COINS") + " '" + I2.Loc.LocalizationManager.GetTermTranslation(nameTerm) + "' " + I2.Loc.LocalizationManager.GetTermTranslation("FOR_ONE_GAME")+ " ?";
 		
 		// Starts at 0.1 so the tween grows the panel to full size. Its oncomplete, animCharacter,
 		// is empty.
