@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -10,7 +9,7 @@ public partial class guiController : MonoBehaviour
 	/// <summary>
 	/// The account source passed to every username search.
 	/// </summary>
-	const Protocol.AccountSource searchAccountSource = (Protocol.AccountSource)1;
+	const Protocol.AccountSource searchAccountSource = Protocol.AccountSource.User;
 
 	public GameObject BG;
 	
@@ -142,7 +141,7 @@ public partial class guiController : MonoBehaviour
 	
 	string[] searchResultsUsernames;
 	
-	int serachResultsCounter;
+	int searchResultsCounter;
 	
 	int searchFoundCounter;
 	
@@ -170,18 +169,14 @@ public partial class guiController : MonoBehaviour
 
     public void Start()
 	{
-		int i;
-		i = default(int);
         playerNames = new string[4];
-        playerDefaultNames = new string[4];
         playerDefaultNames = new string[] { "Red Player", "Blue Player", "Yellow Player", "Green Player" };
         playerSettings.SetActive(true);
         playerObj = new GameObject[4];
         searchResultsId = new uint[3];
         searchResultsUsernames = new string[3];
         playerCharacterVisual = new GameObject[4];
-        i = 0;
-        for (; i < 4; i++)
+        for (int i = 0; i < 4; i++)
 		{
 			playerObj[i] = GameObject.Find("Player" + i);
 			playerCharacterVisual[i] = GameObject.Find("Player" + i + "/Offset/CharacterWidget");
@@ -277,12 +272,11 @@ public partial class guiController : MonoBehaviour
 			}
 			else if (this.panelMainMenu.activeInHierarchy)
 			{
-				Hashtable hashtable = new Hashtable();
-				hashtable.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("QUIT_APPLICATION"));
-				hashtable.Add("BG", 1);
-				hashtable.Add("Go", gameObject);
-				hashtable.Add("Func", "askQuitApplicationAnswer");
-				Hashtable data = hashtable;
+				Hashtable data = new Hashtable();
+				data.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("QUIT_APPLICATION"));
+				data.Add("BG", 1);
+				data.Add("Go", gameObject);
+				data.Add("Func", "askQuitApplicationAnswer");
 				GameObject.Find("Panel-RequesterYesNo").SendMessage("open", data);
 			}
 		}
@@ -319,11 +313,9 @@ public partial class guiController : MonoBehaviour
 	
 	public void startGame()
 	{
-		int i;
-		i = default(int);
 		if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playMode == "Local")
 		{
-			i = 3;
+			int i = 3;
 			while (i >= 0)
 			{
 				// The loop walks seats downward and overwrites on every occupied seat, so
@@ -361,49 +353,43 @@ public partial class guiController : MonoBehaviour
 	
 	public void savePlayerPrefs()
 	{
-		int i;
-		i = default(int);
-		string text = string.Empty;
-		i = 0;
-		for (; i < 4; i++)
+		string seatTypes = string.Empty;
+		for (int i = 0; i < 4; i++)
 		{
 			if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).computerPlayer[i])
 			{
 				// One character per seat, '1' for computer and '0' otherwise, for example "0101".
 				// loadPlayerPrefs reads it back by position.
-				text += "1";
+				seatTypes += "1";
 			}
 			else
 			{
-				text += "0";
+				seatTypes += "0";
 			}
-			string text2 = ((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i].ToLower();
-			text2 = text2.Replace(" ", string.Empty);
+			string purchaseId = ((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i].ToLower();
+			purchaseId = purchaseId.Replace(" ", string.Empty);
 			// The character name, lower-cased with spaces removed, is used as the purchase id.
 			// Only owned characters are persisted.
-			if (SIS.DBManager.isPurchased(text2))
+			if (SIS.DBManager.isPurchased(purchaseId))
 			{
 				SIS.DBManager.SetPlayerData("Player" + i + "CharacterName", new SimpleJSON.JSONData(((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i]));
 			}
 			PlayerPrefs.SetString("Player" + i + "Name", this.playerNames[i]);
 		}
-		PlayerPrefs.SetString("Type", text);
+		PlayerPrefs.SetString("Type", seatTypes);
 		PlayerPrefs.Save();
 	}
 	
 	public void loadPlayerPrefs()
 	{
-		int i;
-		i = default(int);
 		// Default "0000" means no computer seats when nothing has been saved. A stored string
 		// shorter than 4 characters would make Substring throw.
-		string text = "0000";
+		string seatTypes = "0000";
 		if (PlayerPrefs.HasKey("Type"))
 		{
-			text = PlayerPrefs.GetString("Type");
+			seatTypes = PlayerPrefs.GetString("Type");
 		}
-		i = 0;
-		for (; i < 4; i++)
+		for (int i = 0; i < 4; i++)
 		{
 			this.playerNames[i] = PlayerPrefs.GetString("Player" + i + "Name");
 			if (SIS.DBManager.GetPlayerData("Player" + i + "CharacterName") != null)
@@ -412,16 +398,16 @@ public partial class guiController : MonoBehaviour
 			}
 			if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i] != string.Empty)
 			{
-				string str = ((LudoGame)gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i].ToLower();
-				str = str.Replace(" ", string.Empty);
+				string purchaseId = ((LudoGame)gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i].ToLower();
+				purchaseId = purchaseId.Replace(" ", string.Empty);
 				// A saved character that is no longer owned is replaced by the default tutorial
 				// character.
-				if (!SIS.DBManager.isPurchased(str))
+				if (!SIS.DBManager.isPurchased(purchaseId))
 				{
 					((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i] = ((Tutorial)GameObject.Find("Tutorial").GetComponent(typeof(Tutorial))).tutorialChooseCharacters[1];
 				}
 			}
-			if (text.Substring(i, 1) == "1")
+			if (seatTypes.Substring(i, 1) == "1")
 			{
 				((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).computerPlayer[i] = true;
 			}
@@ -437,33 +423,33 @@ public partial class guiController : MonoBehaviour
 		if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playMode == "Local")
 		{
 			// Button names look like "Player2", and the character at index 6 is the seat digit.
-			int num = Convert.ToInt32(player.Substring(6, 1));
-			string text = ((UILabel)GameObject.Find("Player" + num + "/Offset/PlayerName").GetComponent(typeof(UILabel))).text;
-			if (text != string.Empty)
+			int seat = Convert.ToInt32(player.Substring(6, 1));
+			string typedName = ((UILabel)GameObject.Find("Player" + seat + "/Offset/PlayerName").GetComponent(typeof(UILabel))).text;
+			if (typedName != string.Empty)
 			{
-				this.playerNames[num] = text;
+				this.playerNames[seat] = typedName;
 			}
 			else
 			{
-				this.playerNames[num] = string.Empty;
-				if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[num] != string.Empty)
+				this.playerNames[seat] = string.Empty;
+				if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[seat] != string.Empty)
 				{
-					((UIInput)GameObject.Find("Player" + num + "/Offset/PlayerName").GetComponent(typeof(UIInput))).value = getCharLangName(((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[num]);
+					((UIInput)GameObject.Find("Player" + seat + "/Offset/PlayerName").GetComponent(typeof(UIInput))).value = getCharLangName(((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[seat]);
 				}
 				else
 				{
-					((UILabel)GameObject.Find("Player" + num + "/Offset/PlayerName").GetComponent(typeof(UILabel))).text = I2.Loc.LocalizationManager.GetTermTranslation("NONE");
+					((UILabel)GameObject.Find("Player" + seat + "/Offset/PlayerName").GetComponent(typeof(UILabel))).text = I2.Loc.LocalizationManager.GetTermTranslation("NONE");
 				}
 			}
 		}
 		else
 		{
-			string text2 = ((UILabel)GameObject.Find("Panel-OnlineSettings/Offset/PlayerName").GetComponent(typeof(UILabel))).text;
-			text2 = text2.ToLower();
+			string username = ((UILabel)GameObject.Find("Panel-OnlineSettings/Offset/PlayerName").GetComponent(typeof(UILabel))).text;
+			username = username.ToLower();
 			this.stopUsernameTween();
 			{
 				// Online usernames need at least 4 characters before a login is attempted.
-				if (text2.Length < 4)
+				if (username.Length < 4)
 				{
 					((UILabel)GameObject.Find("Panel-usernameError/Offset/Label").GetComponent(typeof(UILabel))).text = I2.Loc.LocalizationManager.GetTermTranslation("USERNAME_MIN_4CHARS");
 					displayUsernameError();
@@ -473,7 +459,7 @@ public partial class guiController : MonoBehaviour
 					OnlinePlay.afterLoginFunction = "afterLogin";
 					// New online names are sent with the "L@_" prefix, matching the lower-case
 					// search variant.
-					gameObject.SendMessage("loginUser", "L@_" + text2);
+					gameObject.SendMessage("loginUser", "L@_" + username);
 				}
 			}
 		}
@@ -504,23 +490,20 @@ public partial class guiController : MonoBehaviour
 		{
 			this.pSettingsBackBtn.SetActive(false);
 		}
-		int i;
-		i = default(int);
-		int num = 0;
+		int occupiedSeats = 0;
 		this.loadPlayerPrefs();
-		i = 0;
-		for (; i < 4; i++)
+		for (int i = 0; i < 4; i++)
 		{
 			if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i] != string.Empty)
 			{
-				num++;
+				occupiedSeats++;
 			}
 		}
 		if (Tutorial.tutor == 99)
 		{
 			// Fewer than two configured seats produces a default setup: seat 0 human, seat 2
 			// computer, seats 1 and 3 empty.
-			if (num < 2)
+			if (occupiedSeats < 2)
 			{
 				this.pSettingsSelectedPlayer = 0;
 				((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[0] =  ((Tutorial)GameObject.Find("Tutorial").GetComponent(typeof(Tutorial))).tutorialChooseCharacters[1];  
@@ -534,8 +517,7 @@ public partial class guiController : MonoBehaviour
 			}
 			else
 			{
-				i = 0;
-				for (; i < 4; i++)
+				for (int i = 0; i < 4; i++)
 				{
 					this.pSettingsSelectedPlayer = i;
 					if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i] != string.Empty)
@@ -576,10 +558,7 @@ public partial class guiController : MonoBehaviour
 
     public void showHideCharactersInPlayerSettings(bool show)
 	{
-		int i;
-		i = default(int);
-		i = 0;
-		for (; i < 4; i++)
+		for (int i = 0; i < 4; i++)
 		{
 			if (show)
 			{
@@ -680,43 +659,43 @@ public partial class guiController : MonoBehaviour
 		if ((Tutorial.tutor == 99) || (type == "Human" && Tutorial.tutor == 2) || (type == "Computer" && Tutorial.tutor == 6))
 		{
 			this.playerCharacterVisual[this.pSettingsSelectedPlayer].SetActive(true);
-			UISprite uISprite = (UISprite)GameObject.Find("Player" + this.pSettingsSelectedPlayer + "/Offset/PlayerType").GetComponent(typeof(UISprite));
-			string text = null;
-			uISprite.spriteName = type;
-			uISprite.MakePixelPerfect();
+			UISprite typeSprite = (UISprite)GameObject.Find("Player" + this.pSettingsSelectedPlayer + "/Offset/PlayerType").GetComponent(typeof(UISprite));
+			string charName = null;
+			typeSprite.spriteName = type;
+			typeSprite.MakePixelPerfect();
 			if (type == "Human")
 			{
 				// A human keeps the seat's existing character, or gets the default tutorial
 				// character if the seat is empty. A typed name, when present, wins over the
 				// localized character name.
-				text = ((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[this.pSettingsSelectedPlayer];
-				if (text == string.Empty)
+				charName = ((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[this.pSettingsSelectedPlayer];
+				if (charName == string.Empty)
 				{
-					text = ((Tutorial)GameObject.Find("Tutorial").GetComponent(typeof(Tutorial))).tutorialChooseCharacters[1];
+					charName = ((Tutorial)GameObject.Find("Tutorial").GetComponent(typeof(Tutorial))).tutorialChooseCharacters[1];
 				}
-				this.setPlayerSettingsCharacter(text);
-				((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[this.pSettingsSelectedPlayer] = text;
+				this.setPlayerSettingsCharacter(charName);
+				((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[this.pSettingsSelectedPlayer] = charName;
 				if (this.playerNames[this.pSettingsSelectedPlayer] != string.Empty)
 				{
 					((UIInput)GameObject.Find("Player" + this.pSettingsSelectedPlayer + "/Offset/PlayerName").GetComponent(typeof(UIInput))).value = this.playerNames[this.pSettingsSelectedPlayer];
 				}
 				else
 				{
-					((UIInput)GameObject.Find("Player" + this.pSettingsSelectedPlayer + "/Offset/PlayerName").GetComponent(typeof(UIInput))).value = getCharLangName(text);
+					((UIInput)GameObject.Find("Player" + this.pSettingsSelectedPlayer + "/Offset/PlayerName").GetComponent(typeof(UIInput))).value = getCharLangName(charName);
 				}
 				((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).computerPlayer[this.pSettingsSelectedPlayer] = false;
 			}
 			if (type == "Computer")
 			{
 				// An empty computer seat gets a different default character than a human seat.
-				text = ((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[this.pSettingsSelectedPlayer];
-				if (text == string.Empty)
+				charName = ((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[this.pSettingsSelectedPlayer];
+				if (charName == string.Empty)
 				{
-					text = ((Tutorial)GameObject.Find("Tutorial").GetComponent(typeof(Tutorial))).tutorialChooseCharacters[0];
+					charName = ((Tutorial)GameObject.Find("Tutorial").GetComponent(typeof(Tutorial))).tutorialChooseCharacters[0];
 				}
-				this.setPlayerSettingsCharacter(text);
-				((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[this.pSettingsSelectedPlayer] = text;
-				((UIInput)GameObject.Find("Player" + this.pSettingsSelectedPlayer + "/Offset/PlayerName").GetComponent(typeof(UIInput))).value = getCharLangName(text);
+				this.setPlayerSettingsCharacter(charName);
+				((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[this.pSettingsSelectedPlayer] = charName;
+				((UIInput)GameObject.Find("Player" + this.pSettingsSelectedPlayer + "/Offset/PlayerName").GetComponent(typeof(UIInput))).value = getCharLangName(charName);
 				((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).computerPlayer[this.pSettingsSelectedPlayer] = true;
 			}
 			if (type == "None")
@@ -742,19 +721,16 @@ public partial class guiController : MonoBehaviour
 		if ((Tutorial.tutor == 99) || (Tutorial.tutor == 10))
 		{
 			this.savePlayerPrefs();
-			int i;
-			i = default(int);
-			int num = 0;
-			i = 0;
-			for (; i < 4; i++)
+			int occupiedSeats = 0;
+			for (int i = 0; i < 4; i++)
 			{
 				if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i] != string.Empty)
 				{
-					num++;
+					occupiedSeats++;
 				}
 			}
 			// At least two occupied seats are required to start.
-			if (num > 1)
+			if (occupiedSeats > 1)
 			{
 				this.startGame();
 			}
@@ -781,18 +757,15 @@ public partial class guiController : MonoBehaviour
     /// </summary>
     public void tweenPlayerBoxes(bool show)
 	{
-		int i;
-		i = default(int);
-		int num = 500;
+		int targetY = 500;
 		if (show)
 		{
-			num = 0;
+			targetY = 0;
 		}
 		// The start/back buttons follow the boxes, so they cannot be pressed while the boxes are
 		// out of view.
 		this.playerSettingsButtons.SetActive(show);
-		i = 0;
-		for (; i < 4; i++)
+		for (int i = 0; i < 4; i++)
 		{
 			if (show)
 			{
@@ -800,7 +773,7 @@ public partial class guiController : MonoBehaviour
 				{
 					{
 						"y",
-						num
+						targetY
 					},
 					{
 						"time",
@@ -822,7 +795,7 @@ public partial class guiController : MonoBehaviour
 				{
 					{
 						"y",
-						num
+						targetY
 					},
 					{
 						"time",
@@ -840,7 +813,7 @@ public partial class guiController : MonoBehaviour
 			}
 			if (i == 1)
 			{
-				num = -num;
+				targetY = -targetY;
 			}
 		}
 	}
@@ -911,39 +884,39 @@ public partial class guiController : MonoBehaviour
     public void setPlayerTypePanelColors()
 	{
 		Color color = new Color(0.7921569f, 0.11764706f, 0.11764706f, 1f);
-		Color color2 = new Color(0.84705883f, 0.38431373f, 0.34901962f, 1f);
-		GameObject gameObject = null;
+		Color lightColor = new Color(0.84705883f, 0.38431373f, 0.34901962f, 1f);
+		GameObject button = null;
 		if (this.pSettingsSelectedPlayer == 1)
 		{
 			color = new Color(0.003921569f, 0.2784314f, 0.72156864f, 1f);
-			color2 = new Color(0.38039216f, 0.5176471f, 0.7921569f, 1f);
+			lightColor = new Color(0.38039216f, 0.5176471f, 0.7921569f, 1f);
 		}
 		if (this.pSettingsSelectedPlayer == 2)
 		{
 			color = new Color(0.7019608f, 0.7411765f, 0.003921569f, 1f);
-			color2 = new Color(0.827451f, 0.85490197f, 0.47058824f, 1f);
+			lightColor = new Color(0.827451f, 0.85490197f, 0.47058824f, 1f);
 		}
 		if (this.pSettingsSelectedPlayer == 3)
 		{
 			color = new Color(0.023529412f, 0.68235296f, 0.16470589f, 1f);
-			color2 = new Color(0.53333336f, 0.80784315f, 0.4862745f, 1f);
+			lightColor = new Color(0.53333336f, 0.80784315f, 0.4862745f, 1f);
 		}
 		((UISprite)GameObject.Find("Panel-SetPlayerType/BG").GetComponent(typeof(UISprite))).color = color;
-		gameObject = GameObject.Find("Panel-SetPlayerType/Computer");
-		((UISprite)gameObject.GetComponent(typeof(UISprite))).color = color2;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).defaultColor = color2;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).hover = color;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).pressed = color2;
-		gameObject = GameObject.Find("Panel-SetPlayerType/Human");
-		((UISprite)gameObject.GetComponent(typeof(UISprite))).color = color2;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).defaultColor = color2;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).hover = color;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).pressed = color2;
-		gameObject = GameObject.Find("Panel-SetPlayerType/None");
-		((UISprite)gameObject.GetComponent(typeof(UISprite))).color = color2;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).defaultColor = color2;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).hover = color;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).pressed = color2;
+		button = GameObject.Find("Panel-SetPlayerType/Computer");
+		((UISprite)button.GetComponent(typeof(UISprite))).color = lightColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).defaultColor = lightColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).hover = color;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).pressed = lightColor;
+		button = GameObject.Find("Panel-SetPlayerType/Human");
+		((UISprite)button.GetComponent(typeof(UISprite))).color = lightColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).defaultColor = lightColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).hover = color;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).pressed = lightColor;
+		button = GameObject.Find("Panel-SetPlayerType/None");
+		((UISprite)button.GetComponent(typeof(UISprite))).color = lightColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).defaultColor = lightColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).hover = color;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).pressed = lightColor;
 	}
 
     public void setCharacter(string charName, bool characterTry)
@@ -971,7 +944,7 @@ public partial class guiController : MonoBehaviour
     public void setPlayerSettingsCharacter(string charName)
 	{
 		GameObject parent = null;
-		GameObject gameObject = null;
+		GameObject preview = null;
 		if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playMode == "Online")
 		{
 			parent = GameObject.Find("Panel-OnlineSettings/Offset/CharacterWidget/SelectCharacter");
@@ -988,8 +961,8 @@ public partial class guiController : MonoBehaviour
 		}
 		// characterNameToId falls back to index 0 for unknown names, so a preview is always
 		// created.
-		gameObject = NGUITools.AddChild(parent, this.characterList.characterPrefabs[this.characterNameToId(charName)]);
-		NGUITools.SetChildLayer(gameObject.transform, LayerMask.NameToLayer("NGUI"));
+		preview = NGUITools.AddChild(parent, this.characterList.characterPrefabs[this.characterNameToId(charName)]);
+		NGUITools.SetChildLayer(preview.transform, LayerMask.NameToLayer("NGUI"));
         updateSantaHats();
 	}
 
@@ -998,11 +971,8 @@ public partial class guiController : MonoBehaviour
     /// </summary>
     public int characterNameToId(string findName)
 	{
-		int i;
-		i = default(int);
 		int result = 0;
-		i = 0;
-		for (; i < this.characterList.characterPrefabs.Length; i++)
+		for (int i = 0; i < this.characterList.characterPrefabs.Length; i++)
 		{
 			if (findName == this.characterList.characterNames[i])
 			{
@@ -1019,10 +989,10 @@ public partial class guiController : MonoBehaviour
 		{
 			AudioController.Play("Button");
 			this.characterChooserPanel.SetActive(false);
-			GameObject gameObject = GameObject.Find("Panel-HaveCoins");
-			if (gameObject != null)
+			GameObject haveCoinsPanel = GameObject.Find("Panel-HaveCoins");
+			if (haveCoinsPanel != null)
 			{
-				gameObject.SetActive(false);
+				haveCoinsPanel.SetActive(false);
 			}
 			if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playMode == "Local")
 			{
@@ -1060,8 +1030,6 @@ public partial class guiController : MonoBehaviour
 		((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playMode = "Online";
 		this.BG.SetActive(true);
 		this.onlineSettings.SetActive(true);
-		int i;
-		i = default(int);
 		if (!this.onlinePrefsLoaded)
 		{
 			this.onlinePrefsLoaded = true;
@@ -1086,17 +1054,16 @@ public partial class guiController : MonoBehaviour
             }
         }
 		// Online play uses no local seats, so all local character and computer flags are cleared.
-		i = 0;
-		for (; i < 4; i++)
+		for (int i = 0; i < 4; i++)
 		{
 			((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i] = string.Empty;
 			((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).computerPlayer[i] = false;
 		}
 		this.chooseOnlineColorActive = false;
 		this.setOnlineColors();
-		string text = this.onlineCharacterName.ToLower();
-		text = text.Replace(" ", string.Empty);
-		if (!SIS.DBManager.isPurchased(text))
+		string purchaseId = this.onlineCharacterName.ToLower();
+		purchaseId = purchaseId.Replace(" ", string.Empty);
+		if (!SIS.DBManager.isPurchased(purchaseId))
 		{
 			this.onlineCharacterName = (string)SIS.DBManager.GetPlayerData("onlineCharacterName");
 			if (this.onlineCharacterName == string.Empty)
@@ -1201,42 +1168,42 @@ public partial class guiController : MonoBehaviour
 		this.onlineChangeColorPanel.SetActive(this.chooseOnlineColorActive);
 		this.onlineSettingButtons.SetActive(!this.chooseOnlineColorActive);
 		Color color = new Color(0.7921569f, 0.11764706f, 0.11764706f, 1f);
-		Color color2 = new Color(0.84705883f, 0.38431373f, 0.34901962f, 1f);
-		GameObject gameObject = null;
+		Color lightColor = new Color(0.84705883f, 0.38431373f, 0.34901962f, 1f);
+		GameObject button = null;
 		if (this.onlineColorID == 1)
 		{
 			color = new Color(0.003921569f, 0.2784314f, 0.72156864f, 1f);
-			color2 = new Color(0.38039216f, 0.5176471f, 0.7921569f, 1f);
+			lightColor = new Color(0.38039216f, 0.5176471f, 0.7921569f, 1f);
 		}
 		if (this.onlineColorID == 2)
 		{
 			color = new Color(0.7019608f, 0.7411765f, 0.003921569f, 1f);
-			color2 = new Color(0.827451f, 0.85490197f, 0.47058824f, 1f);
+			lightColor = new Color(0.827451f, 0.85490197f, 0.47058824f, 1f);
 		}
 		if (this.onlineColorID == 3)
 		{
 			color = new Color(0.023529412f, 0.68235296f, 0.16470589f, 1f);
-			color2 = new Color(0.53333336f, 0.80784315f, 0.4862745f, 1f);
+			lightColor = new Color(0.53333336f, 0.80784315f, 0.4862745f, 1f);
 		}
 		((UISprite)GameObject.Find("Panel-OnlineSettings/Offset/BG").GetComponent(typeof(UISprite))).color = color;
-		gameObject = GameObject.Find("Panel-OnlineSettings/Offset/BG-Character");
-		((UISprite)gameObject.GetComponent(typeof(UISprite))).color = color2;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).defaultColor = color2;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).hover = color;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).pressed = color2;
-		gameObject = GameObject.Find("Panel-OnlineSettings/Offset/BG-ChangeColor");
-		((UISprite)gameObject.GetComponent(typeof(UISprite))).color = color2;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).defaultColor = color2;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).hover = color;
-		((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).pressed = color2;
+		button = GameObject.Find("Panel-OnlineSettings/Offset/BG-Character");
+		((UISprite)button.GetComponent(typeof(UISprite))).color = lightColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).defaultColor = lightColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).hover = color;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).pressed = lightColor;
+		button = GameObject.Find("Panel-OnlineSettings/Offset/BG-ChangeColor");
+		((UISprite)button.GetComponent(typeof(UISprite))).color = lightColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).defaultColor = lightColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).hover = color;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).pressed = lightColor;
 	}
 
     public void saveOnlinePrefs()
 	{
 		PlayerPrefs.SetInt("onlineColorID", this.onlineColorID);
-		string text = this.onlineCharacterName.ToLower();
-		text = text.Replace(" ", string.Empty);
-		if (SIS.DBManager.isPurchased(text))
+		string purchaseId = this.onlineCharacterName.ToLower();
+		purchaseId = purchaseId.Replace(" ", string.Empty);
+		if (SIS.DBManager.isPurchased(purchaseId))
 		{
 			SIS.DBManager.SetPlayerData("onlineCharacterName", new SimpleJSON.JSONData(this.onlineCharacterName));
 		}
@@ -1341,29 +1308,29 @@ public partial class guiController : MonoBehaviour
 		{
 			this.onlineSettingsOKButton.SetActive(true);
 		}
-		UILabel uILabel = (UILabel)GameObject.Find("Panel-usernameError/Offset/Label").GetComponent(typeof(UILabel));
+		UILabel errorLabel = (UILabel)GameObject.Find("Panel-usernameError/Offset/Label").GetComponent(typeof(UILabel));
 		// A login error takes precedence. An empty username after login is reported as the name
 		// already being taken.
 		if (OnlinePlay.loginError != string.Empty)
 		{
 			if (OnlinePlay.loginError == "NoInternet")
 			{
-				uILabel.text = I2.Loc.LocalizationManager.GetTermTranslation("NOINTERNET");
+				errorLabel.text = I2.Loc.LocalizationManager.GetTermTranslation("NOINTERNET");
 			}
 			else if (OnlinePlay.loginError == "ConnectionRefused")
 			{
-				uILabel.text = I2.Loc.LocalizationManager.GetTermTranslation("SERVER_CONNECTION_ERROR");
+				errorLabel.text = I2.Loc.LocalizationManager.GetTermTranslation("SERVER_CONNECTION_ERROR");
 			}
 			else
 			{
-				uILabel.text = OnlinePlay.loginError;
+				errorLabel.text = OnlinePlay.loginError;
 			}
 			OnlinePlay.loginError = string.Empty;
 			displayUsernameError();
 		}
 		else if (OnlinePlay.username == string.Empty)
 		{
-			uILabel.text = I2.Loc.LocalizationManager.GetTermTranslation("USEREXISTS");
+			errorLabel.text = I2.Loc.LocalizationManager.GetTermTranslation("USEREXISTS");
 			displayUsernameError();
 		}
 		else
@@ -1375,10 +1342,10 @@ public partial class guiController : MonoBehaviour
 
     public void disableUsernameEdit()
 	{
-		GameObject gameObject = GameObject.Find("Panel-OnlineSettings/Offset/PlayerName");
-		if (gameObject != null)
+		GameObject nameField = GameObject.Find("Panel-OnlineSettings/Offset/PlayerName");
+		if (nameField != null)
 		{
-			gameObject.GetComponent<Collider>().enabled = false;
+			nameField.GetComponent<Collider>().enabled = false;
 		}
 	}
 
@@ -1476,14 +1443,13 @@ public partial class guiController : MonoBehaviour
 		}
 		else
 		{
-			Hashtable hashtable3 = new Hashtable();
-			hashtable3.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("LOBBY_NOFRIENDS"));
-			hashtable3.Add("Go", this.gameObject);
-			hashtable3.Add("Func", "showShareDialog");
-			hashtable3.Add("Width", 600);
-			hashtable3.Add("Height", 400);
-			Hashtable data3 = hashtable3;
-			GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", data3);
+			Hashtable data = new Hashtable();
+			data.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("LOBBY_NOFRIENDS"));
+			data.Add("Go", this.gameObject);
+			data.Add("Func", "showShareDialog");
+			data.Add("Width", 600);
+			data.Add("Height", 400);
+			GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", data);
 		}
 	}
 
@@ -1500,19 +1466,17 @@ public partial class guiController : MonoBehaviour
 
     public void addFriendsLobby()
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("Header", I2.Loc.LocalizationManager.GetTermTranslation("ADDFRIENDS"));
-		hashtable.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("LOBBY_SENDUSERNAME"));
-		Hashtable data = hashtable;
+		Hashtable data = new Hashtable();
+		data.Add("Header", I2.Loc.LocalizationManager.GetTermTranslation("ADDFRIENDS"));
+		data.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("LOBBY_SENDUSERNAME"));
 		GameObject.Find("Panel-RequesterShare").SendMessage("open", data);
 		UnityEngine.Analytics.Analytics.CustomEvent("Lobby_AddFriendButton");
 	}
 
     public void showRewardRequester()
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("Width", 600);
-		Hashtable data = hashtable;
+		Hashtable data = new Hashtable();
+		data.Add("Width", 600);
 		GameObject.Find("Panel-OnlineRewards").SendMessage("open", data);
 		UnityEngine.Analytics.Analytics.CustomEvent("Lobby_Rewards");
 	}
@@ -1521,31 +1485,28 @@ public partial class guiController : MonoBehaviour
 	{
 		if (OnlinePlay.IAmRoomCreator)
 		{
-            GameObject gameObject = GameObject.Find("LudoOnlineMessages");
-			int num = UnityEngine.Random.Range(0, 4);
+            GameObject onlineMessages = GameObject.Find("LudoOnlineMessages");
+			int seat = UnityEngine.Random.Range(0, 4);
 			int startPlayerId = -1;
-			int num2;
-			num2 = default(int);
-			num2 = 0;
-			for (; num2 < 4; num2++)
+			for (int pass = 0; pass < 4; pass++)
 			{
 				if (startPlayerId == -1)
 				{
 					// Start from a random seat and walk forward, wrapping from seat 3 back to 0,
-					// until an occupied seat (online id not -1) is found. For example, with num =
-					// 2, onlineIds[2] = -1 and onlineIds[3] = 7, the first pass moves num to 3 and
+					// until an occupied seat (online id not -1) is found. For example, with seat =
+					// 2, onlineIds[2] = -1 and onlineIds[3] = 7, the first pass moves seat to 3 and
 					// the second pass picks id 7. Four passes are enough to visit every seat once.
 					// If every seat holds -1, startPlayerId stays -1.
-					if (((LudoOnlineMessages)gameObject.GetComponent(typeof(LudoOnlineMessages))).onlineIds[num] != -1)
+					if (((LudoOnlineMessages)onlineMessages.GetComponent(typeof(LudoOnlineMessages))).onlineIds[seat] != -1)
 					{
-						startPlayerId = ((LudoOnlineMessages)gameObject.GetComponent(typeof(LudoOnlineMessages))).onlineIds[num];
+						startPlayerId = ((LudoOnlineMessages)onlineMessages.GetComponent(typeof(LudoOnlineMessages))).onlineIds[seat];
 					}
 					else
 					{
-						num++;
-						if (num > 3)
+						seat++;
+						if (seat > 3)
 						{
-							num = 0;
+							seat = 0;
 						}
 					}
 				}
@@ -1574,34 +1535,29 @@ public partial class guiController : MonoBehaviour
 		Vector3 rematchPos = GameObject.Find("GameRematchRequester").transform.localPosition;
 		rematchPos.y = -5000;
 		GameObject.Find("GameRematchRequester").transform.localPosition = rematchPos;
-		int num;
-		num = default(int);
-		GameObject gameObject = GameObject.Find("LudoGame");
-		GameObject gameObject2 = GameObject.Find("LudoOnlineMessages");
-		num = 0;
-		for (; num < 4; num++)
+		GameObject ludoGame = GameObject.Find("LudoGame");
+		GameObject onlineMessages = GameObject.Find("LudoOnlineMessages");
+		for (int seat = 0; seat < 4; seat++)
 		{
 			// Copy the character names of the other seated players into the game. Empty seats (-1)
 			// and this client's own seat are skipped, so the local choice is kept.
-			if (((LudoOnlineMessages)gameObject2.GetComponent(typeof(LudoOnlineMessages))).onlineIds[num] > -1 && ((LudoOnlineMessages)gameObject2.GetComponent(typeof(LudoOnlineMessages))).onlineIds[num] != (int)OnlinePlay.myPlayerId)
+			if (((LudoOnlineMessages)onlineMessages.GetComponent(typeof(LudoOnlineMessages))).onlineIds[seat] > -1 && ((LudoOnlineMessages)onlineMessages.GetComponent(typeof(LudoOnlineMessages))).onlineIds[seat] != (int)OnlinePlay.myPlayerId)
 			{
-				((LudoGame)gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[num] = ((LudoOnlineMessages)gameObject2.GetComponent(typeof(LudoOnlineMessages))).onlineCharacterName[num];
+				((LudoGame)ludoGame.GetComponent(typeof(LudoGame))).playerCharacterName[seat] = ((LudoOnlineMessages)onlineMessages.GetComponent(typeof(LudoOnlineMessages))).onlineCharacterName[seat];
 			}
 		}
-		num = 0;
-		for (; num < 4; num++)
+		for (int seat = 0; seat < 4; seat++)
 		{
 			// playerId is an online id, not a seat. The matching seat index becomes curPlayer, and
 			// a quick message announces who starts.
-			if (playerId == ((LudoOnlineMessages)gameObject2.GetComponent(typeof(LudoOnlineMessages))).onlineIds[num])
+			if (playerId == ((LudoOnlineMessages)onlineMessages.GetComponent(typeof(LudoOnlineMessages))).onlineIds[seat])
 			{
-				((LudoGame)gameObject.GetComponent(typeof(LudoGame))).curPlayer = num;
-				string text = this.stripUsernameCode(((LudoOnlineMessages)gameObject2.GetComponent(typeof(LudoOnlineMessages))).onlineUsernames[num]) + " " + I2.Loc.LocalizationManager.GetTermTranslation("ONLINE_BEGINS");
-				Hashtable hashtable = new Hashtable();
-				hashtable.Add("Info", text);
-				hashtable.Add("Placement", "Top");
-				hashtable.Add("Duration", 3f);
-				Hashtable data = hashtable;
+				((LudoGame)ludoGame.GetComponent(typeof(LudoGame))).curPlayer = seat;
+				string text = this.stripUsernameCode(((LudoOnlineMessages)onlineMessages.GetComponent(typeof(LudoOnlineMessages))).onlineUsernames[seat]) + " " + I2.Loc.LocalizationManager.GetTermTranslation("ONLINE_BEGINS");
+				Hashtable data = new Hashtable();
+				data.Add("Info", text);
+				data.Add("Placement", "Top");
+				data.Add("Duration", 3f);
 				GameObject.Find("Panel-QuickMessage").SendMessage("open", data);
 			}
 		}
@@ -1610,14 +1566,11 @@ public partial class guiController : MonoBehaviour
 
     public void searchUsername()
 	{
-		int i;
-		i = default(int);
-		i = 0;
-		for (; i < 3; i++)
+		for (int i = 0; i < 3; i++)
 		{
 			this.searchResultsId[i] = 0u;
 		}
-		this.serachResultsCounter = 0;
+		this.searchResultsCounter = 0;
 		this.searchFoundCounter = 0;
 		this.addSearchFriend.SetActive(false);
 		this.searchFriend = ((UILabel)GameObject.Find("AddFriends/Search/Search-Username").GetComponent(typeof(UILabel))).text;
@@ -1651,21 +1604,14 @@ public partial class guiController : MonoBehaviour
 		if (playerId != null)
 		{
 			this.searchResultsId[this.searchFoundCounter] = playerId.Value;
-			object name = username;
-			if (!(name is string))
-			{
-				name = Boo.Lang.Runtime.RuntimeServices.Coerce(name, typeof(string));
-			}
-			this.searchResultsUsernames[this.searchFoundCounter] = (string)name;
+			this.searchResultsUsernames[this.searchFoundCounter] = (string)username;
 			this.searchFoundCounter++;
 		}
-		this.serachResultsCounter++;
+		this.searchResultsCounter++;
 		// Act only once all three replies have arrived, whether or not each reply found anyone.
-		if (this.serachResultsCounter == 3)
+		if (this.searchResultsCounter == 3)
 		{
-			int i;
-			i = default(int);
-			Hashtable hashtable = new Hashtable();
+			Hashtable data = new Hashtable();
 			if (this.searchFoundCounter == 0)
 			{
 				this.afterSearchUsername(0u, string.Empty);
@@ -1674,28 +1620,26 @@ public partial class guiController : MonoBehaviour
 			{
 				// searchUsername reset every id to 0, so with exactly one hit the single non-zero
 				// slot is the found player.
-				int num = 0;
-				i = 0;
-				for (; i < 3; i++)
+				int foundSlot = 0;
+				for (int i = 0; i < 3; i++)
 				{
 					if (this.searchResultsId[i] > 0)
 					{
-						num = i;
+						foundSlot = i;
 					}
 				}
-				this.afterSearchUsername(this.searchResultsId[num], this.searchResultsUsernames[num]);
+				this.afterSearchUsername(this.searchResultsId[foundSlot], this.searchResultsUsernames[foundSlot]);
 			}
 			else
 			{
 				// Two or more hits are passed to the chooser panel. Slots that were not filled
 				// still hold id 0 and the previous username.
-				hashtable.Add("id0", this.searchResultsId[0]);
-				hashtable.Add("id1", this.searchResultsId[1]);
-				hashtable.Add("id2", this.searchResultsId[2]);
-				hashtable.Add("name0", this.searchResultsUsernames[0]);
-				hashtable.Add("name1", this.searchResultsUsernames[1]);
-				hashtable.Add("name2", this.searchResultsUsernames[2]);
-				Hashtable data = hashtable;
+				data.Add("id0", this.searchResultsId[0]);
+				data.Add("id1", this.searchResultsId[1]);
+				data.Add("id2", this.searchResultsId[2]);
+				data.Add("name0", this.searchResultsUsernames[0]);
+				data.Add("name1", this.searchResultsUsernames[1]);
+				data.Add("name2", this.searchResultsUsernames[2]);
 				GameObject.Find("Panel-MultipleUsers").SendMessage("showMultipleUser", data);
 			}
 		}
@@ -1744,13 +1688,10 @@ public partial class guiController : MonoBehaviour
 
     public bool isUserInFriendsList(int friendId)
 	{
-		int i;
-		i = default(int);
 		bool result = false;
-		i = 0;
 		// Linear scan over the first numFriends entries only. Entries beyond that count are
 		// ignored even if the array is larger.
-		for (; i < ((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).numFriends; i++)
+		for (int i = 0; i < ((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).numFriends; i++)
 		{
 			if (((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).friendsIds[i] == friendId)
 			{
@@ -1778,19 +1719,17 @@ public partial class guiController : MonoBehaviour
 		// least 2 friends. friendsRewarded only ever rises, to the current friend count.
 		ServerPlayer.GetFriends(delegate(List<uint> friends)
 		{
-			Hashtable hashtable = null;
-			int asInt = SIS.DBManager.GetPlayerData("CharLevel").AsInt;
-			if (asInt == 0 && friends.Count >= 2)
+			int charLevel = SIS.DBManager.GetPlayerData("CharLevel").AsInt;
+			if (charLevel == 0 && friends.Count >= 2)
 			{
 				SIS.DBManager.SetPlayerData("CharLevel", new SimpleJSON.JSONData(1));
-				Hashtable hashtable2 = new Hashtable();
-				hashtable2.Add("Header", I2.Loc.LocalizationManager.GetTermTranslation("CONGRATULATIONS"));
-				hashtable2.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("UNLOCKED_MORE_OPTIONS"));
-				hashtable = hashtable2;
-				GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", hashtable);
+				Hashtable data = new Hashtable();
+				data.Add("Header", I2.Loc.LocalizationManager.GetTermTranslation("CONGRATULATIONS"));
+				data.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("UNLOCKED_MORE_OPTIONS"));
+				GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", data);
 			}
-			int asInt2 = SIS.DBManager.GetPlayerData("friendsRewarded").AsInt;
-			if (asInt2 < friends.Count)
+			int friendsRewarded = SIS.DBManager.GetPlayerData("friendsRewarded").AsInt;
+			if (friendsRewarded < friends.Count)
 			{
 				SIS.DBManager.SetPlayerData("friendsRewarded", new SimpleJSON.JSONData(friends.Count));
 				SIS.DBManager.Save();
@@ -1814,16 +1753,12 @@ public partial class guiController : MonoBehaviour
 	{
 		if (this.inLobby)
 		{
-			int i;
-			i = default(int);
-			i = 0;
-			for (; i < ((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).numFriends; i++)
+			for (int i = 0; i < ((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).numFriends; i++)
 			{
-				Hashtable hashtable = new Hashtable();
-				hashtable.Add("id", ((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).friendsIds[i]);
-				hashtable.Add("name", ((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).friendsNames[i]);
-				hashtable.Add("online", ((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).friendsOnlineStatus[i]);
-				Hashtable user = hashtable;
+				Hashtable user = new Hashtable();
+				user.Add("id", ((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).friendsIds[i]);
+				user.Add("name", ((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).friendsNames[i]);
+				user.Add("online", ((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).friendsOnlineStatus[i]);
 				this.updateOnlineFriend(user);
 			}
 		}
@@ -1837,41 +1772,35 @@ public partial class guiController : MonoBehaviour
 			if (gameObject == null && ((OnlinePlay)this.gameObject.GetComponent(typeof(OnlinePlay))).numFriends > 0)
 			{
 				gameObject = NGUITools.AddChild(this.onlineFriendsTable, this.friendPrefab);
-				gameObject.name = Boo.Lang.Runtime.RuntimeServices.Coerce(user["name"], typeof(string)).ToString();
-				((UILabel)GameObject.Find("friendsScrollView/Table/" + user["name"] + "/username").GetComponent(typeof(UILabel))).text = this.stripUsernameCode(Boo.Lang.Runtime.RuntimeServices.Coerce(user["name"], typeof(string)).ToString());
+				gameObject.name = user["name"].ToString();
+				((UILabel)GameObject.Find("friendsScrollView/Table/" + user["name"] + "/username").GetComponent(typeof(UILabel))).text = this.stripUsernameCode(user["name"].ToString());
 				((onlineFriendData)GameObject.Find("friendsScrollView/Table/" + user["name"]).GetComponent(typeof(onlineFriendData))).friendId = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(user["id"]);
 			}
 			gameObject = GameObject.Find(user["name"] + "/OnlineStatus");
-			GameObject gameObject2 = GameObject.Find(user["name"] + "/OnlineStatus/Label-OnlineStatus");
+			GameObject statusLabel = GameObject.Find(user["name"] + "/OnlineStatus/Label-OnlineStatus");
 			if (gameObject != null)
 			{
-				if (Boo.Lang.Runtime.RuntimeServices.ToBool(user["online"]))
+				if ((bool)user["online"])
 				{
 					((UISprite)gameObject.GetComponent(typeof(UISprite))).color = new Color(0.023529412f, 0.68235296f, 0.16470589f, 1f);
 					((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).defaultColor = new Color(0.023529412f, 0.68235296f, 0.16470589f, 1f);
-					((UILabel)gameObject2.GetComponent(typeof(UILabel))).text = I2.Loc.LocalizationManager.GetTermTranslation("INVITE");
+					((UILabel)statusLabel.GetComponent(typeof(UILabel))).text = I2.Loc.LocalizationManager.GetTermTranslation("INVITE");
 				}
 				else
 				{
 					((UISprite)gameObject.GetComponent(typeof(UISprite))).color = new Color(0.7921569f, 0.11764706f, 0.11764706f, 1f);
 					((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).defaultColor = new Color(0.7921569f, 0.11764706f, 0.11764706f, 1f);
-					((UILabel)gameObject2.GetComponent(typeof(UILabel))).text = I2.Loc.LocalizationManager.GetTermTranslation("OFFLINE");
+					((UILabel)statusLabel.GetComponent(typeof(UILabel))).text = I2.Loc.LocalizationManager.GetTermTranslation("OFFLINE");
 				}
 			}
 			((UITable)this.onlineFriendsTable.GetComponent(typeof(UITable))).Reposition();
 		}
-		else if (Boo.Lang.Runtime.RuntimeServices.ToBool(user["online"]))
+		else if ((bool)user["online"])
 		{
-			Hashtable hashtable = new Hashtable();
-			object value = user["name"];
-			if (!(value is string))
-			{
-				value = Boo.Lang.Runtime.RuntimeServices.Coerce(value, typeof(string));
-			}
-			hashtable.Add("Info", "'" + this.stripUsernameCode((string)value) + "' " + I2.Loc.LocalizationManager.GetTermTranslation("IS_ONLINE"));
-			hashtable.Add("Placement", "Top");
-			hashtable.Add("Height", 60);
-			Hashtable data = hashtable;
+			Hashtable data = new Hashtable();
+			data.Add("Info", "'" + this.stripUsernameCode((string)user["name"]) + "' " + I2.Loc.LocalizationManager.GetTermTranslation("IS_ONLINE"));
+			data.Add("Placement", "Top");
+			data.Add("Height", 60);
 			GameObject.Find("Panel-QuickMessage").SendMessage("open", data);
 		}
 	}
@@ -2012,11 +1941,11 @@ public partial class guiController : MonoBehaviour
     public void showInputChatMessage()
 	{
 		this.chatMessageInput.SetActive(true);
-		GameObject gameObject = GameObject.Find("Panel-ChatInput/Anchor-Top/Offset");
-		Vector3 inputPos = gameObject.transform.localPosition;
+		GameObject inputOffset = GameObject.Find("Panel-ChatInput/Anchor-Top/Offset");
+		Vector3 inputPos = inputOffset.transform.localPosition;
 		inputPos.y = 200;
-		gameObject.transform.localPosition = inputPos;
-		iTween.MoveTo(gameObject, new Hashtable()
+		inputOffset.transform.localPosition = inputPos;
+		iTween.MoveTo(inputOffset, new Hashtable()
 		{
 			{
 				"y",
@@ -2131,20 +2060,20 @@ public partial class guiController : MonoBehaviour
 		{
 			((LudoGame)gameObject.GetComponent(typeof(LudoGame))).orbitCam.Tilt = 90;
 			((LudoGame)gameObject.GetComponent(typeof(LudoGame))).orbitCam.Distance = 26;
-			int num = ((LudoGame)gameObject.GetComponent(typeof(LudoGame))).curPlayer;
-			if (num == 0)
+			int curPlayer = ((LudoGame)gameObject.GetComponent(typeof(LudoGame))).curPlayer;
+			if (curPlayer == 0)
 			{
 				((LudoGame)gameObject.GetComponent(typeof(LudoGame))).orbitCam.Rotation = -90;
 			}
-			if (num == 1)
+			if (curPlayer == 1)
 			{
 				((LudoGame)gameObject.GetComponent(typeof(LudoGame))).orbitCam.Rotation = 0;
 			}
-			if (num == 2)
+			if (curPlayer == 2)
 			{
 				((LudoGame)gameObject.GetComponent(typeof(LudoGame))).orbitCam.Rotation = 90;
 			}
-			if (num == 3)
+			if (curPlayer == 3)
 			{
 				((LudoGame)gameObject.GetComponent(typeof(LudoGame))).orbitCam.Rotation = 180;
 			}
@@ -2409,19 +2338,19 @@ public partial class guiController : MonoBehaviour
 
     public void setMusicButton()
 	{
-		GameObject gameObject = GameObject.Find("Music");
+		GameObject musicButton = GameObject.Find("Music");
 		if (this.musicState)
 		{
 			AudioController.PlayMusic(this.currMusic);
-			((UISprite)gameObject.GetComponent(typeof(UISprite))).color = new Color(0.023529412f, 0.68235296f, 0.16470589f, 1f);
-			((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).defaultColor = new Color(0.023529412f, 0.68235296f, 0.16470589f, 1f);
+			((UISprite)musicButton.GetComponent(typeof(UISprite))).color = new Color(0.023529412f, 0.68235296f, 0.16470589f, 1f);
+			((UIButtonColor)musicButton.GetComponent(typeof(UIButtonColor))).defaultColor = new Color(0.023529412f, 0.68235296f, 0.16470589f, 1f);
 			((UILabel)GameObject.Find("Music/Label").GetComponent(typeof(UILabel))).text = I2.Loc.LocalizationManager.GetTermTranslation("MUSIC") + ": " + I2.Loc.LocalizationManager.GetTermTranslation("ON");
 		}
 		else
 		{
 			AudioController.PauseMusic(0f);
-			((UISprite)gameObject.GetComponent(typeof(UISprite))).color = new Color(0.7921569f, 0.11764706f, 0.11764706f, 1f);
-			((UIButtonColor)gameObject.GetComponent(typeof(UIButtonColor))).defaultColor = new Color(0.7921569f, 0.11764706f, 0.11764706f, 1f);
+			((UISprite)musicButton.GetComponent(typeof(UISprite))).color = new Color(0.7921569f, 0.11764706f, 0.11764706f, 1f);
+			((UIButtonColor)musicButton.GetComponent(typeof(UIButtonColor))).defaultColor = new Color(0.7921569f, 0.11764706f, 0.11764706f, 1f);
 			((UILabel)GameObject.Find("Music/Label").GetComponent(typeof(UILabel))).text = I2.Loc.LocalizationManager.GetTermTranslation("MUSIC") + ": " + I2.Loc.LocalizationManager.GetTermTranslation("OFF");
 		}
 		// Stored as 1 or 0, matching the reads in Start.
@@ -2461,26 +2390,21 @@ public partial class guiController : MonoBehaviour
 		Vector3 dicePos = this.onlineGameDiceInfo.transform.localPosition;
 		dicePos.y = -80;
 		this.onlineGameDiceInfo.transform.localPosition = dicePos;
-		string num = string.Empty + info["num"];
+		string diceText = string.Empty + info["num"];
 		// A dice value of 0 is shown as "X".
 		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(info["num"], 0))
 		{
-			num = "X";
+			diceText = "X";
 		}
-		Color colBG = this.getColorFromId(Boo.Lang.Runtime.RuntimeServices.UnboxInt32(info["colorId"]));
+		Color colBG = this.getColorFromId((int)info["colorId"]);
 		if (GameObject.Find("OnlineDiceInfo/Label") == null)
 		{
 			Debug.Log("CANNOT FIND: OnlineDiceInfo/Label");
 		}
 		else
 		{
-			object username = info["username"];
-			if (!(username is string))
-			{
-				username = Boo.Lang.Runtime.RuntimeServices.Coerce(username, typeof(string));
-			}
-			((UILabel)GameObject.Find("OnlineDiceInfo/Label").GetComponent(typeof(UILabel))).text = this.stripUsernameCode((string)username);
-			((UILabel)GameObject.Find("OnlineDiceInfo/Dice/Label-DiceNum").GetComponent(typeof(UILabel))).text = num;
+			((UILabel)GameObject.Find("OnlineDiceInfo/Label").GetComponent(typeof(UILabel))).text = this.stripUsernameCode((string)info["username"]);
+			((UILabel)GameObject.Find("OnlineDiceInfo/Dice/Label-DiceNum").GetComponent(typeof(UILabel))).text = diceText;
 			((UISprite)GameObject.Find("OnlineDiceInfo/Dice/Dice-BG").GetComponent(typeof(UISprite))).color = colBG;
 			iTween.MoveTo(this.onlineGameDiceInfo, new Hashtable()
 			{
@@ -2545,11 +2469,10 @@ public partial class guiController : MonoBehaviour
 
     public void cameraInfoButton()
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("CAMERAINFO"));
-		hashtable.Add("Height", 500);
-		hashtable.Add("Width", 650);
-		Hashtable data = hashtable;
+		Hashtable data = new Hashtable();
+		data.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("CAMERAINFO"));
+		data.Add("Height", 500);
+		data.Add("Width", 650);
 		GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", data);
 	}
 
@@ -2584,7 +2507,7 @@ public partial class guiController : MonoBehaviour
 				this.gameObject.SendMessage("leaveMyRoom");
 			}
 			this.initGame();
-			GameObject gameObject;
+			GameObject button;
 			Vector3 dicePos = GameObject.Find("DiceControl").transform.position;
 			dicePos.y = 1000;
 			GameObject.Find("DiceControl").transform.position = dicePos;
@@ -2613,11 +2536,11 @@ public partial class guiController : MonoBehaviour
 					"easeOutBack"
 				}
 			});
-			gameObject = GameObject.Find("StartGame-Button");
-			Vector3 buttonPos = gameObject.transform.localPosition;
+			button = GameObject.Find("StartGame-Button");
+			Vector3 buttonPos = button.transform.localPosition;
 			buttonPos.x = -800;
-			gameObject.transform.localPosition = buttonPos;
-			iTween.MoveTo(gameObject, new Hashtable()
+			button.transform.localPosition = buttonPos;
+			iTween.MoveTo(button, new Hashtable()
 			{
 				{
 					"x",
@@ -2636,11 +2559,11 @@ public partial class guiController : MonoBehaviour
 					"easeInCubic"
 				}
 			});
-			gameObject = GameObject.Find("OnlineGame-Button");
-			buttonPos = gameObject.transform.localPosition;
+			button = GameObject.Find("OnlineGame-Button");
+			buttonPos = button.transform.localPosition;
 			buttonPos.x = 800;
-			gameObject.transform.localPosition = buttonPos;
-			iTween.MoveTo(gameObject, new Hashtable()
+			button.transform.localPosition = buttonPos;
+			iTween.MoveTo(button, new Hashtable()
 			{
 				{
 					"x",
@@ -2659,11 +2582,11 @@ public partial class guiController : MonoBehaviour
 					"easeInCubic"
 				}
 			});
-			gameObject = GameObject.Find("Instructions-Button");
-			buttonPos = gameObject.transform.localPosition;
+			button = GameObject.Find("Instructions-Button");
+			buttonPos = button.transform.localPosition;
 			buttonPos.x = -800;
-			gameObject.transform.localPosition = buttonPos;
-			iTween.MoveTo(gameObject, new Hashtable()
+			button.transform.localPosition = buttonPos;
+			iTween.MoveTo(button, new Hashtable()
 			{
 				{
 					"x",
@@ -2682,11 +2605,11 @@ public partial class guiController : MonoBehaviour
 					"easeInCubic"
 				}
 			});
-			gameObject = GameObject.Find("More-Button");
-			buttonPos = gameObject.transform.localPosition;
+			button = GameObject.Find("More-Button");
+			buttonPos = button.transform.localPosition;
 			buttonPos.x = 800;
-			gameObject.transform.localPosition = buttonPos;
-			iTween.MoveTo(gameObject, new Hashtable()
+			button.transform.localPosition = buttonPos;
+			iTween.MoveTo(button, new Hashtable()
 			{
 				{
 					"x",
@@ -2735,11 +2658,10 @@ public partial class guiController : MonoBehaviour
 		((tsLanguage)this.gameObject.GetComponent(typeof(tsLanguage))).showFlagButton(false);
 		if (PlayerPrefs.HasKey("SG_Present"))
 		{
-			Hashtable hashtable = new Hashtable();
-			hashtable.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("LOADGAME"));
-			hashtable.Add("Go", this.gameObject);
-			hashtable.Add("Func", "loadSavedGameAnswer");
-			Hashtable data = hashtable;
+			Hashtable data = new Hashtable();
+			data.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("LOADGAME"));
+			data.Add("Go", this.gameObject);
+			data.Add("Func", "loadSavedGameAnswer");
 			GameObject.Find("Panel-RequesterYesNo").SendMessage("open", data);
 		}
 		else
@@ -2752,17 +2674,15 @@ public partial class guiController : MonoBehaviour
 	{
 		AudioController.Play("Button");
 		GameObject.Find("Panel-GameNews").SendMessage("hideIcon");
-		Hashtable hashtable = null;
 		if (Tutorial.tutor == 99)
 		{
 			// An update of type "online" blocks online play until the update is handled.
 			if (((RequesterUpdateAvailable)GameObject.Find("Panel-UpdateAvailable").GetComponent(typeof(RequesterUpdateAvailable))).updateType.ToLower() == "online")
 			{
-				Hashtable hashtable2 = new Hashtable();
-				hashtable2.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("UPDATE_ONLINE"));
-				hashtable2.Add("Height", 360);
-				hashtable = hashtable2;
-				GameObject.Find("Panel-UpdateAvailable").SendMessage("open", hashtable);
+				Hashtable data = new Hashtable();
+				data.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("UPDATE_ONLINE"));
+				data.Add("Height", 360);
+				GameObject.Find("Panel-UpdateAvailable").SendMessage("open", data);
 			}
 			else
 			{
@@ -2776,55 +2696,50 @@ public partial class guiController : MonoBehaviour
 		}
 		else
 		{
-			Hashtable hashtable2 = new Hashtable();
-			hashtable2.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("ONLINE_DOTUTORIALFIRST"));
-			hashtable2.Add("Height", 360);
-			hashtable = hashtable2;
-			GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", hashtable);
+			Hashtable data = new Hashtable();
+			data.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("ONLINE_DOTUTORIALFIRST"));
+			data.Add("Height", 360);
+			GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", data);
 		}
     }
 
     public void mmInstructions()
 	{
-		string text = I2.Loc.LocalizationManager.GetTermTranslation("INSTRUCTIONS_GAMERULES") + "," + I2.Loc.LocalizationManager.GetTermTranslation("INSTRUCTIONS_HOWTOPLAY");
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("Header", I2.Loc.LocalizationManager.GetTermTranslation("INSTRUCTIONS"));
-		hashtable.Add("Go", this.gameObject);
-		hashtable.Add("Func", "mmInstructionSelection");
-		hashtable.Add("Menu", text);
-		hashtable.Add("CloseType", "NoClose");
-		Hashtable data = hashtable;
+		string menuItems = I2.Loc.LocalizationManager.GetTermTranslation("INSTRUCTIONS_GAMERULES") + "," + I2.Loc.LocalizationManager.GetTermTranslation("INSTRUCTIONS_HOWTOPLAY");
+		Hashtable data = new Hashtable();
+		data.Add("Header", I2.Loc.LocalizationManager.GetTermTranslation("INSTRUCTIONS"));
+		data.Add("Go", this.gameObject);
+		data.Add("Func", "mmInstructionSelection");
+		data.Add("Menu", menuItems);
+		data.Add("CloseType", "NoClose");
 		GameObject.Find("Panel-RequesterMenu").SendMessage("open", data);
 	}
 
     public void mmInstructionSelection(int menuId)
 	{
-		Hashtable hashtable = null;
 		if (menuId == 0)
 		{
-			Hashtable hashtable2 = new Hashtable();
-			hashtable2.Add("Header", I2.Loc.LocalizationManager.GetTermTranslation("INSTRUCTIONS_GAMERULES"));
-			hashtable2.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("INSTRUCTIONS_GAMERULES_BODY"));
-			hashtable2.Add("ScrollHeight", 600);
-			hashtable = hashtable2;
-			GameObject.Find("Panel-RequesterInfoOK-Scroll").SendMessage("open", hashtable);
+			Hashtable data = new Hashtable();
+			data.Add("Header", I2.Loc.LocalizationManager.GetTermTranslation("INSTRUCTIONS_GAMERULES"));
+			data.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("INSTRUCTIONS_GAMERULES_BODY"));
+			data.Add("ScrollHeight", 600);
+			GameObject.Find("Panel-RequesterInfoOK-Scroll").SendMessage("open", data);
 		}
 		else if (menuId == 1)
 		{
-			hashtable = new Hashtable();
-			GameObject.Find("Panel-RequesterInstructions-Scroll").SendMessage("open", hashtable);
+			Hashtable data = new Hashtable();
+			GameObject.Find("Panel-RequesterInstructions-Scroll").SendMessage("open", data);
 		}
 	}
 
     public void mmMore()
 	{
-		string text = I2.Loc.LocalizationManager.GetTermTranslation("RATE") + "," + I2.Loc.LocalizationManager.GetTermTranslation("SHARE") + "," + I2.Loc.LocalizationManager.GetTermTranslation("MOREGAMES") + "," + I2.Loc.LocalizationManager.GetTermTranslation("RESTOREPURCHASES");
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("Header", I2.Loc.LocalizationManager.GetTermTranslation("MENU"));
-		hashtable.Add("Go", this.gameObject);
-		hashtable.Add("Func", "mmMoreSelection");
-		hashtable.Add("Menu", text);
-		Hashtable data = hashtable;
+		string menuItems = I2.Loc.LocalizationManager.GetTermTranslation("RATE") + "," + I2.Loc.LocalizationManager.GetTermTranslation("SHARE") + "," + I2.Loc.LocalizationManager.GetTermTranslation("MOREGAMES") + "," + I2.Loc.LocalizationManager.GetTermTranslation("RESTOREPURCHASES");
+		Hashtable data = new Hashtable();
+		data.Add("Header", I2.Loc.LocalizationManager.GetTermTranslation("MENU"));
+		data.Add("Go", this.gameObject);
+		data.Add("Func", "mmMoreSelection");
+		data.Add("Menu", menuItems);
 		GameObject.Find("Panel-RequesterMenu").SendMessage("open", data);
 	}
 
@@ -2854,45 +2769,42 @@ public partial class guiController : MonoBehaviour
 
     public void showGameName()
 	{
-		string text = I2.Loc.LocalizationManager.GetTermTranslation("GAMENAME");
-		string text2 = null;
-		int num;
-		num = default(int);
-		int num2 = 0;
-		string[] array = new string[]
+		string gameName = I2.Loc.LocalizationManager.GetTermTranslation("GAMENAME");
+		string coloredName = null;
+		int colorIndex = 0;
+		string[] colors = new string[]
 		{
 			"6184CA",
 			"88CE7C",
 			"D86259",
 			"D3DA78"
 		};
-		num = 0;
-		for (; num < text.Length; num++)
+		for (int charIndex = 0; charIndex < gameName.Length; charIndex++)
 		{
 			// Each character of the localized name is wrapped in an NGUI color tag, and the four
-			// colors cycle in turn. With a 4-letter name, num2 wraps back to 0, so the trailing
-			// "3D" uses the first color again. text2 starts as null, and C# concatenation treats
+			// colors cycle in turn. With a 4-letter name, colorIndex wraps back to 0, so the trailing
+			// "3D" uses the first color again. coloredName starts as null, and C# concatenation treats
 			// null as empty.
-			text2 = text2 + "[" + array[num2] + "]" + text.Substring(num, 1) + "[-]";
-			num2++;
-			if (num2 >= 4)
+			coloredName = coloredName + "[" + colors[colorIndex] + "]" + gameName.Substring(charIndex, 1) + "[-]";
+			colorIndex++;
+			if (colorIndex >= 4)
 			{
-				num2 = 0;
+				colorIndex = 0;
 			}
 		}
-		text2 = text2 + " [" + array[num2] + "]3D[-]";
-		((UILabel)this.panelGameName.transform.GetChild(0).GetComponent(typeof(UILabel))).text = text2;
+		coloredName = coloredName + " [" + colors[colorIndex] + "]3D[-]";
+		((UILabel)this.panelGameName.transform.GetChild(0).GetComponent(typeof(UILabel))).text = coloredName;
 	}
 
     public void showResults()
 	{
-		int num = 0;
+		int gamesPlayed = 0;
 		if (PlayerPrefs.HasKey("gamesPlayed"))
 		{
-			num = PlayerPrefs.GetInt("gamesPlayed");
+			gamesPlayed = PlayerPrefs.GetInt("gamesPlayed");
 		}
-		num++;
-		PlayerPrefs.SetInt("gamesPlayed", num);
+		gamesPlayed++;
+		PlayerPrefs.SetInt("gamesPlayed", gamesPlayed);
 		PlayerPrefs.Save();
 		this.inGameMenu.SetActive(false);
 		this.onlineGameInfo.SetActive(false);
@@ -2914,21 +2826,20 @@ public partial class guiController : MonoBehaviour
 	public IEnumerator showResults2()
 	{
 		int i;
-		i = default(int);
 		int place;
 		int ypos = 120;
 		int[] winSorted = new int[4];
 		int count = 0;
 		int winPos;
-		GameObject[] obj = new GameObject[4];
+		GameObject[] rows = new GameObject[4];
 		string tmpName = null;
 		i = 0;
 		while (i < 4)
 		{
-			obj[i] = GameObject.Find("Panel-Results/" + i);
-			Vector3 startPos = obj[i].transform.localPosition;
+			rows[i] = GameObject.Find("Panel-Results/" + i);
+			Vector3 startPos = rows[i].transform.localPosition;
 			startPos.x = -1000;
-			obj[i].transform.localPosition = startPos;
+			rows[i].transform.localPosition = startPos;
 			i++;
 		}
 		i = 0;
@@ -3007,33 +2918,33 @@ public partial class guiController : MonoBehaviour
 		// 40, third at -40. Each row slides in from x = -1000, and the next follows after 0.2 s.
 		while (i < count)
 		{
-			Vector3 rowPos = obj[winSorted[i]].transform.localPosition;
+			Vector3 rowPos = rows[winSorted[i]].transform.localPosition;
 			rowPos.y = ypos;
-			obj[winSorted[i]].transform.localPosition = rowPos;
+			rows[winSorted[i]].transform.localPosition = rowPos;
 			if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).computerPlayer[winSorted[i]])
 			{
-				((UILabel)obj[winSorted[i]].transform.GetChild(0).GetComponent(typeof(UILabel))).text = this.getCharLangName(((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[winSorted[i]]);
+				((UILabel)rows[winSorted[i]].transform.GetChild(0).GetComponent(typeof(UILabel))).text = this.getCharLangName(((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[winSorted[i]]);
 			}
 			else if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playMode == "Local")
 			{
 				if (this.playerNames[winSorted[i]] != string.Empty)
 				{
-					((UILabel)obj[winSorted[i]].transform.GetChild(0).GetComponent(typeof(UILabel))).text = this.playerNames[winSorted[i]];
+					((UILabel)rows[winSorted[i]].transform.GetChild(0).GetComponent(typeof(UILabel))).text = this.playerNames[winSorted[i]];
 				}
 				else
 				{
-					((UILabel)obj[winSorted[i]].transform.GetChild(0).GetComponent(typeof(UILabel))).text = this.getCharLangName(((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[winSorted[i]]);
+					((UILabel)rows[winSorted[i]].transform.GetChild(0).GetComponent(typeof(UILabel))).text = this.getCharLangName(((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[winSorted[i]]);
 				}
 			}
 			else
 			{
 				tmpName = ((LudoOnlineMessages)GameObject.Find("LudoOnlineMessages").GetComponent(typeof(LudoOnlineMessages))).onlineUsernames[winSorted[i]];
-				((UILabel)obj[winSorted[i]].transform.GetChild(0).GetComponent(typeof(UILabel))).text = this.stripUsernameCode(tmpName);
+				((UILabel)rows[winSorted[i]].transform.GetChild(0).GetComponent(typeof(UILabel))).text = this.stripUsernameCode(tmpName);
 			}
 			place = i + 1;
-			((UILabel)obj[winSorted[i]].transform.GetChild(1).GetComponent(typeof(UILabel))).text = place + ".";
+			((UILabel)rows[winSorted[i]].transform.GetChild(1).GetComponent(typeof(UILabel))).text = place + ".";
 			ypos -= 80;
-			iTween.MoveTo(obj[winSorted[i]], new Hashtable()
+			iTween.MoveTo(rows[winSorted[i]], new Hashtable()
 			{
 				{
 					"x",
@@ -3114,11 +3025,8 @@ public partial class guiController : MonoBehaviour
 		});
 		if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playMode == "Online")
 		{
-			int i;
-			i = default(int);
 			go = GameObject.Find("LudoOnlineMessages");
-			i = 0;
-			for (; i < 4; i++)
+			for (int i = 0; i < 4; i++)
 			{
 				// myID is compared with a seat index here. Every other occupied seat's online id
 				// is reported.
@@ -3150,58 +3058,52 @@ public partial class guiController : MonoBehaviour
 			}
 			if (button == "Restart")
 			{
-				int i;
-				i = default(int);
-				string text = null;
-				int num = 0;
-				string text2 = null;
-				i = 0;
+				string purchaseId = null;
+				int unownedCount = 0;
+				string unownedCharName = null;
 				// Count characters in use that are not owned. resultScreenTryCharacterPlayerId
 				// keeps the last such seat.
-				for (; i < 4; i++)
+				for (int i = 0; i < 4; i++)
 				{
 					if (((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i] != string.Empty)
 					{
-						text = ((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i].ToLower();
-						text = text.Replace(" ", string.Empty);
-						if (!SIS.DBManager.isPurchased(text))
+						purchaseId = ((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i].ToLower();
+						purchaseId = purchaseId.Replace(" ", string.Empty);
+						if (!SIS.DBManager.isPurchased(purchaseId))
 						{
-							num++;
-							text2 = ((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i];
+							unownedCount++;
+							unownedCharName = ((LudoGame)this.gameObject.GetComponent(typeof(LudoGame))).playerCharacterName[i];
 							this.resultScreenTryCharacterPlayerId = i;
 						}
 					}
 				}
-				Hashtable hashtable = null;
 				// All characters owned means a direct restart. Exactly one unowned character
 				// offers buy or try. Two or more force a return to the main menu.
-				if (num == 0)
+				if (unownedCount == 0)
 				{
 					this.resultScreenTryCharacterPlayerId = -1;
 					this.BG.SetActive(false);
 					this.resultsScreen.SetActive(false);
 					this.startGame();
 				}
-				else if (num == 1)
+				else if (unownedCount == 1)
 				{
 					this.resultsScreen.SetActive(false);
-					Hashtable hashtable2 = new Hashtable();
-					hashtable2.Add("charName", text2);
-					hashtable2.Add("callFrom", "ResultScreen");
-					hashtable2.Add("Go", this.gameObject);
-					hashtable2.Add("Func", "canGameBeRestartedWithSameCharacters");
-					Hashtable hashtable3 = hashtable2;
-					GameObject.Find("Panel-BuyOrTryAgain").SendMessage("open", hashtable3);
+					Hashtable data = new Hashtable();
+					data.Add("charName", unownedCharName);
+					data.Add("callFrom", "ResultScreen");
+					data.Add("Go", this.gameObject);
+					data.Add("Func", "canGameBeRestartedWithSameCharacters");
+					GameObject.Find("Panel-BuyOrTryAgain").SendMessage("open", data);
 				}
 				else
 				{
 					this.resultScreenTryCharacterPlayerId = -1;
-					Hashtable hashtable2 = new Hashtable();
-					hashtable2.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("RESULT_MUST_GOTO_MAINMENU"));
-					hashtable2.Add("Go", this.gameObject);
-					hashtable2.Add("Func", "gotoMainMenuFromResultScreen");
-					hashtable = hashtable2;
-					GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", hashtable);
+					Hashtable data = new Hashtable();
+					data.Add("Info", I2.Loc.LocalizationManager.GetTermTranslation("RESULT_MUST_GOTO_MAINMENU"));
+					data.Add("Go", this.gameObject);
+					data.Add("Func", "gotoMainMenuFromResultScreen");
+					GameObject.Find("Panel-RequesterInfoOK").SendMessage("open", data);
 				}
 			}
 		}
@@ -3270,23 +3172,23 @@ public partial class guiController : MonoBehaviour
 
     public void showRateButton()
 	{
-		bool flag = false;
-		bool flag2 = false;
-		int num = 0;
+		bool showButton = false;
+		bool rated = false;
+		int gamesPlayed = 0;
 		if (PlayerPrefs.HasKey("gamesPlayed"))
 		{
-			num = PlayerPrefs.GetInt("gamesPlayed");
+			gamesPlayed = PlayerPrefs.GetInt("gamesPlayed");
 		}
 		if (PlayerPrefs.HasKey("GO_Rated"))
 		{
-			flag2 = true;
+			rated = true;
 		}
 		// The rate button appears after more than 2 games, until it has been pressed once.
-		if (num > 2 && !flag2)
+		if (gamesPlayed > 2 && !rated)
 		{
-			flag = true;
+			showButton = true;
 		}
-		if (flag)
+		if (showButton)
 		{
 			this.gameOverRateBtn.SetActive(true);
 			this.gameOverRateBtn.transform.localScale = new Vector3(0.1f, 0.1f, 1f);
