@@ -28,10 +28,6 @@ namespace Boo.Lang.Runtime
 			return lhs.Equals(rhs);
 		}
 
-		public static bool ToBool(object value) { return value is IConvertible ? Convert.ToBoolean(value) : value != null; }
-
 		public static int UnboxInt32(object value) { return Convert.ToInt32(value); }
-
-		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
 	}
 }
