@@ -79,8 +79,7 @@ public class BuyAllCharacters : MonoBehaviour
 		// the localization term, and lower case without spaces for the product id. "Red Fox" gives
 		// "CHARNAME_RED_FOX" and "<bundleIdentifier>.redfox".
 		string charName = (string)RuntimeServices.Coerce(@params["charName"], typeof(string));
-		string localizedName = (string)RuntimeServices.Coerce(@params["charName"], typeof(string));
-		localizedName = localizedName.ToUpper();
+		string localizedName = charName.ToUpper();
 		localizedName = "CHARNAME_" + localizedName.Replace(" ", "_");
 		localizedName = I2.Loc.LocalizationManager.GetTermTranslation(localizedName);
 		// Only a callFrom of "ResultScreen" picks the continue-using header; any other value uses
@@ -93,7 +92,7 @@ public class BuyAllCharacters : MonoBehaviour
 		{
 			this.headerText.text = I2.Loc.LocalizationManager.GetTermTranslation("USE") + " '" + localizedName + "'";
 		}
-		string lowerName = ((string)RuntimeServices.Coerce(@params["charName"], typeof(string))).ToLower();
+		string lowerName = charName.ToLower();
 		string productName = lowerName.Replace(" ", string.Empty);
 		string bundleIdentifier = ((GameFunctions)GameObject.Find("GameFunctions").GetComponent(typeof(GameFunctions))).bundleIdentifier;
 		this.iapIdentifier = bundleIdentifier + "." + productName;

@@ -81,8 +81,7 @@ public class BuyOrTryAgain : MonoBehaviour
 		// charName is used raw for the prefab lookup, upper case with underscores as a CHARNAME_
 		// term, and lower case without spaces after the bundle identifier as the product id.
 		string charName = (string)RuntimeServices.Coerce(@params["charName"], typeof(string));
-		string localizedName = (string)RuntimeServices.Coerce(@params["charName"], typeof(string));
-		localizedName = localizedName.ToUpper();
+		string localizedName = charName.ToUpper();
 		localizedName = "CHARNAME_" + localizedName.Replace(" ", "_");
 		localizedName = I2.Loc.LocalizationManager.GetTermTranslation(localizedName);
 		// Only a callFrom of "ResultScreen" picks the continue-using header.
@@ -94,7 +93,7 @@ public class BuyOrTryAgain : MonoBehaviour
 		{
 			this.headerText.text = I2.Loc.LocalizationManager.GetTermTranslation("USE") + " '" + localizedName + "'";
 		}
-		string lowerName = ((string)RuntimeServices.Coerce(@params["charName"], typeof(string))).ToLower();
+		string lowerName = charName.ToLower();
 		string productName = lowerName.Replace(" ", string.Empty);
 		string bundleIdentifier = ((GameFunctions)GameObject.Find("GameFunctions").GetComponent(typeof(GameFunctions))).bundleIdentifier;
 		this.iapIdentifier = bundleIdentifier + "." + productName;
